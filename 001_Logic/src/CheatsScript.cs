@@ -1,0 +1,24 @@
+using UnityEngine;
+using Lorrevia.Utils;
+using Logic;
+using Logic.Buffs;
+using Logic.EffectNodes;
+using Logic.EffectConditions;
+
+/// <summary>
+/// The component removes itself on Awake, so Update never runs and a scene may keep it attached
+/// with no effect.
+/// </summary>
+internal class CheatsScript : MonoBehaviour
+{
+	private string lastInput = string.Empty;
+
+	private void Awake()
+	{
+		DestroyImmediate(this);
+	}
+
+	void Update()
+	{
+	}
+}

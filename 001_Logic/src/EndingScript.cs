@@ -1,0 +1,45 @@
+using UnityEngine;
+
+internal class EndingScript : IntroScript
+{
+	public IntroScript.SlideData GoodEnding;
+
+	public IntroScript.SlideData MixedEnding;
+
+	public IntroScript.SlideData BadEnding;
+
+	/// <summary>
+	/// Endings are switched off explicitly because base Awake only hides slides already in the
+	/// list. The one ending added here goes into Slides before Start copies that list, so it plays
+	/// before FinalSlide.
+	/// </summary>
+	protected override void Awake()
+	{
+		base.Awake();
+		this.GoodEnding.Slide.SetActive(false);
+		this.MixedEnding.Slide.SetActive(false);
+		this.BadEnding.Slide.SetActive(false);
+		int totalStandardRoomsCleared = StageScript.Instance.PlayerLogic.Scoring.TotalStandardRoomsCleared;
+		int num = 0;
+		for (int num2 = StageScript.Instance.CurrentLevel; num2 >= 0; num2--)
+		{
+			num += GameGlobals.GetLevelRoomCount(num2, StageScript.Instance.Difficulty);
+		}
+		Debug.Log(totalStandardRoomsCleared + " / " + num);
+		// Room total spans levels 0 through the current one. All rooms cleared gives the good
+		// ending and at least 80% gives the mixed one. Example: with 50 rooms, 40 cleared is mixed
+		// and 39 is bad.
+		if (totalStandardRoomsCleared >= num)
+		{
+			this.Slides.Add(this.GoodEnding);
+		}
+		else if ((float)totalStandardRoomsCleared >= (float)num * 0.8f)
+		{
+			this.Slides.Add(this.MixedEnding);
+		}
+		else
+		{
+			this.Slides.Add(this.BadEnding);
+		}
+	}
+}
