@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Lorrevia.Utils.GameMath;
+using Lorrevia.Utils;
 
 /// <summary>
 /// Base class for attacks: it owns an optional attack sound source and forwards hit and kill
@@ -23,7 +23,7 @@ public abstract class AttackBehaviour : MonoBehaviour, IDamageSource
     public event Action<GameObject> OnPeriodicHit;
     public event Action<GameObject> OnKill;
 
-    public abstract void Attack(GameObject attacker, Teams team, Vector3 position, Quaternion direction, float damageMultiplier, StateEffect? stateEffectChance);
+    public abstract void Attack(GameObject attacker, Teams team, Vector3 position, Quaternion direction, float damageMultiplier, StateEffect? stateEffectChance = null);
 
     public virtual void Awake() {
         enemy = GetComponent<EnemyBehaviour>();

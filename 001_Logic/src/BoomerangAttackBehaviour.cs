@@ -1,4 +1,4 @@
-using Lorrevia.Utils.GameMath;
+using Lorrevia.Utils;
 using System;
 using UnityEngine;
 using AddComponentMenu = UnityEngine.AddComponentMenu;

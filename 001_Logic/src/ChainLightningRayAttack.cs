@@ -1,4 +1,4 @@
-using Lorrevia.Utils.GameMath;
+using Lorrevia.Utils;
 using Lorrevia.Utils.UnityEngineX;
 using System;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Lorrevia.Utils.GameMath;
+using Lorrevia.Utils;
 using System.Collections.Generic;
 using AddComponentMenu = UnityEngine.AddComponentMenu;
 using Range = UnityEngine.RangeAttribute;
@@ -9,7 +9,7 @@ using Range = UnityEngine.RangeAttribute;
 class CircleHomingAttackBehaviour : AttackBehaviour
 {
 	public List<GameObject> Projectiles = new List<GameObject>();
-	[Range(0, Mathf.PI)]
+	[UnityEngine.Range(0, Mathf.PI)]
 	public float Arc = Mathf.PI;
 	public float VerticalSpray;
 	public bool UniformDistribution;

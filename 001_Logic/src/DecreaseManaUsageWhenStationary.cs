@@ -1,7 +1,7 @@
 using UnityEngine;
 using Lorrevia.Utils;
 using Logic.Buffs;
-using WiiUPlatformInterface;
+using Lorrevia.Game.WiiU;
 
 /// <summary>
 /// Multiplies mana usage for all four weapon categories by Factor while the player is not moving

@@ -43,7 +43,7 @@ public class HUDPickupGradient : MonoBehaviour
         startTime = 0f;
     }
 
-    void PlayerLogic_OnPickup(Logic.IPickupScript obj)
+    void PlayerLogic_OnPickup(IPickupScript obj)
     {
         startTime = Time.time;
     }

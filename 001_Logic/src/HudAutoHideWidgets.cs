@@ -20,13 +20,13 @@ public class HudAutoHideWidgets : MonoBehaviour
         if (StageScript.HasInstance)
         {
             StageScript.Instance.OnStartRoomFight += Instance_OnStartRoomFight;
-            Logic.StageScript.Instance.PlayerLogic.OnAmuletChange += PlayerLogic_OnAmuletChange;
-            Logic.StageScript.Instance.PlayerLogic.OnHurt += PlayerLogic_OnHurt;
-            Logic.StageScript.Instance.PlayerLogic.OnPeriodicHurt += PlayerLogic_OnPeriodicHurt;
-            Logic.StageScript.Instance.PlayerLogic.OnPickup += PlayerLogic_OnPickup;
-            Logic.StageScript.Instance.PlayerLogic.OnUseAmulet += PlayerLogic_OnUseAmulet;
-            Logic.StageScript.Instance.PlayerMove.OnChangeWeapon += PlayerMove_OnChangeWeapon;
-            Logic.StageScript.Instance.PlayerMove.OnWeaponFired += PlayerMove_OnWeaponFired;
+            StageScript.Instance.PlayerLogic.OnAmuletChange += PlayerLogic_OnAmuletChange;
+            StageScript.Instance.PlayerLogic.OnHurt += PlayerLogic_OnHurt;
+            StageScript.Instance.PlayerLogic.OnPeriodicHurt += PlayerLogic_OnPeriodicHurt;
+            StageScript.Instance.PlayerLogic.OnPickup += PlayerLogic_OnPickup;
+            StageScript.Instance.PlayerLogic.OnUseAmulet += PlayerLogic_OnUseAmulet;
+            StageScript.Instance.PlayerMove.OnChangeWeapon += PlayerMove_OnChangeWeapon;
+            StageScript.Instance.PlayerMove.OnWeaponFired += PlayerMove_OnWeaponFired;
         }
         // Also runs when no stage exists, so the widgets still fade on their own.
         Reset();
@@ -37,13 +37,13 @@ public class HudAutoHideWidgets : MonoBehaviour
         if (StageScript.HasInstance)
         {
             StageScript.Instance.OnStartRoomFight -= Instance_OnStartRoomFight;
-            Logic.StageScript.Instance.PlayerLogic.OnAmuletChange -= PlayerLogic_OnAmuletChange;
-            Logic.StageScript.Instance.PlayerLogic.OnHurt -= PlayerLogic_OnHurt;
-            Logic.StageScript.Instance.PlayerLogic.OnPeriodicHurt -= PlayerLogic_OnPeriodicHurt;
-            Logic.StageScript.Instance.PlayerLogic.OnPickup -= PlayerLogic_OnPickup;
-            Logic.StageScript.Instance.PlayerLogic.OnUseAmulet -= PlayerLogic_OnUseAmulet;
-            Logic.StageScript.Instance.PlayerMove.OnChangeWeapon -= PlayerMove_OnChangeWeapon;
-            Logic.StageScript.Instance.PlayerMove.OnWeaponFired -= PlayerMove_OnWeaponFired;
+            StageScript.Instance.PlayerLogic.OnAmuletChange -= PlayerLogic_OnAmuletChange;
+            StageScript.Instance.PlayerLogic.OnHurt -= PlayerLogic_OnHurt;
+            StageScript.Instance.PlayerLogic.OnPeriodicHurt -= PlayerLogic_OnPeriodicHurt;
+            StageScript.Instance.PlayerLogic.OnPickup -= PlayerLogic_OnPickup;
+            StageScript.Instance.PlayerLogic.OnUseAmulet -= PlayerLogic_OnUseAmulet;
+            StageScript.Instance.PlayerMove.OnChangeWeapon -= PlayerMove_OnChangeWeapon;
+            StageScript.Instance.PlayerMove.OnWeaponFired -= PlayerMove_OnWeaponFired;
         }
     }
 

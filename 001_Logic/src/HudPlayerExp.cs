@@ -13,9 +13,7 @@ public class HudPlayerExp : MonoBehaviour {
         player = StageScript.Instance.PlayerLogic;
         player.Experience.OnValueChange += updateLevel;
         label = GetComponent<UILabel>();
-        // The first text is built from the level value, but later updates come from experience
-        // changes.
-        updateLevel(player.Level.Value);
+        updateLevel(player.Experience.Value);
     }
 
     void OnDestroy()

@@ -4,6 +4,8 @@ using UnityEngine;
 using Logic.Mode;
 using Lorrevia.Game;
 using Lorrevia.Input;
+using Lorrevia;
+using Lorrevia.Utils;
 
 /// <summary>
 /// Main menu; resume appears only after the asynchronous save check says a save exists.

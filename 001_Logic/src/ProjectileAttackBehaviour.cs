@@ -129,7 +129,7 @@ class ProjectileAttackBehaviour : AttackBehaviour
         return dispersion;
     }
 
-    public override void Attack(GameObject attacker, Teams team, Vector3 origin, Quaternion direction, float damageMultiplier, StateEffect? stateEffect)
+    public override void Attack(GameObject attacker, Teams team, Vector3 origin, Quaternion direction, float damageMultiplier, StateEffect? stateEffect = null)
     {
         CheckAim(team, origin, ref direction);
 

@@ -280,11 +280,11 @@ public class RoomAmbience : MonoBehaviour
             var cam = StageScript.Instance.PlayerMove.cameraObject.camera;
 
             Color color = Color.Lerp(BackupLightSettings.FogColor, LightSettings.FogColor, lerpValue);
-            RenderSettings.fogColor = color;
+            UnityEngine.RenderSettings.fogColor = color;
             cam.backgroundColor = color;
 
-            RenderSettings.ambientLight = Color.Lerp(BackupLightSettings.AmbientLight, LightSettings.AmbientLight, lerpValue);
-            RenderSettings.fogDensity = Mathf.Lerp(BackupLightSettings.FogDensity, LightSettings.FogDensity, lerpValue);
+            UnityEngine.RenderSettings.ambientLight = Color.Lerp(BackupLightSettings.AmbientLight, LightSettings.AmbientLight, lerpValue);
+            UnityEngine.RenderSettings.fogDensity = Mathf.Lerp(BackupLightSettings.FogDensity, LightSettings.FogDensity, lerpValue);
         }
 
         if (EnableLightConditions)

@@ -1,6 +1,6 @@
 using Logic.Shrine;
 using Lorrevia.Utils;
-using Lorrevia.Utils.GameMath;
+using Lorrevia.Utils;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Lorrevia.Utils.GameMath;
+using Lorrevia.Utils;
 using UnityEngine;
 
 public class SpawnDropOnStart : MonoBehaviour

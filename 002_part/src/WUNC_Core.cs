@@ -582,9 +582,9 @@ public class WUNC_Core
             // keep s_PiaInit unless ResetSessionInitParam or SetSessionInitParam is called.
             s_AsyncResult.count=0;
             s_AsyncResult.max=WUNP_ASYNCRESULT_MAX;
-            // Each array holds max Int32 values. For example, 4 bytes times 20 is 80 bytes for
-            // each buffer.
-            max=Marshal.SizeOf(typeof(Int32))*(Int32)s_AsyncResult.max;
+            // Each array holds max pointer-sized slots, so the parameter arrays can hold native
+            // pointers. For example, 8 bytes times 20 is 160 bytes for each buffer.
+            max=IntPtr.Size*(Int32)s_AsyncResult.max;
             s_AsyncResult.pNum=WUNA_UnmanagedManager.AllocHGlobal(max);
             s_AsyncResult.pNetErrCode=WUNA_UnmanagedManager.AllocHGlobal(max);
             s_AsyncResult.pReturnCode=WUNA_UnmanagedManager.AllocHGlobal(max);
@@ -720,8 +720,6 @@ public class WUNC_Core
         }
         if(count>0)
         {
-            // CalcAsyncResult rebuilds s_AsyncResultList from the raw count and not from the
-            // capped local value, so it depends on the plugin keeping count at or below max.
             CalcAsyncResult();
 
             foreach(WUNC_ASYNCRESULT res in s_AsyncResultList)
@@ -848,7 +846,7 @@ public class WUNC_Core
                                 cbResult=true;
                                 // pParam1 points to native memory that holds the pid. It is read
                                 // only when non-null and only on success.
-                                if(res.pParam1.ToInt32()!=0)
+                                if(res.pParam1.ToInt64()!=0)
                                 {
                                     s_Pid=(uint)Marshal.ReadInt32(res.pParam1);
                                 }
@@ -1470,16 +1468,13 @@ public class WUNC_Core
         int[] pAsyncId=new int[s_AsyncResult.max];
         Marshal.Copy(s_AsyncResult.pAsyncId,pAsyncId,0,(int)s_AsyncResult.max);
         IntPtr[] pParam1=new IntPtr[s_AsyncResult.max];
-        // The parameter slots are read as native pointers. Awake sized them as Int32 each, which
-        // only holds where IntPtr is 4 bytes.
+        // The parameter slots are read as native pointers.
         Marshal.Copy(s_AsyncResult.pParam1,pParam1,0,(int)s_AsyncResult.max);
         IntPtr[] pParam2=new IntPtr[s_AsyncResult.max];
         Marshal.Copy(s_AsyncResult.pParam2,pParam2,0,(int)s_AsyncResult.max);
         WUNC_ASYNCRESULT []tempResult=new WUNC_ASYNCRESULT[s_AsyncResult.max];
         s_AsyncResultList.Clear();
-        // The loop uses count as the plugin reported it. A count above max would index past
-        // tempResult.
-        for(int i=0;i<s_AsyncResult.count;++i)
+        for(int i=0;i<s_AsyncResult.count&&i<s_AsyncResult.max;++i)
         {
             tempResult[i].num=pNum[i];
             tempResult[i].netErrCode=(uint)pNetErrCode[i];

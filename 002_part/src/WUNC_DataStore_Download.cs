@@ -3647,7 +3647,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 					pSearchResult.result[cnt].tags = new string[pSearchResult.result[cnt].tagsCount];
 					for (int cnt2 = 0; cnt2 < pSearchResult.result[cnt].tagsCount; cnt2++ )
 					{
-						pSearchResult.result[cnt].tags = m_SearchResult.result[cnt].tags;
+						pSearchResult.result[cnt].tags[cnt2] = m_SearchResult.result[cnt].tags[cnt2];
 					}
 				}
 
@@ -3658,7 +3658,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 					pSearchResult.result[cnt].rating = new WiiUNexPlugin.WUNP_DATASTORERATINGINFO[pSearchResult.result[cnt].ratingCount];
 					for (int cnt2 = 0; cnt2 < pSearchResult.result[cnt].ratingCount; cnt2++ )
 					{
-						pSearchResult.result[cnt].rating = m_SearchResult.result[cnt].rating;
+						pSearchResult.result[cnt].rating[cnt2] = m_SearchResult.result[cnt].rating[cnt2];
 					}
 				}
 
@@ -3669,7 +3669,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 					pSearchResult.result[cnt].meta = new byte[pSearchResult.result[cnt].metaCount];
 					for (int cnt2 = 0; cnt2 < pSearchResult.result[cnt].metaCount; cnt2++ )
 					{
-						pSearchResult.result[cnt].meta = m_SearchResult.result[cnt].meta;
+						pSearchResult.result[cnt].meta[cnt2] = m_SearchResult.result[cnt].meta[cnt2];
 					}
 				}
 
@@ -3853,7 +3853,6 @@ public class WUNC_DataStore_Download : WUNC_Core
 
 		//メタ情報をセットする数を計算
 		uint param = (uint)end-(uint)begin;
-		pGetMetaListParam.countDataStoreGetMetaParams = param;
 
 		//引数に設定する数が100よりも大きい場合100で抑える
 		if(param > 100)
@@ -3861,6 +3860,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 			param = 100;
 			end = begin+100;
 		}
+		pGetMetaListParam.countDataStoreGetMetaParams = param;
 
 		//メタ情報リストに設定する構造体を初期化
 		pGetMetaListParam.pDataStoreGetMetaParams = new WiiUNexPlugin.WUNP_DATASTOREGETMETAPARAM[param];
@@ -4028,7 +4028,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 			pGetMetaResult.tags = new string[pGetMetaResult.tagsCount];
 			for (int cnt = 0; cnt < pGetMetaResult.tagsCount; cnt++ )
 			{
-				pGetMetaResult.tags = m_GetMetaResult.tags;
+				pGetMetaResult.tags[cnt] = m_GetMetaResult.tags[cnt];
 			}
 		}
 		
@@ -4039,7 +4039,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 			pGetMetaResult.rating = new WiiUNexPlugin.WUNP_DATASTORERATINGINFO[pGetMetaResult.ratingCount];
 			for (int cnt = 0; cnt < pGetMetaResult.ratingCount; cnt++ )
 			{
-				pGetMetaResult.rating = m_GetMetaResult.rating;
+				pGetMetaResult.rating[cnt] = m_GetMetaResult.rating[cnt];
 			}
 		}		
 
@@ -4050,7 +4050,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 			pGetMetaResult.meta = new byte[pGetMetaResult.metaCount];
 			for (int cnt = 0; cnt < pGetMetaResult.metaCount; cnt++ )
 			{
-				pGetMetaResult.meta = m_GetMetaResult.meta;
+				pGetMetaResult.meta[cnt] = m_GetMetaResult.meta[cnt];
 			}
 		}
 

@@ -143,7 +143,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 							// always on failure, the callback gets a dataId of 0.
 							if(pDataIdIntPtr.ToInt64() != 0)
 							{
-								dataId = (uint)Marshal.ReadInt64(res.pParam1);
+								dataId = (ulong)Marshal.ReadInt64(res.pParam1);
 							}
 						}
 						if(m_PostAsyncArgList[i].callback!=null)
@@ -183,7 +183,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
                             IntPtr pDataIdIntPtr = res.pParam1;
                             if (pDataIdIntPtr.ToInt64() != 0)
                             {
-                                dataId = (uint)Marshal.ReadInt64(res.pParam1);
+                                dataId = (ulong)Marshal.ReadInt64(res.pParam1);
                             }
                         }
                         if (m_PostAsyncArgList[i].callback != null)

@@ -95,8 +95,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             pDst.netErrCodes[i] = (uint)Marshal.PtrToStructure(pOffsetError, typeof(uint));
             pDst.returnErrCodes[i] = (int)Marshal.PtrToStructure(pOffsetReturn, typeof(int));
-            pOffsetError = new System.IntPtr( pOffsetError.ToInt32() + Marshal.SizeOf(typeof(uint)) );
-            pOffsetReturn = new System.IntPtr( pOffsetReturn.ToInt32() + Marshal.SizeOf(typeof(int)) );
+            pOffsetError = new System.IntPtr( pOffsetError.ToInt64() + Marshal.SizeOf(typeof(uint)) );
+            pOffsetReturn = new System.IntPtr( pOffsetReturn.ToInt64() + Marshal.SizeOf(typeof(int)) );
         }
     }
     
@@ -118,7 +118,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         for (int i = 0 ; i < (int)infoList.countDataStoreMetaInfo ; ++i)
         {
             DataStore_ExchangeMetaInfo(ref pDst.dataStoreMetaInfo[i], pMetaInfo);
-            pMetaInfo = new System.IntPtr( pMetaInfo.ToInt32() + sizeMetaInfo );
+            pMetaInfo = new System.IntPtr( pMetaInfo.ToInt64() + sizeMetaInfo );
         }
     }
     
@@ -139,7 +139,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         for (int i = 0 ; i < (int)infoList.countDataStoreRatingInfo ; ++i)
         {
 			pDst.dataStoreRatingInfo[i] = (WUNP_DATASTORERATINGINFO)Marshal.PtrToStructure(pRatingInfo, typeof(WUNP_DATASTORERATINGINFO));
-			pRatingInfo = new System.IntPtr( pRatingInfo.ToInt32() + Marshal.SizeOf( typeof(WUNP_DATASTORERATINGINFO) ) );
+			pRatingInfo = new System.IntPtr( pRatingInfo.ToInt64() + Marshal.SizeOf( typeof(WUNP_DATASTORERATINGINFO) ) );
         }
     }
 
@@ -163,7 +163,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             pDst.dataStorePersistenceInfo[i] = (WUNP_DATASTOREPERSISTENCEINFO)Marshal.PtrToStructure(pPersistenceInfo, typeof(WUNP_DATASTOREPERSISTENCEINFO));
             pDst.dataStorePersistenceInfo[i].Trace();
-            pPersistenceInfo = new System.IntPtr( pPersistenceInfo.ToInt32() + Marshal.SizeOf( typeof(WUNP_DATASTOREPERSISTENCEINFO) ) );
+            pPersistenceInfo = new System.IntPtr( pPersistenceInfo.ToInt64() + Marshal.SizeOf( typeof(WUNP_DATASTOREPERSISTENCEINFO) ) );
         }
     }
     
@@ -183,7 +183,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         for (int i = 0 ; i < (int)infoList.countDataStorePasswordInfo ; ++i)
         {
             pDst.dataStorePasswordInfo[i] = (WUNP_DATASTOREPASSWORDINFO)Marshal.PtrToStructure(pPasswordInfo, typeof(WUNP_DATASTOREPASSWORDINFO));
-            pPasswordInfo = new System.IntPtr( pPasswordInfo.ToInt32() + Marshal.SizeOf( typeof(WUNP_DATASTOREPASSWORDINFO) ) );
+            pPasswordInfo = new System.IntPtr( pPasswordInfo.ToInt64() + Marshal.SizeOf( typeof(WUNP_DATASTOREPASSWORDINFO) ) );
         }
     }
 
@@ -235,11 +235,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		if ( accessPerm.recipientIdCount > 0 ) {	//If a NULL is specified for pRecipientIds and 0 isspecified for recipientIdCount, no users specified.
 			accessPerm.pRecipientIds    = Util_UnmanagedManager.AllocHGlobal(sizeof(uint) * (int)accessPerm.recipientIdCount ,true);
 
-			System.IntPtr pOffset = new System.IntPtr(accessPerm.pRecipientIds.ToInt32());
+			System.IntPtr pOffset = new System.IntPtr(accessPerm.pRecipientIds.ToInt64());
 			for (int i = 0 ; i < accessPerm.recipientIdCount ; ++i)
 			{
 				Marshal.StructureToPtr(pUpParam.accessPermission.recipientIds[i], pOffset, false);
-				pOffset = new System.IntPtr(pOffset.ToInt32() + sizeof(uint));
+				pOffset = new System.IntPtr(pOffset.ToInt64() + sizeof(uint));
 			}
 		} else {
 			accessPerm.pRecipientIds = System.IntPtr.Zero;
@@ -259,11 +259,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		if ( updatePerm.recipientIdCount > 0 ) {		//If a NULL is specified for pRecipientIds and 0 is specified for recipientIdCount, no users specified.
 			updatePerm.pRecipientIds    = Util_UnmanagedManager.AllocHGlobal(sizeof(uint) * (int)updatePerm.recipientIdCount ,true);
 			
-			System.IntPtr pOffset = new System.IntPtr(updatePerm.pRecipientIds.ToInt32());
+			System.IntPtr pOffset = new System.IntPtr(updatePerm.pRecipientIds.ToInt64());
 			for (int i = 0 ; i < updatePerm.recipientIdCount ; ++i)
 			{
 				Marshal.StructureToPtr(pUpParam.updatePermission.recipientIds[i], pOffset, false);
-				pOffset = new System.IntPtr(pOffset.ToInt32() + sizeof(uint));
+				pOffset = new System.IntPtr(pOffset.ToInt64() + sizeof(uint));
 			}
 		} else {
 			updatePerm.pRecipientIds = System.IntPtr.Zero;
@@ -286,7 +286,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pTags         = System.IntPtr.Zero;
 		}
 		
-		System.IntPtr pOffset3 = new System.IntPtr(pUpParamInt.pTags.ToInt32());
+		System.IntPtr pOffset3 = new System.IntPtr(pUpParamInt.pTags.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.tagsCount ; ++i)
 		{
 			// A tag of 23 chars or fewer keeps its terminator inside the slot. A longer one is cut
@@ -300,7 +300,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 			char[] tagCharArray = buff.ToCharArray();
 			Marshal.Copy(tagCharArray, 0, pOffset3, tagCharArray.Length);
-			pOffset3 = new System.IntPtr(pOffset3.ToInt32() + convertTagCharArraySize);
+			pOffset3 = new System.IntPtr(pOffset3.ToInt64() + convertTagCharArraySize);
 		}
 
 		//--- pUpParam.ratingInit
@@ -315,11 +315,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pRatingInit   = System.IntPtr.Zero;
 		}
 
-		System.IntPtr pOffset4 = new System.IntPtr(((System.IntPtr)pUpParamInt.pRatingInit).ToInt32());
+		System.IntPtr pOffset4 = new System.IntPtr(((System.IntPtr)pUpParamInt.pRatingInit).ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.ratingInitCount ; ++i)
 		{
 			Marshal.StructureToPtr(pUpParam.ratingInit[i], pOffset4, false);
-			pOffset4 = new System.IntPtr(pOffset4.ToInt32() + sizeRatingInit);
+			pOffset4 = new System.IntPtr(pOffset4.ToInt64() + sizeRatingInit);
 		}
 
 		//--- pUpParam.meta
@@ -410,11 +410,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		if ( accessPerm.recipientIdCount > 0 ) {		//If a NULL is specified for pRecipientIds and 0 is specified for recipientIdCount, no users specified.
 			accessPerm.pRecipientIds    = Util_UnmanagedManager.AllocHGlobal(sizeof(uint) * (int)accessPerm.recipientIdCount ,true);
 
-			System.IntPtr pOffset = new System.IntPtr(accessPerm.pRecipientIds.ToInt32());
+			System.IntPtr pOffset = new System.IntPtr(accessPerm.pRecipientIds.ToInt64());
 			for (int i = 0 ; i < accessPerm.recipientIdCount ; ++i)
 			{
 				Marshal.StructureToPtr(pUpParam.accessPermission.recipientIds[i], pOffset, false);
-				pOffset = new System.IntPtr(pOffset.ToInt32() + sizeof(uint));
+				pOffset = new System.IntPtr(pOffset.ToInt64() + sizeof(uint));
 			}
 		} else {
 			accessPerm.pRecipientIds = System.IntPtr.Zero;
@@ -429,11 +429,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		if ( updatePerm.recipientIdCount > 0 ) {		//If a NULL is specified for pRecipientIds and 0 is specified for recipientIdCount, no users specified.
 			updatePerm.pRecipientIds    = Util_UnmanagedManager.AllocHGlobal(sizeof(uint) * (int)updatePerm.recipientIdCount ,true);
 			
-			System.IntPtr pOffset = new System.IntPtr(updatePerm.pRecipientIds.ToInt32());
+			System.IntPtr pOffset = new System.IntPtr(updatePerm.pRecipientIds.ToInt64());
 			for (int i = 0 ; i < updatePerm.recipientIdCount ; ++i)
 			{
 				Marshal.StructureToPtr(pUpParam.updatePermission.recipientIds[i], pOffset, false);
-				pOffset = new System.IntPtr(pOffset.ToInt32() + sizeof(uint));
+				pOffset = new System.IntPtr(pOffset.ToInt64() + sizeof(uint));
 			}
 		} else {
 			updatePerm.pRecipientIds = System.IntPtr.Zero;
@@ -455,7 +455,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pTags         = System.IntPtr.Zero;
 		}
 		
-		System.IntPtr pOffset3 = new System.IntPtr(pUpParamInt.pTags.ToInt32());
+		System.IntPtr pOffset3 = new System.IntPtr(pUpParamInt.pTags.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.tagsCount ; ++i)
 		{
 			string buffOrigin = pUpParam.tags[i] + '\0';
@@ -467,7 +467,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 			char[] tagCharArray = buff.ToCharArray();
 			Marshal.Copy(tagCharArray, 0, pOffset3, tagCharArray.Length);
-			pOffset3 = new System.IntPtr(pOffset3.ToInt32() + convertTagCharArraySize);
+			pOffset3 = new System.IntPtr(pOffset3.ToInt64() + convertTagCharArraySize);
 		}
 
 		int sizeRatingInit = Marshal.SizeOf(typeof(WUNP_DATASTORERATINGINIT));
@@ -479,11 +479,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pRatingInit   = System.IntPtr.Zero;
 		}
 
-		System.IntPtr pOffset4 = new System.IntPtr(((System.IntPtr)pUpParamInt.pRatingInit).ToInt32());
+		System.IntPtr pOffset4 = new System.IntPtr(((System.IntPtr)pUpParamInt.pRatingInit).ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.ratingInitCount ; ++i)
 		{
 			Marshal.StructureToPtr(pUpParam.ratingInit[i], pOffset4, false);
-			pOffset4 = new System.IntPtr(pOffset4.ToInt32() + sizeRatingInit);
+			pOffset4 = new System.IntPtr(pOffset4.ToInt64() + sizeRatingInit);
 		}
 
 		pUpParamInt.metaCount     = pUpParam.metaCount;
@@ -507,11 +507,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		sizeParam = Marshal.SizeOf(typeof(T));
 		int count = (int)pUpParam.size / sizeParam;//pDataStorePostObjectParam->size
 		
-		System.IntPtr pOffset2 = new System.IntPtr(pBuf.ToInt32());
+		System.IntPtr pOffset2 = new System.IntPtr(pBuf.ToInt64());
 		for (int i = 0 ; i < count ; ++i)
 		{
 			Marshal.StructureToPtr(array[i], pOffset2, false);
-			pOffset2 = new System.IntPtr(pOffset2.ToInt32() + sizeParam);
+			pOffset2 = new System.IntPtr(pOffset2.ToInt64() + sizeParam);
 		}
 
 		asyncId = PublishAsyncId();
@@ -562,7 +562,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		pUpParamInt.transactional = pUpParam.transactional ? 1 : 0;
 
 		//--- pUpParam.pDataIds
-		pUpParamInt.pDataIds = ConvertUlongArrayIntoCUlongArray(pUpParam.pDataIds, pUpParam.pDataIds.Length);
+		pUpParamInt.pDataIds = ConvertUlongArrayIntoCUlongArray(pUpParam.pDataIds, pUpParam.pDataIds == null ? 0 : pUpParam.pDataIds.Length);
 
 		//--- pUpParam.dataStorePostParams
 		pUpParamInt.countdataStorePostParam = pUpParam.countdataStorePostParam;
@@ -579,7 +579,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 			//--- set into DataStoreDataList
 			Marshal.StructureToPtr(paramInt, pParamBase ,false);
-			pParamBase = new System.IntPtr(pParamBase.ToInt32() + sizeParamInt);
+			pParamBase = new System.IntPtr(pParamBase.ToInt64() + sizeParamInt);
 		}
 
 		//-----------------------------
@@ -595,15 +595,13 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		Util_UnmanagedManager.FreeHGlobal(pParam ,true);
 
 		//-----------------------------
-		if (pUpParamInt.countDataIds > 0)
+		if (pUpParamInt.pDataStorePostParams != System.IntPtr.Zero)
 		{
 			Util_UnmanagedManager.FreeHGlobal(pUpParamInt.pDataIds ,true);
 
 			pParamBase = pUpParamInt.pDataStorePostParams;
 			sizeParamInt = Marshal.SizeOf(typeof(WUNP_DATASTOREPOSTPARAM_INT));
-			// The read-back loop is bounded by countDataIds, not by the length of
-			// dataStorePostParams. The two counts must match for every block to be visited.
-			for (int i = 0; i < pUpParamInt.countDataIds; ++i)
+			for (int i = 0; i < pUpParam.dataStorePostParams.Length; ++i)
 			{
 				//--- 展開し、使用用のメモリを開放
 				WUNP_DATASTOREPOSTPARAM_INT paramInt = (WUNP_DATASTOREPOSTPARAM_INT)Marshal.PtrToStructure(pParamBase, typeof(WUNP_DATASTOREPOSTPARAM_INT));
@@ -644,7 +642,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 				}
 				Util_UnmanagedManager.FreeHGlobal(paramInt.pPersistence  ,true);
 
-				pParamBase = new System.IntPtr(pParamBase.ToInt32() + sizeParamInt);
+				pParamBase = new System.IntPtr(pParamBase.ToInt64() + sizeParamInt);
 			}
 			
 			Util_UnmanagedManager.FreeHGlobal(pUpParamInt.pDataStorePostParams ,true);
@@ -660,11 +658,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		// Each data id is a 64-bit value, 8 bytes apart. For example, 4 ids take 32 bytes.
 		int sizeDataId = 8 * (int)dataIdListCount;
 		System.IntPtr pDataId = Util_UnmanagedManager.AllocHGlobal(sizeDataId ,true);
-		System.IntPtr pOffsetDataId = new System.IntPtr(pDataId.ToInt32());
+		System.IntPtr pOffsetDataId = new System.IntPtr(pDataId.ToInt64());
 		for (int i = 0 ; i < (int)dataIdListCount ; ++i)
 		{
 			Marshal.StructureToPtr(pDataIdList[i], pOffsetDataId, false);
-			pOffsetDataId = new System.IntPtr(pOffsetDataId.ToInt32() + sizeof(ulong));
+			pOffsetDataId = new System.IntPtr(pOffsetDataId.ToInt64() + sizeof(ulong));
 		}
 
 		asyncId = PublishAsyncId();

@@ -4,20 +4,6 @@ using UnityEngine;
 using System.Runtime.InteropServices;
 
 public partial class WiiUNexPlugin : MonoBehaviour {
-  [DllImport ("WiiUNexPlugin", EntryPoint = "DataStore_SearchObjectAsync")]
-  static private extern bool DataStore_SearchObjectAsyncInt( IntPtr pSearchParam, uint asyncId );
-  [DllImport ("WiiUNexPlugin", EntryPoint = "DataStore_DeleteObjectAsync")]
-  static private extern bool DataStore_DeleteObjectAsyncInt( IntPtr pDelParam, uint asyncId );
-  [DllImport ("WiiUNexPlugin", EntryPoint = "DataStore_DeleteObjectAsyncByDataList")]
-  static private extern bool DataStore_DeleteObjectAsyncByDataListInt( IntPtr pDelParam, uint asyncId );
-  [DllImport ("WiiUNexPlugin", EntryPoint = "DataStore_UpdateObjectAsync")]
-  static private extern bool DataStore_UpdateObjectAsyncInt( IntPtr pUpdateParam, IntPtr pUpBuf, uint asyncId );
-  [DllImport ("WiiUNexPlugin", EntryPoint = "DataStore_GetObjectAsync")]
-  static private extern bool DataStore_GetObjectAsyncInt( IntPtr pGetParam, uint getBufSize, uint asyncId );
-  [DllImport ("WiiUNexPlugin", EntryPoint = "DataStore_TouchObjectAsync")]
-  static private extern bool DataStore_TouchObjectAsyncInt( IntPtr pTouchParam, uint asyncId );
-  [DllImport ("WiiUNexPlugin", EntryPoint = "DataStore_GetMetaAsync")]
-  static private extern bool DataStore_GetMetaAsyncInt( IntPtr pGetMetaParam, uint asyncId );
 
   /// <summary>
   /// Copies one native metadata record at pSrc into the managed struct. Every pointer field in the
@@ -42,12 +28,11 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.accessPermission.recipientIdCount = accessPermission.recipientIdCount;
     if( accessPermission.recipientIdCount > 0 ) {
       pDst.accessPermission.recipientIds = new uint[ accessPermission.recipientIdCount ];
-      // Addresses are stepped as 32-bit integers, so every native address must fit in Int32.
       // Recipient ids are packed back to back, 4 bytes apart.
-      IntPtr pTmp = new IntPtr( accessPermission.pRecipientIds.ToInt32() );
+      IntPtr pTmp = new IntPtr( accessPermission.pRecipientIds.ToInt64() );
       for( int i = 0; i < accessPermission.recipientIdCount; i++ ) {
         pDst.accessPermission.recipientIds[ i ] = (uint)Marshal.PtrToStructure( pTmp, typeof( uint ) );
-        pTmp = new IntPtr( pTmp.ToInt32() + sizeof( uint ) );
+        pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
     WUNP_DATASTOREPERMISSION_INT updatePermission = new WUNP_DATASTOREPERMISSION_INT();
@@ -57,10 +42,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.updatePermission.recipientIdCount = updatePermission.recipientIdCount;
     if( updatePermission.recipientIdCount > 0 ) {
       pDst.updatePermission.recipientIds = new uint[ updatePermission.recipientIdCount ];
-      IntPtr pTmp = new IntPtr( updatePermission.pRecipientIds.ToInt32() );
+      IntPtr pTmp = new IntPtr( updatePermission.pRecipientIds.ToInt64() );
       for( int i = 0; i < updatePermission.recipientIdCount; i++ ) {
         pDst.updatePermission.recipientIds[ i ] = (uint)Marshal.PtrToStructure( pTmp, typeof( uint ) );
-        pTmp = new IntPtr( pTmp.ToInt32() + sizeof( uint ) );
+        pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
     pDst.createTime = new WUNP_DATETIME();
@@ -78,7 +63,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.tagsCount = meta.tagsCount;
     if( meta.tagsCount > 0 ) {
       pDst.tags = new string[ meta.tagsCount ];
-      IntPtr pTmp = new IntPtr( meta.pTags.ToInt32() );
+      IntPtr pTmp = new IntPtr( meta.pTags.ToInt64() );
       for( int i = 0; i < meta.tagsCount; i++ ) {
         // Each tag sits in a fixed 48-byte slot of 24 UTF-16 chars. Exactly 24 chars are read,
         // trailing nulls included, so callers may need to trim the string. For example, tag 2
@@ -86,18 +71,18 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pDst.tags[ i ] = Marshal.PtrToStringUni( pTmp, 24 );
         // The 48-byte stride must match the 24-char slot width used when tags are packed for a
         // search.
-        pTmp = new IntPtr( pTmp.ToInt32() + 48 );
+        pTmp = new IntPtr( pTmp.ToInt64() + 48 );
       }
     }
     pDst.ratingCount = meta.ratingCount;
     if( meta.ratingCount > 0 ) {
       pDst.rating = new WUNP_DATASTORERATINGINFO[ meta.ratingCount ];
-      IntPtr pTmp = new IntPtr( meta.pRating.ToInt32() );
+      IntPtr pTmp = new IntPtr( meta.pRating.ToInt64() );
       for( int i = 0; i < meta.ratingCount; i++ ) {
         pDst.rating[ i ] = (WUNP_DATASTORERATINGINFO)Marshal.PtrToStructure( pTmp, typeof( WUNP_DATASTORERATINGINFO ) );
         // The stride is the marshalled size of the rating struct, so the native array must use
         // that same layout.
-        pTmp = new IntPtr( pTmp.ToInt32() + Marshal.SizeOf( typeof( WUNP_DATASTORERATINGINFO ) ) );
+        pTmp = new IntPtr( pTmp.ToInt64() + Marshal.SizeOf( typeof( WUNP_DATASTORERATINGINFO ) ) );
       }
     }
     pDst.metaCount = meta.metaCount;
@@ -126,10 +111,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.accessPermission.recipientIdCount = accessPermission.recipientIdCount;
     if( accessPermission.recipientIdCount > 0 ) {
       pDst.accessPermission.recipientIds = new uint[ accessPermission.recipientIdCount ];
-      IntPtr pTmp = new IntPtr( accessPermission.pRecipientIds.ToInt32() );
+      IntPtr pTmp = new IntPtr( accessPermission.pRecipientIds.ToInt64() );
       for( int i = 0; i < accessPermission.recipientIdCount; i++ ) {
         pDst.accessPermission.recipientIds[ i ] = (uint)Marshal.PtrToStructure( pTmp, typeof( uint ) );
-        pTmp = new IntPtr( pTmp.ToInt32() + sizeof( uint ) );
+        pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
     WUNP_DATASTOREPERMISSION_INT updatePermission = new WUNP_DATASTOREPERMISSION_INT();
@@ -139,10 +124,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.updatePermission.recipientIdCount = updatePermission.recipientIdCount;
     if( updatePermission.recipientIdCount > 0 ) {
       pDst.updatePermission.recipientIds = new uint[ updatePermission.recipientIdCount ];
-      IntPtr pTmp = new IntPtr( updatePermission.pRecipientIds.ToInt32() );
+      IntPtr pTmp = new IntPtr( updatePermission.pRecipientIds.ToInt64() );
       for( int i = 0; i < updatePermission.recipientIdCount; i++ ) {
         pDst.updatePermission.recipientIds[ i ] = (uint)Marshal.PtrToStructure( pTmp, typeof( uint ) );
-        pTmp = new IntPtr( pTmp.ToInt32() + sizeof( uint ) );
+        pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
     pDst.createTime = new WUNP_DATETIME();
@@ -160,19 +145,19 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.tagsCount = meta.tagsCount;
     if( meta.tagsCount > 0 ) {
       pDst.tags = new string[ meta.tagsCount ];
-      IntPtr pTmp = new IntPtr( meta.pTags.ToInt32() );
+      IntPtr pTmp = new IntPtr( meta.pTags.ToInt64() );
       for( int i = 0; i < meta.tagsCount; i++ ) {
         pDst.tags[ i ] = Marshal.PtrToStringUni( pTmp, 24 );
-        pTmp = new IntPtr( pTmp.ToInt32() + 48 );
+        pTmp = new IntPtr( pTmp.ToInt64() + 48 );
       }
     }
     pDst.ratingCount = meta.ratingCount;
     if( meta.ratingCount > 0 ) {
       pDst.rating = new WUNP_DATASTORERATINGINFO[ meta.ratingCount ];
-      IntPtr pTmp = new IntPtr( meta.pRating.ToInt32() );
+      IntPtr pTmp = new IntPtr( meta.pRating.ToInt64() );
       for( int i = 0; i < meta.ratingCount; i++ ) {
         pDst.rating[ i ] = (WUNP_DATASTORERATINGINFO)Marshal.PtrToStructure( pTmp, typeof( WUNP_DATASTORERATINGINFO ) );
-        pTmp = new IntPtr( pTmp.ToInt32() + Marshal.SizeOf( typeof( WUNP_DATASTORERATINGINFO ) ) );
+        pTmp = new IntPtr( pTmp.ToInt64() + Marshal.SizeOf( typeof( WUNP_DATASTORERATINGINFO ) ) );
       }
     }
     pDst.metaCount = meta.metaCount;
@@ -197,7 +182,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     int metaSize = Marshal.SizeOf( typeof( WUNP_DATASTOREMETAINFO_INT ) );
     for( int i = 0; i < result.resultCount; i++ ) {
       // For example, with a 120-byte record, the third record starts at pResult + 240.
-      DataStore_ExchangeMetaInfo( ref pDst.result[ i ], new IntPtr( (int)( result.pResult ) + i * metaSize ) );
+      DataStore_ExchangeMetaInfo( ref pDst.result[ i ], new IntPtr( (long)( result.pResult ) + i * metaSize ) );
     }
   }
   /// <summary>
@@ -216,12 +201,12 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     if( SearchParam.ownerIdCount > 0 ) {
       size = sizeof( uint ) * (int)SearchParam.ownerIdCount;
       SearchParam.pOwnerId = Util_UnmanagedManager.AllocHGlobal( size, true );
-      IntPtr pTmp = new IntPtr( SearchParam.pOwnerId.ToInt32() );
+      IntPtr pTmp = new IntPtr( SearchParam.pOwnerId.ToInt64() );
       for( int i = 0; i < SearchParam.ownerIdCount; i++ ) {
         // ownerId must hold at least ownerIdCount entries, or indexing throws before the native
         // call is made.
         Marshal.StructureToPtr( pSearchParam.ownerId[ i ], pTmp, false );
-        pTmp = new IntPtr( pTmp.ToInt32() + sizeof( uint ) );
+        pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
     SearchParam.ownerType = pSearchParam.ownerType;
@@ -229,10 +214,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     if( SearchParam.destinationIdCount > 0 ) {
       size = sizeof( uint ) * (int)SearchParam.destinationIdCount;
       SearchParam.pDestinationId = Util_UnmanagedManager.AllocHGlobal( size, true );
-      IntPtr pTmp = new IntPtr( SearchParam.pDestinationId.ToInt32() );
+      IntPtr pTmp = new IntPtr( SearchParam.pDestinationId.ToInt64() );
       for( int i = 0; i < SearchParam.destinationIdCount; i++ ) {
         Marshal.StructureToPtr( pSearchParam.destinationId[ i ], pTmp, false );
-        pTmp = new IntPtr( pTmp.ToInt32() + sizeof( uint ) );
+        pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
     SearchParam.dataType = pSearchParam.dataType;
@@ -263,7 +248,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
       // With no tags the pointer is zero and the loop below does not run.
       SearchParam.pTags = IntPtr.Zero;
     }
-    IntPtr pTmp3 = new IntPtr( SearchParam.pTags.ToInt32() );
+    IntPtr pTmp3 = new IntPtr( SearchParam.pTags.ToInt64() );
     for( int i = 0; i < SearchParam.tagsCount; i++ ) {
       // A null is appended and the string is then cut to 24 chars. A tag of 23 chars or fewer
       // therefore ends in a null terminator. A tag of 24 chars or more fills the slot with no
@@ -277,7 +262,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
       // Only the chars of this tag are written. The rest of the slot stays as the allocation left
       // it.
       Marshal.Copy( chTmp, 0, pTmp3, chTmp.Length );
-      pTmp3 = new IntPtr( pTmp3.ToInt32() + tagLength );
+      pTmp3 = new IntPtr( pTmp3.ToInt64() + tagLength );
     }
     SearchParam.minimalRatingFrequency =pSearchParam.minimalRatingFrequency;
     size = Marshal.SizeOf( SearchParam );
@@ -347,7 +332,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
       var func = param.pDataStoreDeleteParams = Util_UnmanagedManager.AllocHGlobal( size * (int)pDelParam.countDataStoreDeleteParams, true );
       for( UInt64 i = 0; i < paramCount; i++ ) {
         Marshal.StructureToPtr( pDelParam.dataStoreDeleteParams[ i ], func, false );
-        func = new IntPtr( func.ToInt32() + size );
+        func = new IntPtr( func.ToInt64() + size );
       }
     }
     return param;
@@ -387,10 +372,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     // elements: 8 bytes are written and the last 2 bytes are left as allocated. The array must
     // hold at least this many elements.
     int length = (int)( pUpdateParam.size / size );
-    IntPtr pSrc = new IntPtr( update.ToInt32() );
+    IntPtr pSrc = new IntPtr( update.ToInt64() );
     for( int i = 0; i < length; i++ ) {
       Marshal.StructureToPtr( array[ i ], pSrc, false );
-      pSrc = new IntPtr( pSrc.ToInt32() + size );
+      pSrc = new IntPtr( pSrc.ToInt64() + size );
     }
     asyncId = PublishAsyncId();
     ret = DataStore_UpdateObjectAsyncInt( pUpdateOption, update, asyncId );

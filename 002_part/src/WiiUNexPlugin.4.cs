@@ -128,7 +128,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
                 // Each parameter struct is written back to back, so the cursor advances by exactly
                 // the marshaled size of one WUNP_DATASTOREGETMETAPARAM_INT; with a size of 16
                 // bytes and 3 entries, they land at offsets 0, 16 and 32.
-                paramsOffset = new IntPtr(paramsOffset.ToInt32() + getMetaParamUnit);
+                paramsOffset = new IntPtr(paramsOffset.ToInt64() + getMetaParamUnit);
             }
         }
 
@@ -231,12 +231,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             tmpAccessPermission.pRecipientIds =
                 Util_UnmanagedManager.AllocHGlobal((int)tmpAccessPermission.recipientIdCount * 4, true);
-            var dst = new IntPtr(tmpAccessPermission.pRecipientIds.ToInt32());
+            var dst = new IntPtr(tmpAccessPermission.pRecipientIds.ToInt64());
             for (int i = 0; i < tmpAccessPermission.recipientIdCount; i++)
             {
                 Marshal.StructureToPtr(pChangeMetaParam.accessPermission.recipientIds[i], dst, false);
                 // The cursor advances 4 bytes per id, matching the allocation size above.
-                dst = new IntPtr(dst.ToInt32() + 4);
+                dst = new IntPtr(dst.ToInt64() + 4);
             }
         }
         else
@@ -260,11 +260,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             tmpUpdatePermission.pRecipientIds =
                 Util_UnmanagedManager.AllocHGlobal((int)tmpUpdatePermission.recipientIdCount * 4, true);
-            var dst = new IntPtr(tmpUpdatePermission.pRecipientIds.ToInt32());
+            var dst = new IntPtr(tmpUpdatePermission.pRecipientIds.ToInt64());
             for (int i = 0; i < tmpUpdatePermission.recipientIdCount; i++)
             {
                 Marshal.StructureToPtr(pChangeMetaParam.updatePermission.recipientIds[i], dst, false);
-                dst = new IntPtr(dst.ToInt32() + 4);
+                dst = new IntPtr(dst.ToInt64() + 4);
             }
         }
         else
@@ -292,7 +292,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (dataStoreTagSize > 0) changeMetaParamCInt.pTags = Util_UnmanagedManager.AllocHGlobal(dataStoreTagSize, true);
         else changeMetaParamCInt.pTags = IntPtr.Zero;
         
-        var dst_t = new IntPtr(changeMetaParamCInt.pTags.ToInt32());
+        var dst_t = new IntPtr(changeMetaParamCInt.pTags.ToInt64());
         for (int i = 0; i < changeMetaParamCInt.tagsCount; i++) {
             // 終端文字(\0)を追加する
             var tagWord = pChangeMetaParam.tags[i] + Convert.ToChar(0);
@@ -308,7 +308,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             
             // Slots are a fixed 48 bytes apart no matter how long the tag is, so tag i starts at
             // pTags + 48 × i.
-            dst_t = new IntPtr(dst_t.ToInt32() + dataStoreTagUnit);
+            dst_t = new IntPtr(dst_t.ToInt64() + dataStoreTagUnit);
         }
 
         changeMetaParamCInt.metaCount = pChangeMetaParam.metaCount;
@@ -356,12 +356,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             TmpAccessPermission.pRecipientIds =
                 Util_UnmanagedManager.AllocHGlobal((int)TmpAccessPermission.recipientIdCount * 4, true);
-            var dst = new IntPtr(TmpAccessPermission.pRecipientIds.ToInt32());
+            var dst = new IntPtr(TmpAccessPermission.pRecipientIds.ToInt64());
             for (int i = 0; i < TmpAccessPermission.recipientIdCount; i++)
             {
                 Marshal.StructureToPtr(pChangeMetaParam.compareParam.accessPermission.recipientIds[i], dst,
                     false);
-                dst = new IntPtr(dst.ToInt32() + 4);
+                dst = new IntPtr(dst.ToInt64() + 4);
             }
         }
         else
@@ -384,12 +384,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             tmpUpdatePermission2.pRecipientIds =
                 Util_UnmanagedManager.AllocHGlobal((int)tmpUpdatePermission2.recipientIdCount * 4, true);
-            var dst = new IntPtr(tmpUpdatePermission2.pRecipientIds.ToInt32());
+            var dst = new IntPtr(tmpUpdatePermission2.pRecipientIds.ToInt64());
             for (int i = 0; i < tmpUpdatePermission2.recipientIdCount; i++)
             {
                 Marshal.StructureToPtr(pChangeMetaParam.compareParam.updatePermission.recipientIds[i], dst,
                     false);
-                dst = new IntPtr(dst.ToInt32() + 4);
+                dst = new IntPtr(dst.ToInt64() + 4);
             }
         }
         else
@@ -415,7 +415,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (nToTagSrcSize > 0) tmpCompareParam.pTags = Util_UnmanagedManager.AllocHGlobal(nToTagSrcSize, true);
         else tmpCompareParam.pTags = IntPtr.Zero;
         
-        var dst2 = new IntPtr(tmpCompareParam.pTags.ToInt32());
+        var dst2 = new IntPtr(tmpCompareParam.pTags.ToInt64());
         for (int i = 0; i < tagsCount; i++) {
             // 終端文字(\0)を追加する
             var tagWord = pChangeMetaParam.compareParam.tags[i] + Convert.ToChar(0);
@@ -426,7 +426,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             char[] charchange = tagWord.ToCharArray();
             Marshal.Copy(charchange, 0, dst2, charchange.Length);
             
-            dst2 = new IntPtr(dst2.ToInt32() + dataStoreTagUnit);
+            dst2 = new IntPtr(dst2.ToInt64() + dataStoreTagUnit);
         }
 
         tmpCompareParam.metaCount = pChangeMetaParam.compareParam.metaCount;

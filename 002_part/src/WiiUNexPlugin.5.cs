@@ -43,12 +43,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (accessPermission.recipientIdCount > 0)
         {
             accessPermission.pRecipientIds = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(((int)(accessPermission.recipientIdCount))*4,true);
-            currentPtr = new System.IntPtr(accessPermission.pRecipientIds.ToInt32());
+            currentPtr = new System.IntPtr(accessPermission.pRecipientIds.ToInt64());
             // The cursor moves 4 bytes per id to match the packed layout allocated above.
             for (i = 0; i < accessPermission.recipientIdCount; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pChangeMetaParam.accessPermission.recipientIds[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + 4);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + 4);
             }
         }
         else
@@ -70,11 +70,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (updatePermission.recipientIdCount > 0)
         {
             updatePermission.pRecipientIds = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(((int)((updatePermission.recipientIdCount) * 4)),true);
-            currentPtr = new System.IntPtr(updatePermission.pRecipientIds.ToInt32());
+            currentPtr = new System.IntPtr(updatePermission.pRecipientIds.ToInt64());
             for (i = 0; i < updatePermission.recipientIdCount; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pChangeMetaParam.updatePermission.recipientIds[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + 4);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + 4);
             }
         }
         else
@@ -103,7 +103,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             changeMetaParam.pTags = System.IntPtr.Zero;
         }
-        currentPtr = new System.IntPtr(changeMetaParam.pTags.ToInt32());
+        currentPtr = new System.IntPtr(changeMetaParam.pTags.ToInt64());
         string TempTag;
         for (i = 0; i < changeMetaParam.tagsCount; i++)
         {
@@ -118,7 +118,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             System.Runtime.InteropServices.Marshal.Copy(TempArray, 0, currentPtr, TempArray.Length);
             // The cursor always moves a full slot, whatever the tag's length, so every tag stays
             // at a fixed offset.
-            currentPtr = new System.IntPtr(currentPtr.ToInt32() + TAG_NAME_SIZE_MAX);
+            currentPtr = new System.IntPtr(currentPtr.ToInt64() + TAG_NAME_SIZE_MAX);
         }
 
         changeMetaParam.metaCount = pChangeMetaParam.metaCount;
@@ -162,11 +162,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (compAccessPermission.recipientIdCount > 0)
         {
             compAccessPermission.pRecipientIds = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(((int)((compAccessPermission.recipientIdCount) * 4)),true);
-            currentPtr = new System.IntPtr(compAccessPermission.pRecipientIds.ToInt32());
+            currentPtr = new System.IntPtr(compAccessPermission.pRecipientIds.ToInt64());
             for (i = 0; i < compAccessPermission.recipientIdCount; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pChangeMetaParam.compareParam.accessPermission.recipientIds[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + 4);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + 4);
             }
         }
         else
@@ -183,11 +183,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (compUpdatePermission.recipientIdCount > 0)
         {
             compUpdatePermission.pRecipientIds = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(((int)((compUpdatePermission.recipientIdCount) * 4)),true);
-            currentPtr = new System.IntPtr(compUpdatePermission.pRecipientIds.ToInt32());
+            currentPtr = new System.IntPtr(compUpdatePermission.pRecipientIds.ToInt64());
             for (i = 0; i < compUpdatePermission.recipientIdCount; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pChangeMetaParam.compareParam.updatePermission.recipientIds[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + 4);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + 4);
             }
         }
         else
@@ -214,7 +214,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             CompareParam.pTags = System.IntPtr.Zero;
         }
-        currentPtr = new System.IntPtr(CompareParam.pTags.ToInt32());
+        currentPtr = new System.IntPtr(CompareParam.pTags.ToInt64());
         for (i = 0; i < CompareParam.tagsCount; i++)
         {
             TempTag = pChangeMetaParam.compareParam.tags[i] + '\0';
@@ -224,7 +224,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             }
             TempArray = TempTag.ToCharArray();
             System.Runtime.InteropServices.Marshal.Copy(TempArray, 0, currentPtr, TempArray.Length);
-            currentPtr = new System.IntPtr(currentPtr.ToInt32() + TAG_NAME_SIZE_MAX);
+            currentPtr = new System.IntPtr(currentPtr.ToInt64() + TAG_NAME_SIZE_MAX);
         }
 
         CompareParam.metaCount = pChangeMetaParam.compareParam.metaCount;
@@ -288,7 +288,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             for (i = 0; i < pDataList.countDataStoreChangeMetaParams; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(CovertIntoWUNP_DATASTORECHANGEMETAPARAM_INT(pDataList.pDataStoreChangeMetaParams[i]), currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + Wunp_datastorechangemetaparam_Int_Size);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + Wunp_datastorechangemetaparam_Int_Size);
 
             }
         }
@@ -328,7 +328,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             {
                 changeMetaParam = (WUNP_DATASTORECHANGEMETAPARAM_INT)System.Runtime.InteropServices.Marshal.PtrToStructure(currentPtr, typeof(WUNP_DATASTORECHANGEMETAPARAM_INT));
                 WiiUNexPlugin.FreeWUNP_DATASTORECHANGEMETAPARAM_INT(changeMetaParam);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + Wunp_datastorechangemetaparam_Int_Size);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + Wunp_datastorechangemetaparam_Int_Size);
             }
             WiiUNexPlugin.Util_UnmanagedManager.FreeHGlobal(pDataList_INT.pDataStoreChangeMetaParams,true);
         }
@@ -392,7 +392,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             for (i = 0; i < pDataList.countDataStoreRatingTargets; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pDataList.pDataStoreRatingTargets[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + WUNP_DATASTORERATINGTARGET_Int_size);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + WUNP_DATASTORERATINGTARGET_Int_size);
             }
 
             WUNP_DATASTORERATOBJECTPARAM_Size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(WUNP_DATASTORERATOBJECTPARAM));
@@ -410,7 +410,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             for (i = 0; i < pDataList.countDataStoreRatingTargets; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pDataList.pDataStoreRatingTargets[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + WUNP_DATASTORERATINGTARGET_Int_size);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + WUNP_DATASTORERATINGTARGET_Int_size);
             }
 
             WUNP_DATASTORERATOBJECTPARAM_Size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(WUNP_DATASTORERATOBJECTPARAM));
@@ -420,7 +420,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             for (i = 0; i < pDataList.countDataStoreRateObjectParams; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pDataList.pDataStoreRateObjectParams[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + WUNP_DATASTORERATOBJECTPARAM_Size);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + WUNP_DATASTORERATOBJECTPARAM_Size);
             }
         }
 
@@ -627,11 +627,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (accessPermission.recipientIdCount > 0)
         {
             accessPermission.pRecipientIds = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(((int)(accessPermission.recipientIdCount))*4,true);
-            currentPtr = new System.IntPtr(accessPermission.pRecipientIds.ToInt32());
+            currentPtr = new System.IntPtr(accessPermission.pRecipientIds.ToInt64());
             for (i = 0; i < accessPermission.recipientIdCount; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pUpParam.accessPermission.recipientIds[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + 4);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + 4);
             }
         }
         else
@@ -649,11 +649,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (updatePermission.recipientIdCount > 0)
         {
             updatePermission.pRecipientIds = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(((int)((updatePermission.recipientIdCount) * 4)),true);
-            currentPtr = new System.IntPtr(updatePermission.pRecipientIds.ToInt32());
+            currentPtr = new System.IntPtr(updatePermission.pRecipientIds.ToInt64());
             for (i = 0; i < updatePermission.recipientIdCount; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pUpParam.updatePermission.recipientIds[i], currentPtr, false);
-                currentPtr = new System.IntPtr(currentPtr.ToInt32() + 4);
+                currentPtr = new System.IntPtr(currentPtr.ToInt64() + 4);
             }
         }
         else
@@ -680,7 +680,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             upParam.pTags = System.IntPtr.Zero;
         }
-        currentPtr = new System.IntPtr(upParam.pTags.ToInt32());
+        currentPtr = new System.IntPtr(upParam.pTags.ToInt64());
         string TempTag;
         // Each tag is cut to 24 chars and written at a fixed 48-byte stride.
         for (i = 0; i < upParam.tagsCount; i++)
@@ -694,7 +694,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
             
             System.Runtime.InteropServices.Marshal.Copy(TempArray, 0, currentPtr, TempArray.Length);
-            currentPtr = new System.IntPtr(currentPtr.ToInt32() + TAG_NAME_SIZE_MAX);
+            currentPtr = new System.IntPtr(currentPtr.ToInt64() + TAG_NAME_SIZE_MAX);
         }
 
         // Despite its name, this holds the marshalled size of one rating init entry, which serves
@@ -710,11 +710,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             upParam.pRatingInit = System.IntPtr.Zero;
         }
-        currentPtr = new System.IntPtr(upParam.pRatingInit.ToInt32());
+        currentPtr = new System.IntPtr(upParam.pRatingInit.ToInt64());
         for (i = 0; i < upParam.ratingInitCount; i++)
         {
             System.Runtime.InteropServices.Marshal.StructureToPtr(pUpParam.ratingInit[i], currentPtr, false);
-            currentPtr = new System.IntPtr(currentPtr.ToInt32() + DataStoreRatingInit_TAG_NAME_SIZE_MAX);
+            currentPtr = new System.IntPtr(currentPtr.ToInt64() + DataStoreRatingInit_TAG_NAME_SIZE_MAX);
         }
 
 

@@ -16,15 +16,13 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (count > 0)
         {
             IntPtr ret = Util_UnmanagedManager.AllocHGlobal(count, true);
-            // Addresses are stepped through ToInt32, so this pointer arithmetic assumes they fit
-            // in 32 bits.
-            IntPtr p = new IntPtr(ret.ToInt32());
+            IntPtr p = new IntPtr(ret.ToInt64());
             for (int i = 0; i < count; i++)
             {
                 Marshal.StructureToPtr(src[i], p, false);
                 // Each element gets a 1-byte slot, so the buffer holds count bytes. For example, 3
                 // flags fill bytes 0, 1 and 2.
-                p = new IntPtr(p.ToInt32() + 1);
+                p = new IntPtr(p.ToInt64() + 1);
             }
             return ret;
         }
@@ -37,11 +35,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (count > 0)
         {
             IntPtr ret = Util_UnmanagedManager.AllocHGlobal(4*count, true);
-            IntPtr p = new IntPtr(ret.ToInt32());
+            IntPtr p = new IntPtr(ret.ToInt64());
             for (int i = 0; i < count; i++)
             {
                 Marshal.StructureToPtr(src[i], p, false);
-                p = new IntPtr(p.ToInt32() + 4);
+                p = new IntPtr(p.ToInt64() + 4);
             }
             return ret;
         }
@@ -53,11 +51,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (count > 0)
         {
             IntPtr ret = Util_UnmanagedManager.AllocHGlobal(4 * count, true);
-            IntPtr p = new IntPtr(ret.ToInt32());
+            IntPtr p = new IntPtr(ret.ToInt64());
             for (int i = 0; i < count; i++)
             {
                 Marshal.StructureToPtr(src[i], p, false);
-                p = new IntPtr(p.ToInt32() + 4);
+                p = new IntPtr(p.ToInt64() + 4);
             }
             return ret;
         }
@@ -69,11 +67,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (count > 0)
         {
             IntPtr ret = Util_UnmanagedManager.AllocHGlobal(2 * count, true);
-            IntPtr p = new IntPtr(ret.ToInt32());
+            IntPtr p = new IntPtr(ret.ToInt64());
             for (int i = 0; i < count; i++)
             {
                 Marshal.StructureToPtr(src[i], p, false);
-                p = new IntPtr(p.ToInt32() + 2);
+                p = new IntPtr(p.ToInt64() + 2);
             }
             return ret;
         }
@@ -85,11 +83,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (count > 0)
         {
             IntPtr ret = Util_UnmanagedManager.AllocHGlobal(8 * count, true);
-            IntPtr p = new IntPtr(ret.ToInt32());
+            IntPtr p = new IntPtr(ret.ToInt64());
             for (int i = 0; i < count; i++)
             {
                 Marshal.StructureToPtr(src[i], p, false);
-                p = new IntPtr(p.ToInt32() + 8);
+                p = new IntPtr(p.ToInt64() + 8);
             }
             return ret;
         }
@@ -224,7 +222,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         int sizeOfRankingRankData_int = Marshal.SizeOf(typeof(WUNP_RANKINGRANKDATA_INT));
         int sizeofDateTime = Marshal.SizeOf(typeof(WUNP_DATETIME));
         rankingResult_int.pRankData = Util_UnmanagedManager.AllocHGlobal(sizeOfRankingRankData_int * count, true);
-        IntPtr ptr = new IntPtr(((IntPtr)rankingResult_int.pRankData).ToInt32());
+        IntPtr ptr = new IntPtr(((IntPtr)rankingResult_int.pRankData).ToInt64());
         for (int i = 0; i < count; i++)
         {
             // Every rank entry gets its own zeroed 255-byte common-data buffer for the native side
@@ -238,7 +236,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             Marshal.StructureToPtr(rankingRankData_int, ptr, false);
             // Entries are packed back to back. Entry i starts at pRankData + i *
             // sizeOfRankingRankData_int.
-            ptr = new IntPtr(ptr.ToInt32() + sizeOfRankingRankData_int);
+            ptr = new IntPtr(ptr.ToInt64() + sizeOfRankingRankData_int);
         }
         rankingResult_int.pSinceTime = Util_UnmanagedManager.AllocHGlobal(sizeofDateTime, true);
         Marshal.StructureToPtr(dateTime, rankingResult_int.pSinceTime, false);
@@ -451,7 +449,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             for (int i = 0; i < rankings.countRankingOrderParams; i++)
             {
                 Marshal.StructureToPtr(pRankings.pRankingOrderParams[i], pRankingOrderParamInt, false);
-                pRankingOrderParamInt = new IntPtr(((IntPtr)pRankingOrderParamInt).ToInt32() + sizeOfRankingOrder);
+                pRankingOrderParamInt = new IntPtr(((IntPtr)pRankingOrderParamInt).ToInt64() + sizeOfRankingOrder);
             }
         }
 
@@ -560,7 +558,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
                     for (int i = 0; i < pTransportData.count; i++)
                     {
                         Marshal.StructureToPtr(transportData_int[i], ptr, false);
-                        ptr = new System.IntPtr(ptr.ToInt32() + Marshal.SizeOf(typeof(WUPP_TRANSPORT_UPDATEDATA_INT)));
+                        ptr = new System.IntPtr(ptr.ToInt64() + Marshal.SizeOf(typeof(WUPP_TRANSPORT_UPDATEDATA_INT)));
                     }
                 }
             }

@@ -229,7 +229,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             int iSize = Marshal.SizeOf(typeof(T));
             IntPtr ptr = Util_UnmanagedManager.AllocHGlobal(iSize, isUnicode: false);
-            IntPtr ptr1 = new IntPtr(ptr.ToInt32());
+            IntPtr ptr1 = new IntPtr(ptr.ToInt64());
             Marshal.StructureToPtr(data[i], ptr1, fDeleteOld: false);
             res = res & Clone_PushElementValueInt(ptr, elementId[i], cid[i], sid[i], cloneType[i]);
             Util_UnmanagedManager.FreeHGlobal(ptr, isUnicode: false);
@@ -354,10 +354,6 @@ public partial class WiiUNexPlugin : MonoBehaviour
     private static void Free(WUPP_CREATE_SESSION_SETTING_INT result)
     {
         Util_UnmanagedManager.FreeHGlobal(result.pUserPassword, isUnicode: true);
-        if (result.userPasswordLength > 0)
-        {
-            Util_UnmanagedManager.FreeHGlobal(result.pUserPassword, isUnicode: true);
-        }
         Util_UnmanagedManager.FreeHGlobal(result.pDescription, isUnicode: true);
 
         if (result.pAttribute != System.IntPtr.Zero)
@@ -604,10 +600,10 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
             // Each pointer advances by the size of a uint, which is 4 bytes. Entry 3, for example,
             // is read at offset 12.
-            tmp = new IntPtr(tmp.ToInt32() + Marshal.SizeOf(typeof(uint)));
-            tmp1 = new IntPtr(tmp1.ToInt32() + Marshal.SizeOf(typeof(uint)));
-            tmp2 = new IntPtr(tmp2.ToInt32() + Marshal.SizeOf(typeof(uint)));
-            tmp3 = new IntPtr(tmp3.ToInt32() + Marshal.SizeOf(typeof(uint)));
+            tmp = new IntPtr(tmp.ToInt64() + Marshal.SizeOf(typeof(uint)));
+            tmp1 = new IntPtr(tmp1.ToInt64() + Marshal.SizeOf(typeof(uint)));
+            tmp2 = new IntPtr(tmp2.ToInt64() + Marshal.SizeOf(typeof(uint)));
+            tmp3 = new IntPtr(tmp3.ToInt64() + Marshal.SizeOf(typeof(uint)));
         }
         // Everything is released only after the copy: the struct buffer and the four arrays built
         // for the call.

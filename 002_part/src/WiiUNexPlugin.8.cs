@@ -305,6 +305,7 @@ public partial class WiiUNexPlugin : MonoBehaviour{
     /* NGSログオン情報 */
     public struct WUNP_NGSINFO{
         public uint gameServerId;                  /*!< ゲームサーバID */
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
         public char[] pAccessKey;                  /*!< NEX開発サイトから取得したアクセスキー */
         public uint timeOut;                      /*!< ログインタイムアウト */
     }

@@ -90,7 +90,7 @@ namespace Logic.Buffs
         }
 
         /// <summary>
-        /// Fixed order: SetValue buffs replace the base, and the last one wins. Then all IncValue
+        /// Fixed order: SetValue buffs replace the base, and the last one wins. Then all Additive
         /// buffs add, then Multiplicative buffs multiply. Base 10, Set 4, Inc 2, Mul 1.5 gives
         /// (4+2)*1.5 = 9. With no buffs, the base is returned.
         /// </summary>
@@ -108,7 +108,7 @@ namespace Logic.Buffs
 
             foreach (BuffFloat buff in buffs)
             {
-                if (buff.BuffType == BuffTypes.IncValue)
+                if (buff.BuffType == BuffTypes.Additive)
                 {
                     finalValue += buff.Value;
                 }

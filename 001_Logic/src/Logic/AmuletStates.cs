@@ -1,0 +1,8 @@
+namespace Logic
+{
+	public enum AmuletStates
+	{
+		Charging,
+		Using
+	}
+}

@@ -1,0 +1,8 @@
+namespace Logic.Amulets
+{
+	public enum AmuletTypes
+	{
+		Instant,
+		Timed
+	}
+}

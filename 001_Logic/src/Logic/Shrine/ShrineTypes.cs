@@ -1,0 +1,9 @@
+namespace Logic.Shrine
+{
+	public enum ShrineTypes
+	{
+		Free,
+		Health,
+		Mana
+	}
+}

@@ -1,0 +1,9 @@
+namespace Lorrevia.Game
+{
+    public interface IGamer
+    {
+        string Gamertag { get; }
+
+        string UniqueId { get; }
+    }
+}

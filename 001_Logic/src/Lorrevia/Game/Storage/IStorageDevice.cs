@@ -1,0 +1,7 @@
+namespace Lorrevia.Game.Storage
+{
+    public interface IStorageDevice
+    {
+        ISignedInGamer Gamer { get; }
+    }
+}

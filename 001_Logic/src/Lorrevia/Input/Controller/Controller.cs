@@ -1,0 +1,9 @@
+namespace Lorrevia.Input.Controller
+{
+    public enum Controller
+    {
+        GAMEPAD,
+        KEYBOARD,
+        MOUSE
+    }
+}

@@ -1,0 +1,93 @@
+// Stand-in for the engine's console module: the Wii U GamePad, the input device the host and the tests press.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum GamePadButton
+	{
+		A, B, X, Y, L, R, ZL, ZR, Plus, Minus, Up, Down, Left, Right, StickL, StickR
+	}
+
+	public static class WiiUGamePad
+	{
+		private static readonly HashSet<GamePadButton> s_Held = new HashSet<GamePadButton>();
+		private static readonly HashSet<GamePadButton> s_Tapped = new HashSet<GamePadButton>();
+		private static HashSet<GamePadButton> s_Current = new HashSet<GamePadButton>();
+		private static HashSet<GamePadButton> s_Previous = new HashSet<GamePadButton>();
+
+		public static bool Connected { get; set; } = true;
+		public static Vector2 LeftStick { get; private set; }
+		public static Vector2 RightStick { get; private set; }
+
+		public static bool GetButton(GamePadButton button)
+		{
+			return s_Current.Contains(button);
+		}
+
+		// Pressed this frame.
+		public static bool GetButtonDown(GamePadButton button)
+		{
+			return s_Current.Contains(button) && !s_Previous.Contains(button);
+		}
+
+		public static bool GetButtonUp(GamePadButton button)
+		{
+			return !s_Current.Contains(button) && s_Previous.Contains(button);
+		}
+
+		// Down from the next frame until Release.
+		public static void Press(GamePadButton button)
+		{
+			s_Held.Add(button);
+		}
+
+		public static void Release(GamePadButton button)
+		{
+			s_Held.Remove(button);
+		}
+
+		// Down for one frame, then up.
+		public static void Tap(GamePadButton button)
+		{
+			s_Tapped.Add(button);
+		}
+
+		public static void SetLeftStick(Vector2 value)
+		{
+			LeftStick = value;
+		}
+
+		public static void SetRightStick(Vector2 value)
+		{
+			RightStick = value;
+		}
+
+		// The stand-in has no motor.
+		public static void Vibrate(float seconds)
+		{
+		}
+
+		public static void ResetAll()
+		{
+			s_Held.Clear();
+			s_Tapped.Clear();
+			s_Current.Clear();
+			s_Previous.Clear();
+			LeftStick = Vector2.zero;
+			RightStick = Vector2.zero;
+			Connected = true;
+		}
+
+		// Called once at the start of each frame: the edges of the frame are computed here.
+		internal static void BeginFrame()
+		{
+			HashSet<GamePadButton> next = s_Previous;
+			s_Previous = s_Current;
+			next.Clear();
+			next.UnionWith(s_Held);
+			next.UnionWith(s_Tapped);
+			s_Tapped.Clear();
+			s_Current = next;
+		}
+	}
+}

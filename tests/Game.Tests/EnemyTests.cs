@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using Logic.RoomModifier;
+using Lorrevia.Game.WiiU;
+using UnityEngine;
+using Xunit;
+
+// The enemies' jobs, with the enemy prefabs from Resources and the player that the stage creates.
+public class EnemyTests : IDisposable
+{
+	private static readonly Vector3 Spot = new Vector3(0f, 500f, 0f);
+
+	private StageScript stage;
+	private PlayerLogicScript logic;
+
+	public EnemyTests()
+	{
+		EngineLoop.Reset();
+		WiiUPlatformInterface.Init();
+		WiiUGamepadManager.Init();
+		UnlockManager.InitInstance(PlayerIndex.One);
+		GameStats.InitInstance(PlayerIndex.One);
+
+		stage = new GameObject("Stage").AddComponent<StageScript>();
+		logic = stage.PlayerLogic;
+
+		// A floor of its own, away from the dungeon.
+		GameObject floor = new GameObject("Floor");
+		floor.layer = GameGlobals.LayerLevel;
+		floor.transform.position = Spot - new Vector3(0f, 0.5f, 0f);
+		floor.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 60f);
+		logic.transform.position = Spot;
+		EngineLoop.Frames(2);
+	}
+
+	public void Dispose()
+	{
+		UnlockManager.ClearInstance();
+		GameStats.ClearInstance();
+		EngineLoop.Reset();
+	}
+
+	private EnemyBehaviour Place(string id, Vector3 offset)
+	{
+		GameObject prefab = Resources.Load<GameObject>(EnemyDefinitionManager.GetEnemy(id).ResourcePath);
+		return (UnityEngine.Object.Instantiate(prefab, Spot + offset, Quaternion.identity) as GameObject).GetComponent<EnemyBehaviour>();
+	}
+
+	private float DistanceToPlayer(EnemyBehaviour enemy)
+	{
+		Vector3 d = enemy.transform.position - logic.transform.position;
+		return new Vector2(d.x, d.z).magnitude;
+	}
+
+	private static void Hurt(EnemyBehaviour enemy, float damage, EnemyStateEffects effect = EnemyStateEffects.None)
+	{
+		enemy.gameObject.SendMessageUpwards("Hurt", new DamageStruct(Teams.Player, damage, Vector3.forward, enemy.transform.position, 0f, null, effect));
+	}
+
+	// A wave in the first standard room of the level, with its first enemy spawned.
+	private WaveScript StartWave(params RoomModifier[] modifiers)
+	{
+		RoomScript room = stage.Rooms.Find(r => r.room.Definition.RoomType == RoomTypes.Small || r.room.Definition.RoomType == RoomTypes.Medium || r.room.Definition.RoomType == RoomTypes.Big);
+		room.StartFight();
+		WaveScript wave = (WaveScript)room.Fight;
+		foreach (RoomModifier modifier in modifiers)
+			modifier.Start(wave);
+		for (int i = 0; i < 120 && wave.EnemiesAlive.Count == 0; i++)
+			EngineLoop.Frame();
+		Assert.NotEmpty(wave.EnemiesAlive);
+		return wave;
+	}
+
+	[Fact]
+	public void EnemyMovesTowardThePlayerAndAttacksWhenItsConditionsHold()
+	{
+		EnemyBehaviour imp = Place("Imp", new Vector3(0f, 1.5f, 15f));
+		EnemyAttackData attack = imp.Attacks[0];
+		attack.Conditions.Add(new EnemyAttackCondition { conditionType = EnemyAttackCondition.EnemyConditions.Health, comparisonType = EnemyAttackCondition.ComparisonTypes.Less, value = 20f });
+		int attacks = 0;
+		attack.Attack.OnAttack += () => attacks++;
+
+		EngineLoop.Frames(240);
+
+		// It came within its attack distance but held its fire at full health.
+		Assert.True(DistanceToPlayer(imp) < 9f);
+		Assert.Equal(0, attacks);
+
+		Hurt(imp, 15f);
+		EngineLoop.Frames(60);
+
+		Assert.True(attacks > 0);
+	}
+
+	[Fact]
+	public void EnemyAttackHurtsThePlayer()
+	{
+		List<DamageStruct> hits = new List<DamageStruct>();
+		logic.OnHurt += hits.Add;
+		float health = logic.Health.Value;
+		Place("Kobold", new Vector3(0f, 0f, 4f));
+
+		EngineLoop.Frames(300);
+
+		Assert.NotEmpty(hits);
+		Assert.Equal(Teams.Enemy, hits[0].Team);
+		Assert.True(logic.Health.Value < health);
+	}
+
+	[Fact]
+	public void ChampionHasItsBoosts()
+	{
+		EnemyBehaviour strong = Place("Kobold", new Vector3(-3f, 0f, 10f));
+		EnemyBehaviour fast = Place("Kobold", new Vector3(3f, 0f, 10f));
+		strong.SetChampion(EnemyChampionTypes.Strong);
+		fast.SetChampion(EnemyChampionTypes.Fast);
+		EngineLoop.Frames(1);
+
+		Assert.True(strong.IsChampion);
+		Assert.Equal(EnemyChampionTypes.Strong, strong.ChampionType);
+		Assert.Equal(40 * 2, strong.MaxHealth);
+		Assert.Equal(strong.MaxHealth, strong.Health);
+		Assert.Equal(3f, strong.DamageMultiplier, 3);
+		Assert.Equal(1.15f, strong.transform.localScale.y, 3);
+		Assert.Equal(1.75f, fast.SpeedMultiplier.Value, 3);
+		Assert.Equal(1f, strong.SpeedMultiplier.Value, 3);
+	}
+
+	[Fact]
+	public void PoisonSlowdownAndFreezeActAndEnd()
+	{
+		EnemyBehaviour slime = Place("Slime", new Vector3(0f, 0f, 12f));
+		EngineLoop.Frames(1);
+		float health = slime.Health;
+
+		slime.ApplyState(EnemyStateEffects.Poison);
+		Hurt(slime, 0f, EnemyStateEffects.Slowdown);
+		slime.ApplyState(EnemyStateEffects.Freeze, null, 1f);
+		Assert.Equal(0f, slime.SpeedMultiplier.Value);
+
+		EngineLoop.Frames(63);
+		Assert.Equal(0.5f, slime.SpeedMultiplier.Value, 3);
+		Assert.Equal(health - 7f, slime.Health, 3);
+
+		EngineLoop.Frames(260);
+		Assert.Equal(1f, slime.SpeedMultiplier.Value, 3);
+
+		// Six seconds of 7 a second, then no more.
+		EngineLoop.Frames(120);
+		Assert.Equal(health - 42f, slime.Health, 3);
+	}
+
+	[Fact]
+	public void KilledEnemyDropsCountsInStatsAndScoringAndRaisesOnDie()
+	{
+		WaveScript wave = StartWave();
+		EnemyBehaviour enemy = wave.EnemiesAlive[0].GetComponent<EnemyBehaviour>();
+		EngineLoop.Frames(1);
+		int deaths = GameStats.GetEnemyDeaths(enemy.Id);
+		int killed = logic.Scoring.CurrentEnemiesKilled;
+		int score = logic.Scoring.CurrentEnemyScore;
+		bool? suicide = null;
+		enemy.OnDie += (e, s) => suicide = s;
+
+		Hurt(enemy, 10000f);
+		EngineLoop.Frames(1);
+
+		Assert.False(suicide);
+		Assert.Equal(EnemyBehaviour.EnemyState.Dead, enemy.State);
+		Assert.Equal(deaths + 1, GameStats.GetEnemyDeaths(enemy.Id));
+		Assert.Equal(killed + 1, logic.Scoring.CurrentEnemiesKilled);
+		Assert.True(logic.Scoring.CurrentEnemyScore > score);
+		// The kill leaves its experience: its threat, doubled for a champion.
+		int experience = enemy.Threat * (enemy.IsChampion ? 2 : 1);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<PickupScript>(), p => p.PickupType == PickupTypes.Experience && p.Amount == experience);
+		Assert.DoesNotContain(enemy.gameObject, wave.EnemiesAlive);
+
+		// A suicide counts nothing.
+		EnemyBehaviour other = Place("Kobold", new Vector3(0f, 0f, 10f));
+		EngineLoop.Frames(1);
+		other.Suicide();
+		Assert.Equal(killed + 1, logic.Scoring.CurrentEnemiesKilled);
+	}
+
+	[Fact]
+	public void EnemyThatDividesOrExplodesOnDeathDoesSo()
+	{
+		WaveScript wave = StartWave(new Necromancy(), new Fireworks());
+		EnemyBehaviour enemy = wave.EnemiesAlive[0].GetComponent<EnemyBehaviour>();
+		enemy.transform.position = Spot + new Vector3(0f, 0f, 1.5f);
+		EngineLoop.Frames(1);
+		List<DamageStruct> hits = new List<DamageStruct>();
+		logic.OnHurt += hits.Add;
+
+		Hurt(enemy, 10000f);
+		EngineLoop.Frames(1);
+
+		EnemyBehaviour copy = wave.EnemiesAlive.ConvertAll(o => o.GetComponent<EnemyBehaviour>()).Find(e => e.IsSpawn && e.ParentId == enemy.Id);
+		Assert.NotNull(copy);
+		Assert.Equal(enemy.Id, copy.Id);
+		Assert.Contains(hits, h => h.Team == Teams.None && h.Damage > 0f);
+	}
+}
