@@ -144,13 +144,15 @@ public static class Program
 			}
 		}
 		text.AppendLine();
+		// The selected button's labels are marked with '>'.
+		GameObject selected = UICamera.selectedObject;
 		foreach (UIRoot root in UIRoot.list.ToArray())
 		{
 			foreach (UILabel label in root.GetComponentsInChildren<UILabel>())
 			{
 				if (label.enabled && label.finalAlpha > 0.01f && !string.IsNullOrEmpty(label.text))
 				{
-					text.Append("  | ").AppendLine(label.text.Replace("\n", " / "));
+					text.Append(selected != null && label.transform.IsChildOf(selected.transform) ? "  > " : "  | ").AppendLine(label.text.Replace("\n", " / "));
 				}
 			}
 		}

@@ -41,15 +41,14 @@ public static class Scenes
 	{
 		// GameInit keeps itself across loads, so the script that leaves the scene sits on its own object.
 		Root("GameInit").AddComponent<GameInit>();
-		Component script = Add(Root("GameInitScript"), "GameInitScript");
-		script.GetType().GetField("NextScene").SetValue(script, "MainMenu");
+		Root("GameInitScript").AddComponent<GameInitScript>().NextScene = "MainMenu";
 	}
 
 	private static void BuildMainMenu()
 	{
 		GameObject root = UIRoot();
 		root.AddComponent<PanelManager>();
-		Add(root, "MenuScreenScript");
+		root.AddComponent<MenuScreenScript>();
 	}
 
 	private static void BuildStage()
@@ -61,7 +60,6 @@ public static class Scenes
 		Child(sky, "Clouds");
 		Child(sky, "SkyboxMesh");
 		stage.AddComponent<StageScript>();
-
 		Root("GameObjectPool").AddComponent<GameObjectPool>();
 
 		UIRoot().AddComponent<PanelManager>().StartPanel = HudPanel;
@@ -69,7 +67,7 @@ public static class Scenes
 
 	private static void BuildLoadNextLevel()
 	{
-		Add(Root("LoadNextLevel"), "LoadNextLevelScript");
+		Root("LoadNextLevel").AddComponent<LoadNextLevelScript>();
 	}
 
 	private static void BuildCredits()
@@ -77,7 +75,7 @@ public static class Scenes
 		GameObject root = UIRoot();
 		GameObject fade = Child(root, "MenuFade");
 		fade.AddComponent<UIWidget>();
-		fade.AddComponent<MenuFade>().BlendCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		fade.AddComponent<MenuFade>().BlendCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 
 		GameObject panel = Child(root, "Credits");
 		panel.AddComponent<UIPanel>();
@@ -94,7 +92,7 @@ public static class Scenes
 		GameObject root = Root("UI Root");
 		root.AddComponent<UIRoot>();
 		root.AddComponent<Camera>();
-		root.AddComponent<MilkUICamera>();
+		root.AddComponent<UICamera>();
 		return root;
 	}
 
@@ -111,11 +109,5 @@ public static class Scenes
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
 		return go;
-	}
-
-	// Some scene scripts are internal to the game's assembly: added by their class name.
-	private static Component Add(GameObject go, string type)
-	{
-		return go.AddComponent(typeof(GameInit).Assembly.GetType(type, true));
 	}
 }

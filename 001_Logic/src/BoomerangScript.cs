@@ -8,85 +8,85 @@ using UnityEngine;
 [AddComponentMenu("RogueFPS/Projectiles/Boomerang Projectile")]
 public class BoomerangScript : ProjectileScript
 {
-    public float Range = 10f;
+	public float Range = 10f;
 
-    private Vector3 returnPoint;
-    private Vector3 outDirection;
-    private float travelled;
-    private bool returning;
-    private List<GameObject> hurtTargets = new List<GameObject>();
+	private Vector3 returnPoint;
+	private Vector3 outDirection;
+	private float travelled;
+	private bool returning;
+	private List<GameObject> hurtTargets = new List<GameObject>();
 
-    public void Init(GameObject attacker, Teams attackerTeam, Vector3 origin, Quaternion returnDirection, Vector3 returnPoint, IDamageSource damageSource, float damageMultiplier, EnemyStateEffects stateEffect)
-    {
-        Init(attacker, attackerTeam, origin, damageSource, damageMultiplier, stateEffect);
+	public void Init(GameObject attacker, Teams attackerTeam, Vector3 origin, Quaternion returnDirection, Vector3 returnPoint, IDamageSource damageSource, float damageMultiplier, EnemyStateEffects stateEffect)
+	{
+		Init(attacker, attackerTeam, origin, damageSource, damageMultiplier, stateEffect);
 
-        // The return direction only mirrors the launch spread; the way back aims at returnPoint.
-        this.returnPoint = returnPoint;
-        outDirection = transform.forward;
-        travelled = 0;
-        returning = false;
-        hurtTargets.Clear();
-    }
+		// The return direction only mirrors the launch spread; the way back aims at returnPoint.
+		this.returnPoint = returnPoint;
+		outDirection = transform.forward;
+		travelled = 0;
+		returning = false;
+		hurtTargets.Clear();
+	}
 
-    public override void FixedUpdate()
-    {
-        if (!exploded)
-        {
-            float step = Speed * Time.fixedDeltaTime;
+	public override void FixedUpdate()
+	{
+		if (!exploded)
+		{
+			float step = Speed * Time.fixedDeltaTime;
 
-            if (!returning)
-            {
-                transform.position += outDirection * step;
-                travelled += step;
-                if (travelled >= Range)
-                {
-                    Turn();
-                }
-            }
-            else
-            {
-                Vector3 toReturn = returnPoint - transform.position;
-                if (toReturn.magnitude <= step)
-                {
-                    Explode(returnPoint);
-                }
-                else
-                {
-                    transform.position += toReturn.normalized * step;
-                }
-            }
-        }
+			if (!returning)
+			{
+				transform.position += outDirection * step;
+				travelled += step;
+				if (travelled >= Range)
+				{
+					Turn();
+				}
+			}
+			else
+			{
+				Vector3 toReturn = returnPoint - transform.position;
+				if (toReturn.magnitude <= step)
+				{
+					Explode(returnPoint);
+				}
+				else
+				{
+					transform.position += toReturn.normalized * step;
+				}
+			}
+		}
 
-        base.FixedUpdate();
-    }
+		base.FixedUpdate();
+	}
 
-    private void Turn()
-    {
-        returning = true;
-        travelled = 0;
-        hurtTargets.Clear();
-    }
+	private void Turn()
+	{
+		returning = true;
+		travelled = 0;
+		hurtTargets.Clear();
+	}
 
-    protected override bool TriggerEnter(Collider obj, Vector3 position)
-    {
-        if (obj.gameObject.layer == GameGlobals.LayerLevel)
-        {
-            if (returning)
-            {
-                Explode(position);
-            }
-            else
-            {
-                Turn();
-            }
-            return true;
-        }
+	protected override bool TriggerEnter(Collider obj, Vector3 position)
+	{
+		if (obj.gameObject.layer == GameGlobals.LayerLevel)
+		{
+			if (returning)
+			{
+				Explode(position);
+			}
+			else
+			{
+				Turn();
+			}
+			return true;
+		}
 
-        if (!CanHurt(obj) || hurtTargets.Contains(obj.gameObject))
-            return false;
+		if (!CanHurt(obj) || hurtTargets.Contains(obj.gameObject))
+			return false;
 
-        hurtTargets.Add(obj.gameObject);
-        Hurt(obj, position);
-        return true;
-    }
+		hurtTargets.Add(obj.gameObject);
+		Hurt(obj, position);
+		return true;
+	}
 }

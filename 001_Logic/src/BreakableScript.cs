@@ -60,6 +60,5 @@ public class BreakableScript : MonoBehaviour
 		broken = true;
 		health = 0;
 		if (OnBreak != null) OnBreak();
-		StageScript.Instance.BrokeThing();
 	}
 }

@@ -68,15 +68,14 @@ public class EnemyBehaviour : MonoBehaviour
 
 	private EnemyState state = EnemyState.Alive;
 	private bool started;
-	private float health;
-	private float minHealth;
+	private float damageTaken;
+	private float minHealth = float.MaxValue;
 	private float healthBoost = 1f;
 
 	private bool isChampion;
 	private EnemyChampionTypes championType;
 	private bool isSpawn;
 	private string parentId;
-	private bool outlined;
 
 	private BuffedFloat speedMultiplier;
 
@@ -104,16 +103,17 @@ public class EnemyBehaviour : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Until Start it reads as MaxHealth, so callers see a full enemy while it is set up.
+	/// MaxHealth less the damage taken, so the boosts that Start applies keep the damage taken
+	/// before it.
 	/// </summary>
 	public float Health
 	{
-		get { return started ? health : MaxHealth; }
+		get { return Mathf.Max(0, MaxHealth - damageTaken); }
 		set
 		{
-			health = Mathf.Clamp(value, 0, MaxHealth);
-			minHealth = Mathf.Min(minHealth, health);
-			if (OnHealthChange != null) OnHealthChange(health);
+			damageTaken = MaxHealth - Mathf.Clamp(value, 0, MaxHealth);
+			minHealth = Mathf.Min(minHealth, Health);
+			if (OnHealthChange != null) OnHealthChange(Health);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class EnemyBehaviour : MonoBehaviour
 	/// </summary>
 	public float MinHealth
 	{
-		get { return started ? minHealth : MaxHealth; }
+		get { return Mathf.Min(minHealth, Health); }
 	}
 
 	public bool IsChampion
@@ -209,7 +209,6 @@ public class EnemyBehaviour : MonoBehaviour
 		transform.localScale *= Scale;
 
 		started = true;
-		health = minHealth = MaxHealth;
 		if (isChampion)
 			ApplyChampion();
 
@@ -366,7 +365,8 @@ public class EnemyBehaviour : MonoBehaviour
 
 	private void TakeDamage(DamageStruct damage, bool periodic)
 	{
-		health = Mathf.Max(0, health - damage.Damage);
+		damageTaken = Mathf.Min(MaxHealth, damageTaken + damage.Damage);
+		float health = Health;
 		minHealth = Mathf.Min(minHealth, health);
 
 		// Hits on enemies come from the player's attacks (or have no source), so the source is an
@@ -464,13 +464,13 @@ public class EnemyBehaviour : MonoBehaviour
 	/// </summary>
 	public void SetChampion(EnemyChampionTypes type)
 	{
-		float ratio = started ? health / MaxHealth : 1f;
+		float ratio = Health / MaxHealth;
 		isChampion = true;
 		championType = type;
 		if (started)
 		{
 			ApplyChampion();
-			health = minHealth = ratio * MaxHealth;
+			damageTaken = (1f - ratio) * MaxHealth;
 		}
 	}
 
@@ -495,11 +495,11 @@ public class EnemyBehaviour : MonoBehaviour
 	/// </summary>
 	public void SetOutline(bool outline)
 	{
-		outlined = outline && (GameConfig.Instance == null || GameConfig.GameConfigSection.HighlightEnemies);
+		bool show = outline && (GameConfig.Instance == null || GameConfig.GameConfigSection.HighlightEnemies);
 		foreach (var r in renderers)
 		{
 			if (r != null)
-				r.material.SetFloat("_Outline", outlined ? 1f : 0f);
+				r.material.SetFloat("_Outline", show ? 1f : 0f);
 		}
 	}
 

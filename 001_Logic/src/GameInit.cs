@@ -113,6 +113,7 @@ public class GameInit : MonoBehaviour
 			GlobalConfig.LoadConfig();
 			GameControllerManager.Init();
 			this.DelayedInit();
+			this.InitLocalization();
 			initialized = true;
 			// Subscribed inside the one-time block, so the handler is attached only once.
 			PlatformInterface.Instance.SignedOut += OnSignedOut;

@@ -35,6 +35,7 @@ public class RoomScript : MonoBehaviour
 	private FastRandom random;
 	private EnemyDefinition boss;
 	private MinimapScript minimap;
+	private ShrineScript shrine;
 	private bool isVisible;
 	private bool culled;
 	private bool itemUsed;
@@ -56,7 +57,7 @@ public class RoomScript : MonoBehaviour
 	/// <summary>
 	/// Key taken, chest or reward opened, lore read or shrine used; saved with the room.
 	/// </summary>
-	internal bool ItemUsed { get { return itemUsed; } }
+	internal bool ItemUsed { get { return itemUsed || (shrine != null && shrine.Used); } }
 
 	public Vector3 MinPosition { get { return Vector3.Min(Corner(false), Corner(true)); } }
 	public Vector3 MaxPosition { get { return Vector3.Max(Corner(false), Corner(true)); } }
@@ -112,7 +113,7 @@ public class RoomScript : MonoBehaviour
 			roomState = savedState.Value == RoomStates.Fighting ? RoomStates.Locked : savedState.Value;
 		itemUsed = savedItemUsed;
 
-		ShrineScript shrine = GetComponentInChildren<ShrineScript>();
+		shrine = GetComponentInChildren<ShrineScript>();
 		if (shrine != null)
 		{
 			shrine.SetRandom(random);

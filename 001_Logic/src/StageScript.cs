@@ -80,7 +80,6 @@ public class StageScript : MonoBehaviour
 	private StageState state = StageState.Playing;
 	private StageState stateBeforePause;
 	private bool disabled;
-	private bool duplicate;
 	private bool loadingNextLevel;
 	private int currentLevel;
 	private GameDifficulty difficulty;
@@ -165,7 +164,6 @@ public class StageScript : MonoBehaviour
 			if (instance.loadingNextLevel)
 			{
 				// The kept stage goes on with the run; this copy from the reloaded scene goes away.
-				duplicate = true;
 				gameObject.name = "Stage (unused)";
 				Destroy(gameObject);
 				instance.BuildLevel(null);
@@ -580,7 +578,7 @@ public class StageScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Raised by anything breakable that the player breaks.
+	/// Called by anything breakable when it breaks.
 	/// </summary>
 	public void BrokeThing()
 	{

@@ -1149,7 +1149,7 @@ public class WUNA_Pia
                             // and a succeeding error code. If any one fails, the caller gets
                             // false.
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                                QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                                WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1176,7 +1176,7 @@ public class WUNA_Pia
                         if ( m_CreateSessionStructList[i].asyncId == res.asyncId )
                         {
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1200,7 +1200,7 @@ public class WUNA_Pia
                         if ( m_BrowseSessionStructList[i].asyncId == res.asyncId )
                         {
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1227,7 +1227,7 @@ public class WUNA_Pia
                         if ( m_JoinSessionStructList[i].asyncId == res.asyncId )
                         {
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1250,7 +1250,7 @@ public class WUNA_Pia
                         if ( m_LeaveSessionStructList[i].asyncId == res.asyncId )
                         {
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1276,7 +1276,7 @@ public class WUNA_Pia
                         if ( m_OpenSessionStructList[i].asyncId == res.asyncId )
                         {
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1300,7 +1300,7 @@ public class WUNA_Pia
                         {
 
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1332,7 +1332,7 @@ public class WUNA_Pia
                             this.m_ReturnCode = res.returnCode;
                             this.m_ErrCode = (int)res.errCode;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                                QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                                WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1363,7 +1363,7 @@ public class WUNA_Pia
                         if ( m_PiaSessionCleanArgList[i].asyncId == res.asyncId )
                         {
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1386,7 +1386,7 @@ public class WUNA_Pia
                         if ( m_ReliableStructList[i].asyncId == res.asyncId )
                         {
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1408,7 +1408,7 @@ public class WUNA_Pia
                         if ( m_UnreliableStructList[i].asyncId == res.asyncId )
                         {
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1440,7 +1440,7 @@ public class WUNA_Pia
                             // on this result.
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1470,7 +1470,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1500,7 +1500,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1530,7 +1530,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1560,7 +1560,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1590,7 +1590,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1620,7 +1620,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1649,7 +1649,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1682,7 +1682,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1717,7 +1717,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1746,7 +1746,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1779,7 +1779,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1815,7 +1815,7 @@ public class WUNA_Pia
                             // Delete and DeleteAll judge success on the error code alone. The
                             // network error code and return code are still passed to the callback
                             // but do not affect ret.
-                            if ( QSUCCEEDED( this.m_ErrCode ) )
+                            if ( WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1844,7 +1844,7 @@ public class WUNA_Pia
                             this.m_ReturnCode = res.returnCode;
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
-                            if ( QSUCCEEDED( this.m_ErrCode ) )
+                            if ( WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                             }
@@ -1874,7 +1874,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                                 // The lock id and state are read only on success, and only through
@@ -1915,7 +1915,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                                 if ( res.pParam1.ToInt64() != 0 )
@@ -1952,7 +1952,7 @@ public class WUNA_Pia
                             this.m_ErrCode = (int)res.errCode;
                             ret = false;
                             if ( this.m_NetErrCode == (uint)WiiUNexPlugin.NNET_ERROR_CODE.NN_NET_ERROR_NONE &&
-                            QSUCCEEDED( this.m_ReturnCode ) && QSUCCEEDED( this.m_ErrCode ) )
+                            WUNC_Core.QSUCCEEDED( this.m_ReturnCode ) && WUNC_Core.QSUCCEEDED( this.m_ErrCode ) )
                             {
                                 ret = true;
                                 if ( res.pParam1.ToInt64() != 0 )

@@ -2732,7 +2732,7 @@ public class WUNC_Core
     /// <summary>
     /// wrapper for QSUCCEEDED macro
     /// </summary>
-    protected bool QSUCCEEDED(int returncode)
+    protected static bool QSUCCEEDED(int returncode)
     {
         // A result is a failure when bit 31 is set. Any negative int therefore fails, and any
         // non-negative int passes.

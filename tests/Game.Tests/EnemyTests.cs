@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Logic.RoomModifier;
+using Lorrevia.Game;
 using Lorrevia.Game.WiiU;
+using Lorrevia.GameUtils.Mode;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +20,8 @@ public class EnemyTests : IDisposable
 		EngineLoop.Reset();
 		WiiUPlatformInterface.Init();
 		WiiUGamepadManager.Init();
+		PlatformInterface.Instance.InitStatManager();
+		GameManager.SetMainPlayer(PlayerIndex.One);
 		UnlockManager.InitInstance(PlayerIndex.One);
 		GameStats.InitInstance(PlayerIndex.One);
 
@@ -37,12 +41,13 @@ public class EnemyTests : IDisposable
 	{
 		UnlockManager.ClearInstance();
 		GameStats.ClearInstance();
+		GameManager.ClearMainPlayer();
 		EngineLoop.Reset();
 	}
 
 	private EnemyBehaviour Place(string id, Vector3 offset)
 	{
-		GameObject prefab = Resources.Load<GameObject>(EnemyDefinitionManager.GetEnemy(id).ResourcePath);
+		GameObject prefab = Resources.Load<GameObject>(Resources.Load<EnemyDefinition>("EnemyDefinitions/" + id).ResourcePath);
 		return (UnityEngine.Object.Instantiate(prefab, Spot + offset, Quaternion.identity) as GameObject).GetComponent<EnemyBehaviour>();
 	}
 

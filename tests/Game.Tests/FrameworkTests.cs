@@ -161,8 +161,8 @@ public class FrameworkTests : IDisposable
 	[Fact]
 	public void HighScoresPageThroughTheRankingBoard()
 	{
-		CharacterClass apprentice = CharacterClassManager.GetClass(0);
-		string boardName = LeaderboardHelper.LeaderboardName(apprentice, GameDifficulty.Normal);
+		CharacterClass novice = CharacterClassManager.GetClass(1);
+		string boardName = LeaderboardHelper.LeaderboardName(novice, GameDifficulty.Endless);
 
 		// Twenty rivals from 1000 to 20000 points, written straight into the ranking service.
 		WUNA_Ranking ranking = new GameObject("Rivals").AddComponent<WUNA_Ranking>();
@@ -181,7 +181,7 @@ public class FrameworkTests : IDisposable
 		}
 
 		// The player's finished run: 10500 points, written with its details.
-		GameManager.SetSetup(new ArcadeGameSetup(PlayerIndex.One) { CharacterClass = apprentice, Difficulty = GameDifficulty.Normal });
+		GameManager.SetSetup(new ArcadeGameSetup(PlayerIndex.One) { CharacterClass = novice, Difficulty = GameDifficulty.Endless });
 		GameManager.StartGame();
 		GameManager.PrepareNextRound();
 		ArcadeGameData game;
@@ -190,10 +190,6 @@ public class FrameworkTests : IDisposable
 		game.Scoring.IncKilledEnemies();
 		int place = -2;
 		LeaderboardHelper.WriteScore(game, 7, false, 1234, 56);
-		for (int i = 0; i < 30; i++)
-		{
-			EngineLoop.Frame();
-		}
 		PlatformInterface.Instance.LeaderboardManager.BestPlace(PlayerIndex.One, ScoreLocations.World, ScorePeriod.AllTime, boardName, null, (p, total, o) => place = p);
 		RunUntil(() => place != -2);
 		Assert.Equal(10, place);
@@ -201,7 +197,9 @@ public class FrameworkTests : IDisposable
 		Leaderboard board = new Leaderboard();
 		int updates = 0;
 		board.OnDataUpdated += b => updates++;
+		// The default board's answer comes after the newer request and is dropped.
 		board.UpdateLeaderboard(8);
+		board.LoadClassLeaderboard(novice, GameDifficulty.Endless);
 		RunUntil(() => updates == 1);
 		Assert.False(board.IsLeaderboardError);
 		Assert.Equal(0, board.BaseIndex);
@@ -227,7 +225,7 @@ public class FrameworkTests : IDisposable
 		Assert.Equal(7, board.BaseIndex);
 		Assert.Equal(10, me.GlobalRank);
 		Assert.Equal(10500, me.Score);
-		Assert.Equal(new[] { 1, 7, 1, 0, 0, 0, 0, 0, 1234, 56 }, me.ExtraData);
+		Assert.Equal(new[] { 1, 7, 1, 1, 0, 0, 0, 0, 1234, 56 }, me.ExtraData);
 	}
 
 	[Fact]

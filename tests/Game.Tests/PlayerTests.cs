@@ -1,8 +1,8 @@
 using System;
+using System.IO;
 using System.Xml.Linq;
 using Logic;
 using Logic.Amulets;
-using Logic.Perks;
 using Lorrevia.Game;
 using Lorrevia.Game.WiiU;
 using Lorrevia.GameUtils.Mode;
@@ -16,6 +16,8 @@ public class PlayerTests : IDisposable
 {
 	private static readonly Vector3 Spot = new Vector3(0f, 500f, 0f);
 
+	private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "player-tests-" + Guid.NewGuid().ToString("N"));
+
 	private StageScript stage;
 	private PlayerLogicScript logic;
 	private PlayerMoveScript move;
@@ -24,6 +26,7 @@ public class PlayerTests : IDisposable
 	{
 		// The console's platform and pad, and the player signed in as the start screen does it.
 		EngineLoop.Reset();
+		EngineLoop.PersistentDataPath = saveFolder;
 		WiiUPlatformInterface.Init();
 		WiiUGamepadManager.Init();
 		PlatformInterface.Instance.InitStatManager();
@@ -35,7 +38,7 @@ public class PlayerTests : IDisposable
 		logic = stage.PlayerLogic;
 		move = stage.PlayerMove;
 
-		// A floor of its own, away from the dungeon, facing +z.
+		// A floor of its own, away from the dungeon; the player faces +z.
 		GameObject floor = new GameObject("Floor");
 		floor.layer = GameGlobals.LayerLevel;
 		floor.transform.position = Spot - new Vector3(0f, 0.5f, 0f);
@@ -51,6 +54,8 @@ public class PlayerTests : IDisposable
 		GameStats.ClearInstance();
 		GameManager.Clear();
 		EngineLoop.Reset();
+		if (Directory.Exists(saveFolder))
+			Directory.Delete(saveFolder, true);
 	}
 
 	// A frame, then the pads and input groups as the platform reads them each frame.
@@ -163,6 +168,14 @@ public class PlayerTests : IDisposable
 		Grab(Place("Pickups/Key", 3f));
 		Assert.True(logic.HasKey);
 		Assert.IsType<KeyPickupScript>(picked);
+
+		Grab(Place("Pickups/Lore", 3f));
+		Assert.Equal(10 + GameGlobals.LoreExperience(0), logic.Experience.Value);
+
+		PlayerPerks.PlayerPerk found = null;
+		logic.PlayerPerks.OnSinglePerkUpgraded += p => found = p;
+		Grab(Place("Pickups/Perk", 3f));
+		Assert.Equal(1, found.Level);
 	}
 
 	[Fact]

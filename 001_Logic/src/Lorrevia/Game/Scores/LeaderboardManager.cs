@@ -24,8 +24,8 @@ namespace Lorrevia.Game.Scores
         public abstract void BestPlace(PlayerIndex playerIndex, ScoreLocations filter, ScorePeriod period, string leaderboardName, object parameters, Action<int, int, object> callback);
 
         /// <summary>
-        /// Records a finished run's score and details on the board; the board keeps each player's
-        /// best. The callback, if any, gets the result.
+        /// Records a finished run's score and details on the board. The callback, if any, gets the
+        /// result.
         /// </summary>
         public abstract void WriteScore(PlayerIndex playerIndex, string leaderboardName, int score, IList<int> extraData, Action<LeaderboardRequestResult> callback = null);
     }

@@ -8,11 +8,10 @@ namespace Lorrevia.Game.WiiU
 {
     /// <summary>
     /// Boards kept by the network library's ranking service (WUNA_Ranking). A board name maps to
-    /// a ranking category; each player has one entry per board under a unique id made from the
-    /// gamer and the board, and the entry's common data holds the gamertag and the run details.
-    /// Every request fetches the board's first 255 entries (the most one ranking request gives)
-    /// and pages and finds the player among them. Without friends, every filter shows the whole
-    /// board.
+    /// a ranking category; each run is an entry under a unique id whose high half is the gamer's
+    /// id, and the entry's common data holds the gamertag and the run's details. Every request
+    /// fetches the board's first 255 entries (the most one ranking request gives) and pages and
+    /// finds the player among them. Without friends, every filter shows the whole board.
     /// </summary>
     internal class WiiULeaderboardManager : LeaderboardManager
     {
@@ -20,6 +19,7 @@ namespace Lorrevia.Game.WiiU
         private const int MaxNameLength = 16;
 
         private WUNA_Ranking ranking;
+        private uint runCount;
 
         public override bool SupportsScoreDetails
         {
@@ -63,57 +63,45 @@ namespace Lorrevia.Game.WiiU
                     callback(-1, 0, parameters);
                     return;
                 }
-                int index = FindPlayer(entries, playerIndex, leaderboardName);
+                int index = FindPlayer(entries, playerIndex);
                 callback(index < 0 ? -1 : entries[index].GlobalRank, entries.Count, parameters);
             });
         }
 
         /// <summary>
-        /// Only a better score than the player's entry is written: first its details, then the
-        /// score.
+        /// Each run gets an entry of its own: its details go in first, then its score.
         /// </summary>
         public override void WriteScore(PlayerIndex playerIndex, string leaderboardName, int score, IList<int> extraData, Action<LeaderboardRequestResult> callback = null)
         {
-            Fetch(leaderboardName, (result, entries) =>
-            {
-                if (result != LeaderboardRequestResult.Ok)
-                {
-                    Done(callback, result);
-                    return;
-                }
-                int index = FindPlayer(entries, playerIndex, leaderboardName);
-                if (index >= 0 && (SortMode == SortModes.Descending ? score <= entries[index].Score : score >= entries[index].Score))
-                {
-                    Done(callback, LeaderboardRequestResult.Ok);
-                    return;
-                }
+            ulong uniqueId = ((ulong)PlayerId(playerIndex) << 32) | unchecked((uint)(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond) + runCount++);
 
-                ulong uniqueId = UniqueId(playerIndex, leaderboardName);
-                WUNA_Ranking.UPLOADCOMMON_ARG common = new WUNA_Ranking.UPLOADCOMMON_ARG();
-                common.uniqueId = uniqueId;
-                common.param.data = EncodeCommonData(Player.GetPlayerName(playerIndex), extraData);
-                common.param.size = (byte)common.param.data.Length;
-                common.callback = (commonOk, commonNetError, commonReturnCode) =>
+            WUNA_Ranking.UPLOADCOMMON_ARG common = new WUNA_Ranking.UPLOADCOMMON_ARG();
+            common.uniqueId = uniqueId;
+            common.param.data = EncodeCommonData(Player.GetPlayerName(playerIndex), extraData);
+            common.param.size = (byte)common.param.data.Length;
+            common.callback = (ok, netError, returnCode) =>
+            {
+                if (!ok)
                 {
-                    if (!commonOk)
-                    {
-                        Done(callback, Failure(commonNetError));
-                        return;
-                    }
-                    WUNA_Ranking.UPLOADRANK_ARG upload = new WUNA_Ranking.UPLOADRANK_ARG();
-                    upload.uniqueId = uniqueId;
-                    upload.param.category = Category(leaderboardName);
-                    upload.param.score = (uint)Math.Max(0, score);
-                    upload.param.orderBy = (byte)(SortMode == SortModes.Descending ? WUNA_Ranking.ORDER_BY.BY_DESC : WUNA_Ranking.ORDER_BY.BY_ASC);
-                    upload.param.updateMode = (byte)WUNA_Ranking.UPDATE_MODE.MODE_NORMAL;
-                    upload.callback = (uploadOk, uploadNetError, uploadReturnCode) =>
-                    {
-                        Done(callback, uploadOk ? LeaderboardRequestResult.Ok : Failure(uploadNetError));
-                    };
-                    Ranking.UploadAsync(upload);
-                };
-                Ranking.UploadCommonAsync(common);
-            });
+                    Debug.LogWarning("The details of a score on " + leaderboardName + " were not written");
+                }
+            };
+            Ranking.UploadCommonAsync(common);
+
+            WUNA_Ranking.UPLOADRANK_ARG upload = new WUNA_Ranking.UPLOADRANK_ARG();
+            upload.uniqueId = uniqueId;
+            upload.param.category = Category(leaderboardName);
+            upload.param.score = (uint)Math.Max(0, score);
+            upload.param.orderBy = (byte)(SortMode == SortModes.Descending ? WUNA_Ranking.ORDER_BY.BY_DESC : WUNA_Ranking.ORDER_BY.BY_ASC);
+            upload.param.updateMode = (byte)WUNA_Ranking.UPDATE_MODE.MODE_NORMAL;
+            upload.callback = (ok, netError, returnCode) =>
+            {
+                if (callback != null)
+                {
+                    callback(ok ? LeaderboardRequestResult.Ok : Failure(netError));
+                }
+            };
+            Ranking.UploadAsync(upload);
         }
 
         private void Fetch(string leaderboardName, Action<LeaderboardRequestResult, List<Entry>> callback)
@@ -146,18 +134,13 @@ namespace Lorrevia.Game.WiiU
             Ranking.GetRankAsync(arg);
         }
 
-        private static int FindPlayer(List<Entry> entries, PlayerIndex playerIndex, string leaderboardName)
+        /// <summary>
+        /// The player's best entry: the first whose unique id carries the player's id.
+        /// </summary>
+        private static int FindPlayer(List<Entry> entries, PlayerIndex playerIndex)
         {
-            ulong uniqueId = UniqueId(playerIndex, leaderboardName);
-            return entries.FindIndex(e => e.NexUniqueId == uniqueId);
-        }
-
-        private static void Done(Action<LeaderboardRequestResult> callback, LeaderboardRequestResult result)
-        {
-            if (callback != null)
-            {
-                callback(result);
-            }
+            uint playerId = PlayerId(playerIndex);
+            return entries.FindIndex(e => (uint)(e.NexUniqueId >> 32) == playerId);
         }
 
         private static LeaderboardRequestResult Failure(uint netError)
@@ -175,14 +158,9 @@ namespace Lorrevia.Game.WiiU
             return hash;
         }
 
-        private static ulong UniqueId(PlayerIndex playerIndex, string leaderboardName)
+        private static uint PlayerId(PlayerIndex playerIndex)
         {
-            ulong hash = 14695981039346656037;
-            foreach (char c in Player.GetPlayerName(playerIndex) + "/" + leaderboardName)
-            {
-                hash = unchecked((hash ^ c) * 1099511628211);
-            }
-            return hash | 1;
+            return Category(Player.GetPlayerName(playerIndex)) | 1;
         }
 
         /// <summary>
@@ -294,7 +272,7 @@ namespace Lorrevia.Game.WiiU
             {
                 manager.Fetch(name, (result, entries) =>
                 {
-                    int index = FindPlayer(entries, playerIndex, name);
+                    int index = FindPlayer(entries, playerIndex);
                     int start = Math.Max(0, index - above);
                     int end = index >= 0 ? index + below + 1 : above + below + 1;
                     Answer(result, entries, start, end, parameters, callback);

@@ -1,0 +1,408 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Logic.CharacterClasses;
+using Logic.Mode;
+using Logic.RoomModifier;
+using Logic.Shrine;
+using Lorrevia.Game;
+using Lorrevia.Game.Scores;
+using Lorrevia.Game.WiiU;
+using Lorrevia.GameUtils.Mode;
+using Lorrevia.Utils;
+using UnityEngine;
+using Xunit;
+
+// The stage's jobs: the level built from the dungeon, its rooms' fights, shrines, chests, the key,
+// the portal and the boss, the end of the run, and save & quit with resume. A run starts as the
+// menus start it: the arcade setup, then the "Stage" scene.
+public class StageTests : IDisposable
+{
+	private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "stage-tests-" + Guid.NewGuid().ToString("N"));
+	private readonly CharacterClass apprentice = CharacterClassManager.GetClass(0);
+	private StageScript stage;
+
+	public StageTests()
+	{
+		EngineLoop.Reset();
+		EngineLoop.PersistentDataPath = saveFolder;
+		WiiUPlatformInterface.Init();
+		WiiUGamepadManager.Init();
+		PlatformInterface.Instance.InitStatManager();
+		GameManager.SetMainPlayer(PlayerIndex.One);
+		GameStats.InitInstance(PlayerIndex.One);
+		UnlockManager.InitInstance(PlayerIndex.One);
+		// This seed's first level has a treasure room and a shrine room.
+		GameMath.Random = new FastRandom(25);
+
+		EngineLoop.RegisterScene("MainMenu", () => { });
+		EngineLoop.RegisterScene("Credits", () => { });
+		EngineLoop.RegisterScene("Stage", () => new GameObject("Stage").AddComponent<StageScript>());
+
+		GameManager.SetSetup(new ArcadeGameSetup(PlayerIndex.One) { CharacterClass = apprentice, Difficulty = GameDifficulty.Normal });
+		GameManager.StartGame();
+		GameManager.PrepareNextRound();
+		EngineLoop.LoadScene("Stage");
+		stage = StageScript.Instance;
+		EngineLoop.Frames(2);
+	}
+
+	public void Dispose()
+	{
+		UnlockManager.ClearInstance();
+		GameStats.ClearInstance();
+		GameManager.Clear();
+		EngineLoop.Reset();
+		if (Directory.Exists(saveFolder))
+			Directory.Delete(saveFolder, true);
+	}
+
+	private RoomScript Room(RoomTypes type)
+	{
+		return stage.Rooms.First(r => r.room.Definition.RoomType == type);
+	}
+
+	private RoomScript StandardRoom()
+	{
+		return stage.Rooms.First(r => r.room.Definition.IsStandard);
+	}
+
+	private static void RunUntil(Func<bool> done, int frames = 1200)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+			EngineLoop.Frame();
+		Assert.True(done());
+	}
+
+	// The player walks into the room's middle; its inner bounds see him come in.
+	private void Enter(RoomScript room)
+	{
+		stage.Player.transform.position = room.RoomItemSpawn + new Vector3(0f, 0.1f, 0f);
+		EngineLoop.Frames(2);
+		Assert.Same(room, stage.CurrentRoom);
+	}
+
+	private void MovePlayer(Vector3 position)
+	{
+		stage.Player.transform.position = position;
+		EngineLoop.Frames(2);
+	}
+
+	// Kills what the fight spawns until it clears.
+	private static void Clear(FightScript fight, Func<bool> cleared)
+	{
+		RunUntil(() =>
+		{
+			foreach (GameObject enemy in fight.EnemiesAlive.ToArray())
+				enemy.GetComponent<EnemyBehaviour>().Kill(false);
+			return cleared();
+		}, 6000);
+	}
+
+	private static IEnumerable<DoorScript> Doors(RoomScript room)
+	{
+		return UnityEngine.Object.FindObjectsOfType<DoorScript>().Where(d => d.room == room);
+	}
+
+	[Fact]
+	public void DungeonFromASeedHasTheRoomsAndLinksTheRulesAsk()
+	{
+		DungeonGenerator.Dungeon dungeon = new DungeonGenerator(new FastRandom(7)).GenerateDungeon(GameGlobals.GetLevelRoomCount(2, GameDifficulty.Normal), 2, RoomThemes.Church, GameDifficulty.Normal);
+		List<RoomTypes> types = dungeon.Rooms.Select(r => r.Definition.RoomType).ToList();
+
+		Assert.Equal(RoomTypes.Start, types[0]);
+		Assert.Equal(7, types.Count(GameGlobals.IsStandardRoom));
+		Assert.Single(types, RoomTypes.Key);
+		Assert.Single(types, RoomTypes.Exit);
+		Assert.Single(types, RoomTypes.Secret);
+		Assert.Equal(GameGlobals.SpecialRoomCount(2, GameDifficulty.Normal), types.Count(t => t == RoomTypes.Treasure || t == RoomTypes.Lore || t == RoomTypes.Shrine || t == RoomTypes.Hazard || t == RoomTypes.Challenge));
+		Assert.InRange(types.Count(t => t == RoomTypes.Obelisk), 0, 2);
+		Assert.All(dungeon.Rooms, r => Assert.Equal(RoomThemes.Church, r.Definition.RoomTheme));
+		Assert.Contains(dungeon.Boss.Id, dungeon.Rooms[types.IndexOf(RoomTypes.Exit)].Definition.Bosses);
+
+		// Every room is reached from the start; the secret room has its one way in.
+		HashSet<DungeonGenerator.PlacedRoom> reached = new HashSet<DungeonGenerator.PlacedRoom> { dungeon.Rooms[0] };
+		for (int pass = 0; pass < dungeon.Rooms.Count; pass++)
+		{
+			foreach (DungeonGenerator.RoomConnection c in dungeon.Connections)
+			{
+				if (reached.Contains(c.Room1) || reached.Contains(c.Room2))
+				{
+					reached.Add(c.Room1);
+					reached.Add(c.Room2);
+				}
+			}
+		}
+		Assert.Equal(dungeon.Rooms.Count, reached.Count);
+		Assert.Single(dungeon.Connections, c => c.Room1.Definition.RoomType == RoomTypes.Secret || c.Room2.Definition.RoomType == RoomTypes.Secret);
+
+		XElement written = new XElement("Dungeon");
+		dungeon.WriteXml(written);
+		XElement rewritten = new XElement("Dungeon");
+		DungeonGenerator.Dungeon.ParseXml(written).WriteXml(rewritten);
+		Assert.Equal(written.ToString(), rewritten.ToString());
+
+		// The stage's level: each corridor's two doors sit on the edges of the rooms they join.
+		List<DoorScript> doors = UnityEngine.Object.FindObjectsOfType<DoorScript>().ToList();
+		Assert.Single(doors, d => d.isSecret);
+		foreach (DoorScript door in doors)
+		{
+			Vector3 p = door.transform.position;
+			Assert.Same(door, door.connectedDoor.connectedDoor);
+			Assert.InRange(p.x, door.room.MinPosition.x - 0.01f, door.room.MaxPosition.x + 0.01f);
+			Assert.InRange(p.z, door.room.MinPosition.z - 0.01f, door.room.MaxPosition.z + 0.01f);
+		}
+	}
+
+	[Fact]
+	public void EnteringARoomStartsItsWaveAndKillingItsEnemiesClearsIt()
+	{
+		RoomScript room = StandardRoom();
+		List<FightScript> started = new List<FightScript>();
+		stage.OnStartRoomFight += (r, f) => started.Add(f);
+
+		Enter(room);
+
+		Assert.Equal(RoomScript.RoomStates.Fighting, room.RoomState);
+		Assert.IsType<WaveScript>(Assert.Single(started));
+		Assert.True(stage.IsFighting);
+		Assert.All(Doors(room), d => Assert.Equal(DoorScript.DoorState.Closed, d.State));
+
+		Clear(room.Fight, () => room.RoomState == RoomScript.RoomStates.Clear);
+
+		Assert.False(stage.IsFighting);
+		Assert.All(Doors(room), d => Assert.Equal(DoorScript.DoorState.ReadyToOpen, d.State));
+		Assert.Equal(1, stage.PlayerLogic.Scoring.CurrentRoomsCleared);
+		Assert.Equal(GameGlobals.Score_RoomScore(room.room.Definition.RoomType), stage.PlayerLogic.Scoring.CurrentRoomScore);
+	}
+
+	[Fact]
+	public void ScavengeAndObeliskFightsEndAsTheirRulesSay()
+	{
+		// Scavenging ends once its items are picked up and its enemies are dead.
+		RoomScript room = StandardRoom();
+		Enter(room);
+		Clear(room.Fight, () => room.RoomState == RoomScript.RoomStates.Clear);
+		ScavengeItemsScript scavenge = room.gameObject.AddComponent<ScavengeItemsScript>();
+		scavenge.Init(room);
+		bool scavenged = false;
+		scavenge.OnClear += f => scavenged = true;
+		scavenge.StartFight();
+		int picked = 0;
+		Clear(scavenge, () =>
+		{
+			foreach (GameObject item in scavenge.PickUps.Where(i => i != null))
+			{
+				UnityEngine.Object.Destroy(item);
+				picked++;
+			}
+			return scavenged;
+		});
+		Assert.True(picked >= scavenge.targetItemCount);
+		Assert.Equal(1f, scavenge.ItemProgress);
+
+		// Level 3 always has an obelisk room: its fight ends when the obelisks are broken and the
+		// enemies dead, and each broken obelisk leaves its experience.
+		for (int level = 1; level <= 3; level++)
+		{
+			stage.LoadNextLevel();
+			EngineLoop.Frames(2);
+		}
+		Assert.Same(stage, StageScript.Instance);
+		Assert.Equal(3, stage.CurrentLevel);
+		RoomScript obeliskRoom = Room(RoomTypes.Obelisk);
+		Enter(obeliskRoom);
+		ObeliskFightScript fight = Assert.IsType<ObeliskFightScript>(obeliskRoom.Fight);
+		Assert.InRange(fight.Obelisks.Count, 2, 4);
+		int experienceDrops = UnityEngine.Object.FindObjectsOfType<PickupScript>().Count(p => p.PickupType == PickupTypes.Experience);
+		foreach (GameObject obelisk in fight.Obelisks)
+			obelisk.GetComponent<BreakableScript>().Break();
+		Assert.Equal(experienceDrops + fight.Obelisks.Count, UnityEngine.Object.FindObjectsOfType<PickupScript>().Count(p => p.PickupType == PickupTypes.Experience));
+		Clear(fight, () => obeliskRoom.RoomState == RoomScript.RoomStates.Clear);
+	}
+
+	[Fact]
+	public void ShrineTakesItsPriceAndAppliesItsEffect()
+	{
+		RoomScript room = Room(RoomTypes.Shrine);
+		Enter(room);
+		ShrineEffect given = null;
+		bool ended = false;
+		stage.OnStartShrineSequence += e => given = e;
+		stage.OnEndShrineSequence += () => ended = true;
+		float maxHealth = stage.PlayerLogic.Health.MaxValue;
+		float health = stage.PlayerLogic.Health.Value;
+
+		MovePlayer(room.transform.Find("Shrine").position);
+
+		Assert.NotNull(given);
+		Assert.Equal(StageScript.StageState.ShowingShrine, stage.State);
+		Assert.True(stage.PlayerLogic.Health.Value <= health - maxHealth * GameGlobals.Shrine_SacrificeAmount(ShrineActualTypes.Health) + 0.01f);
+		XElement perks = new XElement("Perks");
+		stage.PlayerLogic.PlayerPerks.Save(perks);
+		Assert.Contains(perks.Element("Ordered").Elements(), e => e.Name.LocalName == given.Id && e.Attribute("type").Value == "1");
+
+		RunUntil(() => ended, (int)(GameGlobals.ShowShrineSequenceTime * 60) + 10);
+		Assert.Equal(StageScript.StageState.Playing, stage.State);
+	}
+
+	[Fact]
+	public void RoomModifierAppliesDuringTheFightAndIsRemovedOnClear()
+	{
+		// Every other modifier has been given already, so the room rolls the spell damage one.
+		RoomModifier spellDamage = RoomModifierManager.GetModifier("ModifierDamageSpell");
+		foreach (RoomModifier modifier in RoomModifierManager.RoomModifier.Where(m => m != spellDamage))
+			stage.SpawnedModifiers[modifier] = 1;
+		stage.PlayerLogic.RoomModifierChanceFactor = 5f;
+		RoomScript room = StandardRoom();
+
+		Enter(room);
+
+		Assert.Same(spellDamage, ((WaveScript)room.Fight).RoomModifier);
+		Assert.Equal(1.5f, stage.PlayerLogic.CategoryDamageBoost(WeaponCategories.Mana1).Value, 3);
+		Assert.Equal(0.5f, stage.PlayerLogic.CategoryDamageBoost(WeaponCategories.Mana2).Value, 3);
+
+		Clear(room.Fight, () => room.RoomState == RoomScript.RoomStates.Clear);
+
+		Assert.Equal(1f, stage.PlayerLogic.CategoryDamageBoost(WeaponCategories.Mana1).Value, 3);
+		Assert.Equal(1f, stage.PlayerLogic.CategoryDamageBoost(WeaponCategories.Mana2).Value, 3);
+	}
+
+	[Fact]
+	public void TreasureChestOpensToItsRoll()
+	{
+		// A chest like the treasure room's, in the start room; its roll comes from the stage's seed.
+		RoomScript start = stage.Rooms[0];
+		Vector3 spot = start.RoomItemSpawn + new Vector3(0f, 0f, 6f);
+		int roll = new FastRandom(stage.Random.CurrentSeed).Next(100);
+		GameObject chestPrefab = Resources.Load<GameObject>("Rooms/Treasure").transform.Find("Treasure").gameObject;
+		UnityEngine.Object.Instantiate(chestPrefab, spot, Quaternion.identity);
+		bool ended = false;
+		stage.OnEndOpenTreasureSequence += () => ended = true;
+		int weapons = UnityEngine.Object.FindObjectsOfType<WeaponPickupScript>().Length;
+		int drops = UnityEngine.Object.FindObjectsOfType<PickupScript>().Length;
+
+		MovePlayer(spot);
+		Assert.Equal(StageScript.StageState.OpeningTreasure, stage.State);
+		MovePlayer(start.RoomItemSpawn - new Vector3(0f, 0f, 8f));
+		RunUntil(() => ended);
+
+		Assert.Equal(1, GameStats.GetTreasuresOpened());
+		if (roll < 40)
+		{
+			EngineLoop.Frames(100);
+			Assert.True(stage.IsFighting);
+		}
+		else if (roll < 55)
+			Assert.Equal(weapons + 1, UnityEngine.Object.FindObjectsOfType<WeaponPickupScript>().Length);
+		else if (roll < 70)
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<AmuletPickupScript>());
+		else if (roll < 85)
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<PerkPickupScript>());
+		else
+			Assert.True(UnityEngine.Object.FindObjectsOfType<PickupScript>().Length > drops);
+	}
+
+	[Fact]
+	public void KeyReadiesThePortalAndTheBossDeathEndsTheLevelWithItsScore()
+	{
+		RoomScript keyRoom = Room(RoomTypes.Key);
+		Enter(keyRoom);
+		Clear(keyRoom.Fight, () => keyRoom.RoomState == RoomScript.RoomStates.Clear);
+		MovePlayer(keyRoom.RoomItemSpawn + new Vector3(6f, 0f, 0f));
+		MovePlayer(UnityEngine.Object.FindObjectOfType<KeyPickupScript>().transform.position);
+		Assert.True(stage.PlayerLogic.HasKey);
+
+		RoomScript exitRoom = Room(RoomTypes.Exit);
+		Transform portal = exitRoom.transform.Find("Portal");
+		Assert.True(portal.Find("ReadyFX").gameObject.activeSelf);
+		Enter(exitRoom);
+		MovePlayer(portal.position);
+		Assert.False(stage.PlayerLogic.HasKey);
+		Assert.Equal(StageScript.StageState.BossAppearing, stage.State);
+
+		RunUntil(() => exitRoom.Fight is BossFightScript);
+		BossFightScript bossFight = (BossFightScript)exitRoom.Fight;
+		Assert.Equal(exitRoom.Boss.Id, bossFight.Boss.Id);
+		bossFight.Boss.Kill(false);
+		Assert.Equal(RoomScript.RoomStates.Clear, exitRoom.RoomState);
+
+		Transform exit = portal.Find("Exit");
+		RunUntil(() => exit.gameObject.activeSelf);
+		MovePlayer(exit.position);
+
+		Scoring scoring = stage.PlayerLogic.Scoring;
+		Assert.Equal(1, scoring.LevelsComplete);
+		Assert.Equal(GameGlobals.Score_TimeScore(0, scoring.CurrentTime), scoring.CurrentTimeScore);
+		Assert.True(scoring.CurrentTimeScore > 0);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Same(stage, StageScript.Instance);
+	}
+
+	[Fact]
+	public void PlayerDeathEndsTheRunWithStatsUnlocksAndTheScoreOnItsBoard()
+	{
+		// Nineteen games played before: this one unlocks the class that needs twenty.
+		for (int i = 0; i < 19; i++)
+			GameStats.GameFinished(false, apprentice, GameDifficulty.Normal);
+		stage.PlayerLogic.Scoring.IncEnemyScore(500);
+
+		stage.Player.SendMessage("Hurt", new DamageStruct(Teams.Enemy, 100000f, Vector3.forward, stage.Player.transform.position, 0f, null, EnemyStateEffects.None));
+
+		Assert.False(stage.PlayerLogic.IsAlive);
+		Assert.False(stage.IsPlaying);
+		Assert.Equal(20, GameStats.GetGamesPlayed());
+		Assert.True(UnlockManager.Instance.IsUnlocked("ClassVagabond"));
+		Assert.Empty(UnlockManager.Instance.CheckClassUnlocks());
+
+		EngineLoop.Frames(30);
+		int place = -2;
+		PlatformInterface.Instance.LeaderboardManager.BestPlace(PlayerIndex.One, ScoreLocations.World, ScorePeriod.AllTime, LeaderboardHelper.LeaderboardName(apprentice, GameDifficulty.Normal), null, (p, total, o) => place = p);
+		RunUntil(() => place != -2);
+		Assert.Equal(0, place);
+
+		RunUntil(() => Application.loadedLevelName == "MainMenu", 300);
+	}
+
+	[Fact]
+	public void SaveAndQuitThenResumeRestoresTheRun()
+	{
+		RoomScript room = StandardRoom();
+		Enter(room);
+		Clear(room.Fight, () => room.RoomState == RoomScript.RoomStates.Clear);
+		stage.PlayerLogic.Health.Value -= 30f;
+		float health = stage.PlayerLogic.Health.Value;
+		int score = stage.PlayerLogic.Scoring.TotalScore;
+		Vector3 position = stage.Player.transform.position;
+		List<string> layout = stage.Rooms.Select(r => r.room.Definition.Id + r.transform.position).ToList();
+
+		stage.SaveQuitInsideLevel();
+		EngineLoop.Frame();
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		bool? available = null;
+		StageScript.IsSaveAvailable(a => available = a);
+		Assert.True(available);
+
+		// The main menu's resume button: the saved game, read before the stage loads.
+		GameManager.SetSetup(new ArcadeGameSetup(PlayerIndex.One) { LoadGame = true });
+		GameManager.StartGame();
+		GameManager.PrepareNextRound();
+		StageScript.PrepareResumeGame();
+		Assert.True(StageScript.ResumeGameReady);
+		EngineLoop.LoadScene("Stage");
+		EngineLoop.Frames(2);
+
+		StageScript resumed = StageScript.Instance;
+		Assert.NotSame(stage, resumed);
+		Assert.Equal(layout, resumed.Rooms.Select(r => r.room.Definition.Id + r.transform.position).ToList());
+		Assert.Equal(RoomScript.RoomStates.Clear, resumed.Rooms[stage.Rooms.IndexOf(room)].RoomState);
+		Assert.Equal(health, resumed.PlayerLogic.Health.Value, 3);
+		Assert.Equal(score, resumed.PlayerLogic.Scoring.TotalScore);
+		Assert.Equal(position, resumed.Player.transform.position);
+		Assert.Same(apprentice, resumed.PlayerLogic.CharacterClass);
+		StageScript.IsSaveAvailable(a => available = a);
+		Assert.False(available);
+	}
+}
