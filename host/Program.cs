@@ -144,6 +144,19 @@ public static class Program
 			}
 		}
 		text.AppendLine();
+		// The 3D view in a line: where the main camera stands and looks, and the stage's room.
+		Camera view = Camera.main;
+		if (view != null && view.gameObject.activeInHierarchy)
+		{
+			Vector3 at = view.transform.position;
+			text.AppendFormat("view: at ({0:0}, {1:0}, {2:0}) heading {3:0}", at.x, at.y, at.z, view.transform.eulerAngles.y);
+			if (StageScript.HasInstance && StageScript.Instance.IsPlaying)
+			{
+				RoomScript room = StageScript.Instance.CurrentRoom;
+				text.Append(", room ").Append(room != null ? room.name + " (" + room.RoomState + ")" : "none").Append(", enemies ").Append(StageScript.Instance.EnemiesAlive.Count);
+			}
+			text.AppendLine();
+		}
 		// The selected button's labels are marked with '>'.
 		GameObject selected = UICamera.selectedObject;
 		foreach (UIRoot root in UIRoot.list.ToArray())

@@ -1,5 +1,4 @@
 using Lorrevia.Utils;
-using Lorrevia.Utils.UnityEngineX;
 using System;
 using UnityEngine;
 using System.Collections.Generic;

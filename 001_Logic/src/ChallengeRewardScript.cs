@@ -1,5 +1,4 @@
 using Logic.Amulets;
-using Logic.Weapons;
 using Lorrevia.Utils;
 using System;
 using System.Collections;

@@ -2,8 +2,6 @@ using UnityEngine;
 using Lorrevia.Utils;
 using Logic;
 using Logic.Buffs;
-using Logic.EffectNodes;
-using Logic.EffectConditions;
 
 /// <summary>
 /// The component removes itself on Awake, so Update never runs and a scene may keep it attached

@@ -1,6 +1,5 @@
 using Config;
 using Lorrevia;
-using Lorrevia.GameUtils.Render;
 using Lorrevia.Utils;
 using UnityEngine;
 

@@ -1,8 +1,4 @@
 using UnityEngine;
-using Lorrevia.Upgrades;
-using Lorrevia.WellRounded;
-using Lorrevia.Extension;
-using Lorrevia.GUI;
 using Lorrevia.Utils;
 
 [RequireComponent(typeof(UIWidget))]

@@ -1,6 +1,5 @@
 using Logic;
 using Lorrevia.Utils;
-using Lorrevia.Audio;
 using UnityEngine;
 
 /// <summary>

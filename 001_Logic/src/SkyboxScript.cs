@@ -1,4 +1,3 @@
-using Lorrevia.Geometry;
 using UnityEngine;
 
 public class SkyboxScript : MonoBehaviour

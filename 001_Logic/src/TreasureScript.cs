@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Lorrevia.Utils;
-using Lorrevia.Utils.Extensions;
 
 /// <summary>
 /// Logic for treasure chests.

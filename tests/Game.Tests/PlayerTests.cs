@@ -53,6 +53,8 @@ public class PlayerTests : IDisposable
 		UnlockManager.ClearInstance();
 		GameStats.ClearInstance();
 		GameManager.Clear();
+		// A death sends the menu to the score screen next time.
+		MenuScreenScript.StartPanel = MenuScreenScript.MainMenuStartPanels.Default;
 		EngineLoop.Reset();
 		if (Directory.Exists(saveFolder))
 			Directory.Delete(saveFolder, true);

@@ -22,6 +22,7 @@ public class StageTests : IDisposable
 {
 	private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "stage-tests-" + Guid.NewGuid().ToString("N"));
 	private readonly CharacterClass apprentice = CharacterClassManager.GetClass(0);
+	private readonly FastRandom sharedRandom = GameMath.Random;
 	private StageScript stage;
 
 	public StageTests()
@@ -32,16 +33,15 @@ public class StageTests : IDisposable
 		WiiUGamepadManager.Init();
 		PlatformInterface.Instance.InitStatManager();
 		GameManager.SetMainPlayer(PlayerIndex.One);
+		Config.GameConfig.InitInstance(PlayerIndex.One);
 		GameStats.InitInstance(PlayerIndex.One);
 		UnlockManager.InitInstance(PlayerIndex.One);
 		// This seed's first level has a treasure room and a shrine room.
 		GameMath.Random = new FastRandom(25);
 
-		EngineLoop.RegisterScene("MainMenu", () => { });
-		EngineLoop.RegisterScene("Credits", () => { });
-		EngineLoop.RegisterScene("Stage", () => new GameObject("Stage").AddComponent<StageScript>());
+		Scenes.Register();
 
-		GameManager.SetSetup(new ArcadeGameSetup(PlayerIndex.One) { CharacterClass = apprentice, Difficulty = GameDifficulty.Normal });
+		GameManager.SetSetup(new ArcadeGameSetup(PlayerIndex.One) { CharacterClass = apprentice, Difficulty = GameDifficulty.Hard });
 		GameManager.StartGame();
 		GameManager.PrepareNextRound();
 		EngineLoop.LoadScene("Stage");
@@ -53,8 +53,10 @@ public class StageTests : IDisposable
 	{
 		UnlockManager.ClearInstance();
 		GameStats.ClearInstance();
+		Config.GameConfig.ClearInstance();
 		GameManager.Clear();
 		EngineLoop.Reset();
+		GameMath.Random = sharedRandom;
 		if (Directory.Exists(saveFolder))
 			Directory.Delete(saveFolder, true);
 	}
@@ -346,8 +348,8 @@ public class StageTests : IDisposable
 	{
 		// Nineteen games played before: this one unlocks the class that needs twenty.
 		for (int i = 0; i < 19; i++)
-			GameStats.GameFinished(false, apprentice, GameDifficulty.Normal);
-		stage.PlayerLogic.Scoring.IncEnemyScore(500);
+			GameStats.GameFinished(false, apprentice, GameDifficulty.Hard);
+		stage.PlayerLogic.Scoring.IncEnemyScore(1000000);
 
 		stage.Player.SendMessage("Hurt", new DamageStruct(Teams.Enemy, 100000f, Vector3.forward, stage.Player.transform.position, 0f, null, EnemyStateEffects.None));
 
@@ -359,8 +361,9 @@ public class StageTests : IDisposable
 
 		EngineLoop.Frames(30);
 		int place = -2;
-		PlatformInterface.Instance.LeaderboardManager.BestPlace(PlayerIndex.One, ScoreLocations.World, ScorePeriod.AllTime, LeaderboardHelper.LeaderboardName(apprentice, GameDifficulty.Normal), null, (p, total, o) => place = p);
+		PlatformInterface.Instance.LeaderboardManager.BestPlace(PlayerIndex.One, ScoreLocations.World, ScorePeriod.AllTime, LeaderboardHelper.LeaderboardName(apprentice, GameDifficulty.Hard), null, (p, total, o) => place = p);
 		RunUntil(() => place != -2);
+		// Above every other score on the board.
 		Assert.Equal(0, place);
 
 		RunUntil(() => Application.loadedLevelName == "MainMenu", 300);

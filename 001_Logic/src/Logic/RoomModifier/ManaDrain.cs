@@ -1,5 +1,4 @@
 using Logic.Buffs;
-using Logic.Weapon;
 using UnityEngine;
 namespace Logic.RoomModifier {
 	/// <summary>

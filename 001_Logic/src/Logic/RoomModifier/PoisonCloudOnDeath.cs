@@ -1,7 +1,6 @@
 using Logic.Buffs;
 using UnityEngine;
 using Lorrevia.Utils;
-using Logic.Weapon;
 
 namespace Logic.RoomModifier {
 	public class PoisonCloudOnDeath : RoomModifier {

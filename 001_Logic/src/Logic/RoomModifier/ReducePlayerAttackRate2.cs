@@ -1,5 +1,4 @@
 using Logic.Buffs;
-using Logic.Weapon;
 
 namespace Logic.RoomModifier {
 	/// <summary>
