@@ -2,6 +2,7 @@ using System;
 using Config;
 using Lorrevia;
 using Lorrevia.Input;
+using Lorrevia.Input.Controller;
 using UnityEngine;
 
 /// <summary>
@@ -12,15 +13,15 @@ using UnityEngine;
 [RequireComponent(typeof(CharacterController))]
 public class PlayerMoveScript : MonoBehaviour
 {
-	private const int JumpInput = 2;
-	private const int SprintInput = 3;
-	private const int NextWeaponInput = 4;
-	private const int PreviousWeaponInput = 5;
+	internal const int JumpInput = 2;
+	internal const int SprintInput = 3;
+	internal const int NextWeaponInput = 4;
+	internal const int PreviousWeaponInput = 5;
 	internal const int AmuletInput = 6;
 	// The HUD reads these three from the group: perks, map and pause.
-	private const int PerksInput = 11;
-	private const int MapInput = 12;
-	private const int PauseInput = 17;
+	internal const int PerksInput = 11;
+	internal const int MapInput = 12;
+	internal const int PauseInput = 17;
 
 	public GameObject hitbox;
 	public GameObject cameraObject;
@@ -93,17 +94,12 @@ public class PlayerMoveScript : MonoBehaviour
 		playerLogic = GetComponent<PlayerLogicScript>();
 		yaw = transform.eulerAngles.y;
 
+		// Each action is read through its bind, so the controls settings rebind it.
 		inputGroup = InputManager.Instance.CreateInputGroup();
-		inputGroup.AddInput(InputButtons.Attack, new GamepadTrigger2ButtonInput(Trigger.Right));
-		inputGroup.AddInput(InputButtons.AltAttack, new GamepadTrigger2ButtonInput(Trigger.Left));
-		inputGroup.AddInput(JumpInput, new GamepadButtonInput(Buttons.A));
-		inputGroup.AddInput(SprintInput, new GamepadButtonInput(Buttons.B));
-		inputGroup.AddInput(NextWeaponInput, new GamepadButtonInput(Buttons.RIGHT_SHOULDER));
-		inputGroup.AddInput(PreviousWeaponInput, new GamepadButtonInput(Buttons.LEFT_SHOULDER));
-		inputGroup.AddInput(AmuletInput, new GamepadButtonInput(Buttons.X));
-		inputGroup.AddInput(PerksInput, new GamepadButtonInput(Buttons.Y));
-		inputGroup.AddInput(MapInput, new GamepadButtonInput(Buttons.BACK));
-		inputGroup.AddInput(PauseInput, new GamepadButtonInput(Buttons.START));
+		foreach (GameControllerBinds bind in GameControllerManager.Binds)
+		{
+			inputGroup.AddInput(bind.Code, bind);
+		}
 		InputManager.Instance.AddInputGroup(inputGroup);
 	}
 

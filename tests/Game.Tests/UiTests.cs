@@ -142,10 +142,12 @@ public class UiTests : IDisposable
 		Tap(GamePadButton.A);
 		Open("UI/Menu/Settings", GamePadButton.B);
 
-		// Controls: the vertical look inverted.
+		// Controls: the vertical look inverted (up past Back, from the first of the binds).
 		Open("UI/Menu/ConsoleControlSettings", GamePadButton.Down, GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
-		Tap(GamePadButton.Down);
-		Tap(GamePadButton.Down);
+		for (int i = 0; i < 4; i++)
+		{
+			Tap(GamePadButton.Up);
+		}
 		Tap(GamePadButton.A);
 		Open("UI/Menu/Settings", GamePadButton.B);
 
@@ -175,6 +177,38 @@ public class UiTests : IDisposable
 		Assert.False(Config.GameConfig.GameConfigSection.ViewBob);
 		Assert.True(Config.GameConfig.GameConfigSection.InvertVertical);
 		Assert.False(Config.GameConfig.GameConfigSection.InvertHorizontal);
+	}
+
+	[Fact]
+	public void ControlsBindChangesThePlayersButton()
+	{
+		StageScript stage = Stage();
+		bool jumped = false;
+		stage.PlayerMove.OnJump += () => jumped = true;
+		Lorrevia.Input.Controller.GameControllerBinds jump = Lorrevia.Input.Controller.GameControllerManager.Binds[2];
+		Lorrevia.Input.ButtonInputState input = jump.Input;
+		try
+		{
+			// From the pause menu: Jump, the third bind, goes on the d-pad's up.
+			Open("UI/Hud/Pause", GamePadButton.Plus);
+			Open("UI/Menu/Settings", GamePadButton.Down, GamePadButton.A);
+			Open("UI/Menu/ConsoleControlSettings", GamePadButton.Down, GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
+			Open("UI/Menu/InputMapDialog", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
+			Open("UI/Menu/ConsoleControlSettings", GamePadButton.Up);
+			Assert.Equal(Localization.Get("Jump") + ": DPAD_UP", Text("Binds/00_02/Label"));
+			Open("UI/Menu/Settings", GamePadButton.B);
+			Open("UI/Hud/Pause", GamePadButton.B);
+			Open(Scenes.HudPanel, GamePadButton.B);
+
+			Tap(GamePadButton.A);
+			Assert.False(jumped);
+			Tap(GamePadButton.Up);
+			Assert.True(jumped);
+		}
+		finally
+		{
+			jump.Input = input;
+		}
 	}
 
 	[Fact]

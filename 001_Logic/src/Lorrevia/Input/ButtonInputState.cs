@@ -25,6 +25,11 @@ namespace Lorrevia.Input
         {
             get { return Gamepad.ButtonStatus(InputManager.PlayerIndices, button); }
         }
+
+        public override string ToString()
+        {
+            return button.ToString();
+        }
     }
 
     /// <summary>
@@ -52,6 +57,11 @@ namespace Lorrevia.Input
                 }
                 return false;
             }
+        }
+
+        public override string ToString()
+        {
+            return trigger + " trigger";
         }
     }
 
@@ -82,6 +92,11 @@ namespace Lorrevia.Input
                 }
                 return false;
             }
+        }
+
+        public override string ToString()
+        {
+            return stick + " stick " + direction;
         }
     }
 
