@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -157,7 +158,7 @@ public static class Program
 			}
 			text.AppendLine();
 		}
-		// The selected button's labels are marked with '>'.
+		// The selected button's labels are marked with '>'; colour codes are what the font draws, not text.
 		GameObject selected = UICamera.selectedObject;
 		foreach (UIRoot root in UIRoot.list.ToArray())
 		{
@@ -165,7 +166,7 @@ public static class Program
 			{
 				if (label.enabled && label.finalAlpha > 0.01f && !string.IsNullOrEmpty(label.text))
 				{
-					text.Append(selected != null && label.transform.IsChildOf(selected.transform) ? "  > " : "  | ").AppendLine(label.text.Replace("\n", " / "));
+					text.Append(selected != null && label.transform.IsChildOf(selected.transform) ? "  > " : "  | ").AppendLine(Regex.Replace(label.text, @"\[[0-9a-fA-F]{6}\]|\[-\]", "").Replace("\n", " / "));
 				}
 			}
 		}

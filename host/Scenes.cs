@@ -53,6 +53,7 @@ public static class Scenes
 
 	private static void BuildStage()
 	{
+		// The lights and sky that RoomAmbience finds under the stage.
 		GameObject stage = Root("Stage");
 		Child(stage, "Sunlight").AddComponent<Light>();
 		Child(stage, "SunlightWeapons").AddComponent<Light>();
@@ -61,7 +62,6 @@ public static class Scenes
 		Child(sky, "SkyboxMesh");
 		stage.AddComponent<StageScript>();
 		Root("GameObjectPool").AddComponent<GameObjectPool>();
-
 		UIRoot().AddComponent<PanelManager>().StartPanel = HudPanel;
 	}
 
