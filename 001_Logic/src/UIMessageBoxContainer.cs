@@ -2,8 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Message box and yes/no dialog: Show fills its labels (a message box hides the No button); the
-/// buttons answer through callback, true for Yes/OK and false for No.
+/// Message box and yes/no dialog: Show fills its labels, title and text given as localization keys
+/// or as texts (a message box hides the No button); the buttons answer through callback, true for
+/// Yes/OK and false for No.
 /// </summary>
 public class UIMessageBoxContainer : MonoBehaviour
 {
@@ -22,8 +23,8 @@ public class UIMessageBoxContainer : MonoBehaviour
 
 	public void Show(string title, string text, string yesText, string noText)
 	{
-		TitleLabel.text = title;
-		TextLabel.text = text;
+		TitleLabel.text = Localization.Get(title);
+		TextLabel.text = Localization.Get(text);
 		YesLabel.text = yesText;
 		NoLabel.text = noText;
 		NoButton.SetActive(noText != null);

@@ -120,7 +120,8 @@ namespace UnityEngine
 
 		internal override Bounds ComputeBounds()
 		{
-			return LocalBoxToWorld(center, new Vector3(radius, Math.Max(height * 0.5f, radius), radius));
+			// An upright capsule: turning around the up axis leaves its box as it is.
+			return new Bounds(transform.TransformPoint(center), new Vector3(radius, Math.Max(height * 0.5f, radius), radius) * 2f);
 		}
 
 		public bool isGrounded
