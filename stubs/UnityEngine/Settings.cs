@@ -8,9 +8,16 @@ namespace UnityEngine
 		public static float lodBias { get; set; } = 1f;
 		public static ColorSpace activeColorSpace { get; set; } = ColorSpace.Gamma;
 
+		private static int level = 2;
+
 		public static int GetQualityLevel()
 		{
-			return 2;
+			return level;
+		}
+
+		public static void SetQualityLevel(int index)
+		{
+			level = Mathf.Clamp(index, 0, names.Length - 1);
 		}
 	}
 

@@ -41,6 +41,7 @@ namespace Lorrevia.GameUtils.Config
 
         public override void Apply()
         {
+            QualitySettings.SetQualityLevel(Quality);
             QualitySettings.vSyncCount = VSync ? 1 : 0;
         }
     }
