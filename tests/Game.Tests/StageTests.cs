@@ -11,6 +11,7 @@ using Lorrevia.Game;
 using Lorrevia.Game.Scores;
 using Lorrevia.Game.WiiU;
 using Lorrevia.GameUtils.Mode;
+using Lorrevia.Input;
 using Lorrevia.Utils;
 using UnityEngine;
 using Xunit;
@@ -155,6 +156,36 @@ public class StageTests : IDisposable
 			Assert.Same(door, door.connectedDoor.connectedDoor);
 			Assert.InRange(p.x, door.room.MinPosition.x - 0.01f, door.room.MaxPosition.x + 0.01f);
 			Assert.InRange(p.z, door.room.MinPosition.z - 0.01f, door.room.MaxPosition.z + 0.01f);
+		}
+	}
+
+	// Walking out of the start room towards a door no corridor uses stops at the closed door, and
+	// beside it at the wall.
+	[Fact]
+	public void RoomWallsAndClosedDoorsKeepThePlayerOnTheFloor()
+	{
+		RoomScript start = stage.Rooms[0];
+		Transform player = stage.Player.transform;
+		DoorDefinition closed = start.room.Definition.Doors.First(d => !start.room.IsDoorUsed(d));
+		Int2 step = Int2.RotateCCW(Int2.UnitX, closed.direction);
+		Vector3 outwards = new Vector3(step.x, 0f, step.y);
+		Vector3 side = new Vector3(-step.y, 0f, step.x);
+		foreach (float offset in new[] { 0f, 10f })
+		{
+			MovePlayer(start.transform.TransformPoint(side * offset + new Vector3(0f, 0.1f, 0f)));
+			Vector3 direction = start.transform.TransformDirection(outwards);
+			WiiUGamePad.SetLeftStick(new Vector2(Vector3.Dot(direction, player.right), Vector3.Dot(direction, player.forward)));
+			// The pads are read each frame as GameInit reads them in the game.
+			for (int i = 0; i < 240; i++)
+			{
+				EngineLoop.Frame();
+				Gamepad.UpdateStatus();
+				InputManager.Instance.Update();
+			}
+			WiiUGamePad.SetLeftStick(Vector2.zero);
+
+			Assert.InRange(player.position.y, -0.1f, 0.1f);
+			Assert.InRange(Vector3.Dot(start.transform.InverseTransformPoint(player.position), outwards), 18f, StageScript.CellHalfSize - 0.4f);
 		}
 	}
 
