@@ -304,6 +304,19 @@ public class StageTests : IDisposable
 	}
 
 	[Fact]
+	public void EveryRoomModifierStartsOnAFightInTheStage()
+	{
+		// Each modifier finds what it needs in the stage (the player's postprocess effects among them).
+		RoomScript room = StandardRoom();
+		Enter(room);
+
+		foreach (RoomModifier modifier in RoomModifierManager.RoomModifier)
+			modifier.Start(room.Fight);
+
+		Assert.Equal(2, stage.Player.GetComponentsInChildren<Postprocess>().Count(p => p.enabled));
+	}
+
+	[Fact]
 	public void TreasureChestOpensToItsRoll()
 	{
 		// A chest like the treasure room's, in the start room; its roll comes from the stage's seed.
