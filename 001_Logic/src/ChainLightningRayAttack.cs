@@ -1,4 +1,3 @@
-using Lorrevia.Utils;
 using System;
 using UnityEngine;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Lorrevia.Utils;
 using Logic.Buffs;
-using Lorrevia.Game.WiiU;
 
 /// <summary>
 /// Multiplies mana usage for all four weapon categories by Factor while the player is not moving

@@ -1,6 +1,5 @@
 using Logic.Shrine;
 using Lorrevia.Utils;
-using Lorrevia.Utils;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1456,8 +1456,8 @@ public class WUNC_Core
     private static void CalcAsyncResult()
     {
         int[] pNum=new int[s_AsyncResult.max];
-        // Copies with int[] assume the plugin writes 32-bit values, which matches the Int32 sizing
-        // in Awake.
+        // Copies with int[] assume the plugin writes 32-bit values; the pointer-sized slots that
+        // Awake allocates have room for them.
         Marshal.Copy(s_AsyncResult.pNum,pNum,0,(int)s_AsyncResult.max);
         int[] pNetErrCode=new int[s_AsyncResult.max];
         Marshal.Copy(s_AsyncResult.pNetErrCode,pNetErrCode,0,(int)s_AsyncResult.max);

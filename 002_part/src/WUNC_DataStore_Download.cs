@@ -3591,8 +3591,8 @@ public class WUNC_DataStore_Download : WUNC_Core
 		pSearchResult.resultCount      = m_SearchResult.resultCount;
 		pSearchResult.result           = null;
 
-		// Copies the stored search result into the caller's struct; the permission ID arrays are
-		// copied element by element into new arrays.
+		// Copies the stored search result into the caller's struct; the permission ID, tag, rating
+		// and meta arrays are copied element by element into new arrays.
 		if (0 < pSearchResult.resultCount)
 		{
 			pSearchResult.result = new WiiUNexPlugin.WUNP_DATASTOREMETAINFO[pSearchResult.resultCount];

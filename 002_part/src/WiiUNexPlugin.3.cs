@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Runtime.InteropServices;
 
 public partial class WiiUNexPlugin : MonoBehaviour {
-
   /// <summary>
   /// Copies one native metadata record at pSrc into the managed struct. Every pointer field in the
   /// record must point at readable memory, because each one is dereferenced without a check. When a
