@@ -1,4 +1,4 @@
-// Stand-in for the engine: Animation, AnimationState, AnimationClip, Animator (hold state; nothing moves).
+// Stand-in for the engine: Animation, AnimationState, AnimationClip, Animator (hold state; nothing moves but a clip's on/off keys).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,6 +6,9 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
+		// The clip's on/off keys: the child they switch (its path under the animated object) and the state they leave it in.
+		public string path { get; set; }
+		public bool active { get; set; }
 	}
 
 	public sealed class AnimationState
@@ -81,6 +84,9 @@ namespace UnityEngine
 				s.enabled = s == target;
 			}
 			target.time = 0f;
+			Transform child = target.clip.path != null ? transform.Find(target.clip.path) : null;
+			if (child != null)
+				child.gameObject.SetActive(target.clip.active);
 			return true;
 		}
 

@@ -452,4 +452,65 @@ public class StageTests : IDisposable
 		StageScript.IsSaveAvailable(a => available = a);
 		Assert.False(available);
 	}
+
+	private static List<string> Labels()
+	{
+		return UIRoot.list[0].GetComponentsInChildren<UILabel>().Select(l => l.text).ToList();
+	}
+
+	[Fact]
+	public void ShrineTooltipShowsItsPriceNearbyAndThePortalThatItNeedsTheKey()
+	{
+		RoomScript room = Room(RoomTypes.Shrine);
+		Enter(room);
+		string price = string.Format(Localization.Get("ShrineHealthTooltip"), Mathf.RoundToInt(stage.PlayerLogic.Health.MaxValue * GameGlobals.Shrine_SacrificeAmount(ShrineActualTypes.Health)));
+		Assert.DoesNotContain(price, Labels());
+		MovePlayer(Vector3.Lerp(room.RoomItemSpawn, room.transform.Find("Shrine").position, 0.5f));
+		Assert.Contains(price, Labels());
+
+		RoomScript exitRoom = Room(RoomTypes.Exit);
+		Enter(exitRoom);
+		MovePlayer(Vector3.Lerp(exitRoom.RoomItemSpawn, exitRoom.transform.Find("Portal").position, 0.75f));
+		Assert.Contains(Localization.Get("KeyNeeded"), Labels());
+	}
+
+	// The second level of this seed has a hazard room.
+	private RoomScript HazardRoom()
+	{
+		stage.LoadNextLevel();
+		EngineLoop.Frames(2);
+		return Room(RoomTypes.Hazard);
+	}
+
+	[Fact]
+	public void FireFireballAndShockwaveTrapsGoOffInTheHazardRoom()
+	{
+		Transform traps = HazardRoom().transform.Find("Traps");
+		bool fire = false, fireball = false, shockwave = false;
+		RunUntil(() =>
+		{
+			fire |= traps.Find("FireTrap").GetComponent<PeriodicHurtScript>().enabled;
+			fireball |= UnityEngine.Object.FindObjectOfType<BulletScript>() != null;
+			shockwave |= UnityEngine.Object.FindObjectOfType<ShockwaveScript>() != null;
+			return fire && fireball && shockwave;
+		});
+	}
+
+	[Fact]
+	public void SpikesHurtOnlyWhileUpAfterTheirWarning()
+	{
+		RoomScript room = HazardRoom();
+		Enter(room);
+		Transform trap = room.transform.Find("Traps/SpikeTrap0");
+		GameObject spikes = trap.Find("Spikes").gameObject;
+		float health = stage.PlayerLogic.Health.Value;
+
+		MovePlayer(trap.position);
+		Assert.False(spikes.activeSelf);
+		Assert.Equal(health, stage.PlayerLogic.Health.Value);
+		RunUntil(() => spikes.activeSelf, 70);
+		EngineLoop.Frame();
+		Assert.True(stage.PlayerLogic.Health.Value < health);
+		RunUntil(() => !spikes.activeSelf, 70);
+	}
 }
