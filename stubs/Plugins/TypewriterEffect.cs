@@ -17,9 +17,10 @@ public class TypewriterEffect : MonoBehaviour
 		get { return mActive; }
 	}
 
-	// Starts over with the label's current text.
+	// Starts over with the label's current text; an inactive one starts over when enabled.
 	public void ResetToBeginning()
 	{
+		if (!isActiveAndEnabled) return;
 		if (mLabel == null) mLabel = GetComponent<UILabel>();
 		if (mLabel == null) return;
 		mFullText = mLabel.text ?? "";

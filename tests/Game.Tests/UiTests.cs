@@ -211,6 +211,23 @@ public class UiTests : IDisposable
 		}
 	}
 
+	// Held through the rebind dialog's fade, "Hold B to skip" leaves the dialog and nothing more.
+	[Fact]
+	public void AButtonHeldThroughAFadeMakesNoNewPress()
+	{
+		MainMenu();
+		Open("UI/Menu/Settings", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
+		Open("UI/Menu/ConsoleControlSettings", GamePadButton.Down, GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
+		Open("UI/Menu/InputMapDialog", GamePadButton.A);
+		WiiUGamePad.Press(GamePadButton.B);
+		RunUntil(() => Panel() == "UI/Menu/ConsoleControlSettings", "the controls");
+		EngineLoop.Frames(100);
+		Assert.Equal("UI/Menu/ConsoleControlSettings", Panel());
+		WiiUGamePad.Release(GamePadButton.B);
+		EngineLoop.Frame();
+		Open("UI/Menu/Settings", GamePadButton.B);
+	}
+
 	[Fact]
 	public void CharacterChoiceRefusesLockedClassesAndDifficultiesAndStartsTheRun()
 	{
@@ -296,6 +313,7 @@ public class UiTests : IDisposable
 		Assert.Equal("[707070]02 - " + Localization.Get("PerkLocked"), Text("ScrollView/01/Label"));
 		Open("UI/Menu/Lore", GamePadButton.A);
 		Assert.Equal(Localization.Get("LoreTitle0"), Text("Title"));
+		RunUntil(() => Text("Text") == Localization.Get("Lore0"), "the page's text");
 		Open("UI/Menu/LoreList", GamePadButton.A);
 		Open("UI/Menu/Dialog", GamePadButton.Down, GamePadButton.A);
 		Assert.Equal(Localization.Get("PerkLockedDesc"), Text("Text"));

@@ -11,6 +11,7 @@ namespace Lorrevia.Input
         private Dictionary<int, List<ButtonInputState>> inputs = new Dictionary<int, List<ButtonInputState>>();
         private HashSet<int> down = new HashSet<int>();
         private HashSet<int> lastDown = new HashSet<int>();
+        private HashSet<int> held = new HashSet<int>();
 
         public void AddInput<T>(int code, T input) where T : ButtonInputState
         {
@@ -39,7 +40,8 @@ namespace Lorrevia.Input
         }
 
         /// <summary>
-        /// A disabled group reads as nothing held.
+        /// A disabled group reads as nothing held, and a code held through it stays up until
+        /// released.
         /// </summary>
         internal void Update(bool enabled)
         {
@@ -47,10 +49,6 @@ namespace Lorrevia.Input
             lastDown = down;
             down = swap;
             down.Clear();
-            if (!enabled)
-            {
-                return;
-            }
             foreach (KeyValuePair<int, List<ButtonInputState>> pair in inputs)
             {
                 foreach (ButtonInputState input in pair.Value)
@@ -62,6 +60,12 @@ namespace Lorrevia.Input
                     }
                 }
             }
+            if (!enabled)
+            {
+                held.UnionWith(down);
+            }
+            held.IntersectWith(down);
+            down.ExceptWith(held);
         }
     }
 }
