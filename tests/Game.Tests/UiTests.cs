@@ -195,7 +195,7 @@ public class UiTests : IDisposable
 			Open("UI/Menu/ConsoleControlSettings", GamePadButton.Down, GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
 			Open("UI/Menu/InputMapDialog", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
 			Open("UI/Menu/ConsoleControlSettings", GamePadButton.Up);
-			Assert.Equal(Localization.Get("Jump") + ": DPAD_UP", Text("Binds/00_02/Label"));
+			Assert.Equal(Localization.Get("Jump") + ": Dpad up", Text("Binds/00_02/Label"));
 			Open("UI/Menu/Settings", GamePadButton.B);
 			Open("UI/Hud/Pause", GamePadButton.B);
 			Open(Scenes.HudPanel, GamePadButton.B);

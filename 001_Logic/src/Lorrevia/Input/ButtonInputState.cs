@@ -28,7 +28,8 @@ namespace Lorrevia.Input
 
         public override string ToString()
         {
-            return button.ToString();
+            string name = button.ToString().Replace('_', ' ');
+            return name.Substring(0, 1) + name.Substring(1).ToLower();
         }
     }
 
