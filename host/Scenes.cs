@@ -84,7 +84,11 @@ public static class Scenes
 		TweenPosition roll = label.gameObject.AddComponent<TweenPosition>();
 		roll.duration = 10f;
 		roll.to = new Vector3(0f, 1200f, 0f);
-		panel.AddComponent<CreditsScript>().label = label;
+		CreditsScript credits = panel.AddComponent<CreditsScript>();
+		credits.label = label;
+		// B clicks Back, as on the game's panels.
+		EventDelegate.Add(Child(panel, "Back").AddComponent<UIButton>().onClick, credits.BackButtonClick);
+		panel.AddComponent<MilkUIButtonController>().ButtonActions = new List<MilkUIButtonController.ButtonData> { new MilkUIButtonController.ButtonData(Lorrevia.Input.InputManager.MenuInputCodes.Cancel, "Back") };
 	}
 
 	private static GameObject UIRoot()
