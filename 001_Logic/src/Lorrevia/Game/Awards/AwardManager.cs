@@ -19,5 +19,18 @@ namespace Lorrevia.Game.Awards
                 Debug.Log("Award unlocked for " + playerIndex + ": " + awardId);
             }
         }
+
+        public List<string> GetAwards(PlayerIndex playerIndex)
+        {
+            List<string> awards = new List<string>();
+            foreach (string award in unlocked)
+            {
+                if (award.StartsWith(playerIndex + "/"))
+                {
+                    awards.Add(award.Substring(award.IndexOf('/') + 1));
+                }
+            }
+            return awards;
+        }
     }
 }

@@ -9,8 +9,8 @@ namespace Lorrevia.Game.WiiU
 {
     /// <summary>
     /// The console: the user who started the game is the one signed-in gamer (PlayerIndex.One)
-    /// and plays on the GamePad. Boards are the network library's rankings. The console has no
-    /// rich presence, achievements screen or gamer cards: presence is only logged.
+    /// and plays on the GamePad. Boards are the network library's rankings. The console's overlay
+    /// (presence, awards, gamer cards) is only logged.
     /// </summary>
     public class WiiUPlatformInterface : PlatformInterface
     {
@@ -106,10 +106,13 @@ namespace Lorrevia.Game.WiiU
 
         public override void ShowAchievements(PlayerIndex playerIndex)
         {
+            List<string> awards = AwardManager.Instance.GetAwards(playerIndex);
+            Debug.Log("Awards of " + playerIndex + ": " + (awards.Count > 0 ? string.Join(", ", awards) : "none"));
         }
 
         public override void ShowGamerCard(PlayerIndex playerIndex, IGamer gamer)
         {
+            Debug.Log("Gamer card of " + gamer.Gamertag + " shown to " + playerIndex);
         }
 
         private class WiiUGamer : ISignedInGamer
