@@ -195,7 +195,7 @@ public class UiTests : IDisposable
 			Open("UI/Menu/ConsoleControlSettings", GamePadButton.Down, GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
 			Open("UI/Menu/InputMapDialog", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
 			Open("UI/Menu/ConsoleControlSettings", GamePadButton.Up);
-			Assert.Equal(Localization.Get("Jump") + ": DPAD_UP", Text("Binds/00_02/Label"));
+			Assert.Equal(Localization.Get("Jump") + ": Dpad up", Text("Binds/00_02/Label"));
 			Open("UI/Menu/Settings", GamePadButton.B);
 			Open("UI/Hud/Pause", GamePadButton.B);
 			Open(Scenes.HudPanel, GamePadButton.B);
@@ -209,6 +209,23 @@ public class UiTests : IDisposable
 		{
 			jump.Input = input;
 		}
+	}
+
+	// Held through the rebind dialog's fade, "Hold B to skip" leaves the dialog and nothing more.
+	[Fact]
+	public void AButtonHeldThroughAFadeMakesNoNewPress()
+	{
+		MainMenu();
+		Open("UI/Menu/Settings", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
+		Open("UI/Menu/ConsoleControlSettings", GamePadButton.Down, GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
+		Open("UI/Menu/InputMapDialog", GamePadButton.A);
+		WiiUGamePad.Press(GamePadButton.B);
+		RunUntil(() => Panel() == "UI/Menu/ConsoleControlSettings", "the controls");
+		EngineLoop.Frames(100);
+		Assert.Equal("UI/Menu/ConsoleControlSettings", Panel());
+		WiiUGamePad.Release(GamePadButton.B);
+		EngineLoop.Frame();
+		Open("UI/Menu/Settings", GamePadButton.B);
 	}
 
 	[Fact]
@@ -296,6 +313,7 @@ public class UiTests : IDisposable
 		Assert.Equal("[707070]02 - " + Localization.Get("PerkLocked"), Text("ScrollView/01/Label"));
 		Open("UI/Menu/Lore", GamePadButton.A);
 		Assert.Equal(Localization.Get("LoreTitle0"), Text("Title"));
+		RunUntil(() => Text("Text") == Localization.Get("Lore0"), "the page's text");
 		Open("UI/Menu/LoreList", GamePadButton.A);
 		Open("UI/Menu/Dialog", GamePadButton.Down, GamePadButton.A);
 		Assert.Equal(Localization.Get("PerkLockedDesc"), Text("Text"));
