@@ -353,6 +353,11 @@ namespace UnityEngine
 						if (!Overlaps(me, other, -1E-4f))
 							continue;
 						float pen = d > 0f ? me.max[axis] - other.min[axis] : other.max[axis] - me.min[axis];
+						// A box that already overlapped the solid is stopped only where the move deepens the overlap.
+						Bounds was = me;
+						was.center[axis] -= d;
+						if (Overlaps(was, other, -1E-4f))
+							pen = Depth(me, other, axis) - Depth(was, other, axis);
 						push = Math.Max(push, Math.Min(pen, Math.Abs(d)));
 					}
 				}
@@ -366,6 +371,11 @@ namespace UnityEngine
 				}
 			}
 			return blocked;
+		}
+
+		private static float Depth(Bounds a, Bounds b, int axis)
+		{
+			return Math.Min(a.max[axis], b.max[axis]) - Math.Max(a.min[axis], b.min[axis]);
 		}
 	}
 }

@@ -113,6 +113,18 @@ public class EnemyTests : IDisposable
 	}
 
 	[Fact]
+	public void EnemiesSpawnedOnOnePointBothMove()
+	{
+		EnemyBehaviour first = Place("Kobold", new Vector3(0f, 0f, 15f));
+		EnemyBehaviour second = Place("Kobold", new Vector3(0f, 0f, 15f));
+
+		EngineLoop.Frames(120);
+
+		Assert.True(DistanceToPlayer(first) < 12f);
+		Assert.True(DistanceToPlayer(second) < 12f);
+	}
+
+	[Fact]
 	public void ChampionHasItsBoosts()
 	{
 		EnemyBehaviour strong = Place("Kobold", new Vector3(-3f, 0f, 10f));
