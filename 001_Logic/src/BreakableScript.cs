@@ -60,5 +60,6 @@ public class BreakableScript : MonoBehaviour
 		broken = true;
 		health = 0;
 		if (OnBreak != null) OnBreak();
+		StageScript.Instance.BrokeThing();
 	}
 }

@@ -208,6 +208,20 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
+	public void WreckingBallHealsWhenAThingIsBroken()
+	{
+		logic.PlayerPerks.UpgradePerk(logic.PlayerPerks.AddPerkToDeck("PerkWreckingBall"));
+		GameObject thing = new GameObject("Thing");
+		thing.AddComponent<BreakableScript>();
+		Frames(1);
+		logic.Health.Value = 50f;
+
+		thing.SendMessage("Hurt", new DamageStruct(Teams.Player, 20f, Vector3.forward, thing.transform.position, 0f, null, EnemyStateEffects.None));
+
+		Assert.Equal(51f, logic.Health.Value);
+	}
+
+	[Fact]
 	public void AmuletChargesFromHitsAndItsUseTakesEffect()
 	{
 		Amulet healing = AmuletManager.GetAmulet("AmuletHealing");
