@@ -92,7 +92,6 @@ public class PlayerMoveScript : MonoBehaviour
 	{
 		controller = GetComponent<CharacterController>();
 		playerLogic = GetComponent<PlayerLogicScript>();
-		yaw = transform.eulerAngles.y;
 
 		// Each action is read through its bind, so the controls settings rebind it.
 		inputGroup = InputManager.Instance.CreateInputGroup();
@@ -143,7 +142,7 @@ public class PlayerMoveScript : MonoBehaviour
 		Vector2 move = canMove ? ReadStick(Stick.Left) : Vector2.zero;
 		Vector2 look = canMove ? ReadStick(Stick.Right) : Vector2.zero;
 
-		yaw += look.x * lookSensitivity * dt * (invertHorizontal ? -1 : 1);
+		yaw = transform.eulerAngles.y + look.x * lookSensitivity * dt * (invertHorizontal ? -1 : 1);
 		pitch = Mathf.Clamp(pitch - look.y * lookSensitivity * dt * (invertVertical ? -1 : 1), -MaxPitch, MaxPitch);
 		transform.rotation = Quaternion.Euler(0, yaw, 0);
 		cameraObject.transform.localRotation = Quaternion.Euler(pitch, 0, 0);

@@ -44,6 +44,7 @@ public class PlayerTests : IDisposable
 		floor.transform.position = Spot - new Vector3(0f, 0.5f, 0f);
 		floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
 		logic.transform.position = Spot;
+		logic.transform.rotation = Quaternion.identity;
 		Frames(2);
 	}
 

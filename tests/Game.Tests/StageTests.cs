@@ -257,6 +257,17 @@ public class StageTests : IDisposable
 	}
 
 	[Fact]
+	public void EachLevelStartsFacingItsStartRoomsWay()
+	{
+		for (int level = 0; level < 2; level++)
+		{
+			Assert.Equal(stage.Rooms[0].transform.eulerAngles.y, stage.Player.transform.eulerAngles.y, 1);
+			stage.LoadNextLevel();
+			EngineLoop.Frames(2);
+		}
+	}
+
+	[Fact]
 	public void ShrineTakesItsPriceAndAppliesItsEffect()
 	{
 		RoomScript room = Room(RoomTypes.Shrine);
@@ -423,6 +434,7 @@ public class StageTests : IDisposable
 		float health = stage.PlayerLogic.Health.Value;
 		int score = stage.PlayerLogic.Scoring.TotalScore;
 		Vector3 position = stage.Player.transform.position;
+		stage.Player.transform.rotation = Quaternion.Euler(0f, 135f, 0f);
 		List<string> layout = stage.Rooms.Select(r => r.room.Definition.Id + r.transform.position).ToList();
 
 		stage.SaveQuitInsideLevel();
@@ -448,6 +460,7 @@ public class StageTests : IDisposable
 		Assert.Equal(health, resumed.PlayerLogic.Health.Value, 3);
 		Assert.Equal(score, resumed.PlayerLogic.Scoring.TotalScore);
 		Assert.Equal(position, resumed.Player.transform.position);
+		Assert.Equal(135f, resumed.Player.transform.eulerAngles.y, 1);
 		Assert.Same(apprentice, resumed.PlayerLogic.CharacterClass);
 		StageScript.IsSaveAvailable(a => available = a);
 		Assert.False(available);
