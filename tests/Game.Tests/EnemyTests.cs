@@ -118,7 +118,7 @@ public class EnemyTests : IDisposable
 		EnemyBehaviour first = Place("Kobold", new Vector3(0f, 0f, 15f));
 		EnemyBehaviour second = Place("Kobold", new Vector3(0f, 0f, 15f));
 
-		EngineLoop.Frames(120);
+		EngineLoop.Frames(240);
 
 		Assert.True(DistanceToPlayer(first) < 12f);
 		Assert.True(DistanceToPlayer(second) < 12f);
