@@ -44,6 +44,7 @@ public class PlayerTests : IDisposable
 		floor.transform.position = Spot - new Vector3(0f, 0.5f, 0f);
 		floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
 		logic.transform.position = Spot;
+		logic.transform.rotation = Quaternion.identity;
 		Frames(2);
 	}
 
@@ -205,6 +206,20 @@ public class PlayerTests : IDisposable
 		loaded.Load(saved, GameDifficulty.Normal);
 		Assert.Equal(1, loaded.GetPerk("PerkThickSkin").Level);
 		Assert.Equal(1.1f, stage.PlayerLogic.ArmorEffectiveness.Value, 4);
+	}
+
+	[Fact]
+	public void WreckingBallHealsWhenAThingIsBroken()
+	{
+		logic.PlayerPerks.UpgradePerk(logic.PlayerPerks.AddPerkToDeck("PerkWreckingBall"));
+		GameObject thing = new GameObject("Thing");
+		thing.AddComponent<BreakableScript>();
+		Frames(1);
+		logic.Health.Value = 50f;
+
+		thing.SendMessage("Hurt", new DamageStruct(Teams.Player, 20f, Vector3.forward, thing.transform.position, 0f, null, EnemyStateEffects.None));
+
+		Assert.Equal(51f, logic.Health.Value);
 	}
 
 	[Fact]
