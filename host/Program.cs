@@ -25,6 +25,7 @@ public static class Program
 
 	private static TextWriter output;
 	private static StringWriter log;
+	private static float lastPrint;
 
 	public static int Main(string[] args)
 	{
@@ -158,6 +159,12 @@ public static class Program
 			}
 			text.AppendLine();
 		}
+		// The GamePad's motor, when it ran since the last command.
+		if (WiiUGamePad.VibratingUntil > lastPrint)
+		{
+			text.AppendLine("rumble");
+		}
+		lastPrint = Time.realtimeSinceStartup;
 		// The selected button's labels are marked with '>'; colour codes are what the font draws, not text.
 		GameObject selected = UICamera.selectedObject;
 		foreach (UIRoot root in UIRoot.list.ToArray())

@@ -62,9 +62,17 @@ namespace UnityEngine
 			RightStick = value;
 		}
 
-		// The stand-in has no motor.
+		// The motor runs until this time on the engine's clock; nothing shakes.
+		public static float VibratingUntil { get; private set; }
+
+		public static bool Vibrating
+		{
+			get { return Time.realtimeSinceStartup < VibratingUntil; }
+		}
+
 		public static void Vibrate(float seconds)
 		{
+			VibratingUntil = Time.realtimeSinceStartup + seconds;
 		}
 
 		public static void ResetAll()
@@ -75,6 +83,7 @@ namespace UnityEngine
 			s_Previous.Clear();
 			LeftStick = Vector2.zero;
 			RightStick = Vector2.zero;
+			VibratingUntil = 0f;
 			Connected = true;
 		}
 

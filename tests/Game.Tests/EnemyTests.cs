@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Logic.RoomModifier;
-using Lorrevia.Game;
-using Lorrevia.Game.WiiU;
 using Lorrevia.GameUtils.Mode;
 using UnityEngine;
 using Xunit;
@@ -18,9 +17,9 @@ public class EnemyTests : IDisposable
 	public EnemyTests()
 	{
 		EngineLoop.Reset();
-		WiiUPlatformInterface.Init();
-		WiiUGamepadManager.Init();
-		PlatformInterface.Instance.InitStatManager();
+		// The first scene's GameInit sets up the platform and the pad, as at the game's start.
+		typeof(GameInit).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		new GameObject("GameInit").AddComponent<GameInit>();
 		GameManager.SetMainPlayer(PlayerIndex.One);
 		UnlockManager.InitInstance(PlayerIndex.One);
 		GameStats.InitInstance(PlayerIndex.One);

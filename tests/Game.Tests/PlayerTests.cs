@@ -1,10 +1,9 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Xml.Linq;
 using Logic;
 using Logic.Amulets;
-using Lorrevia.Game;
-using Lorrevia.Game.WiiU;
 using Lorrevia.GameUtils.Mode;
 using Lorrevia.Input;
 using UnityEngine;
@@ -27,9 +26,9 @@ public class PlayerTests : IDisposable
 		// The console's platform and pad, and the player signed in as the start screen does it.
 		EngineLoop.Reset();
 		EngineLoop.PersistentDataPath = saveFolder;
-		WiiUPlatformInterface.Init();
-		WiiUGamepadManager.Init();
-		PlatformInterface.Instance.InitStatManager();
+		// The first scene's GameInit sets up the platform and the pad, as at the game's start.
+		typeof(GameInit).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		new GameObject("GameInit").AddComponent<GameInit>();
 		GameManager.SetMainPlayer(PlayerIndex.One);
 		GameStats.InitInstance(PlayerIndex.One);
 		UnlockManager.InitInstance(PlayerIndex.One);
@@ -255,5 +254,18 @@ public class PlayerTests : IDisposable
 		move.hitbox.SendMessageUpwards("Hurt", new DamageStruct(Teams.Enemy, 500f, Vector3.forward, Vector3.zero, 0f, null, EnemyStateEffects.None));
 		Assert.False(logic.IsAlive);
 		Assert.True(died);
+	}
+
+	[Fact]
+	public void HitRumblesTheGamepadUnlessVibrationIsOff()
+	{
+		DamageStruct hit = new DamageStruct(Teams.Enemy, 5f, Vector3.forward, Vector3.zero, 0f, null, EnemyStateEffects.None);
+		Gamepad.VibrationEnabled = false;
+		move.hitbox.SendMessageUpwards("Hurt", hit);
+		Assert.False(WiiUGamePad.Vibrating);
+
+		Gamepad.VibrationEnabled = true;
+		move.hitbox.SendMessageUpwards("Hurt", hit);
+		Assert.True(WiiUGamePad.Vibrating);
 	}
 }

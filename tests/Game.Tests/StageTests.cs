@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Logic.CharacterClasses;
 using Logic.Mode;
@@ -9,7 +10,6 @@ using Logic.RoomModifier;
 using Logic.Shrine;
 using Lorrevia.Game;
 using Lorrevia.Game.Scores;
-using Lorrevia.Game.WiiU;
 using Lorrevia.GameUtils.Mode;
 using Lorrevia.Input;
 using Lorrevia.Utils;
@@ -30,9 +30,9 @@ public class StageTests : IDisposable
 	{
 		EngineLoop.Reset();
 		EngineLoop.PersistentDataPath = saveFolder;
-		WiiUPlatformInterface.Init();
-		WiiUGamepadManager.Init();
-		PlatformInterface.Instance.InitStatManager();
+		// The first scene's GameInit sets up the platform and the pad, as at the game's start.
+		typeof(GameInit).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		new GameObject("GameInit").AddComponent<GameInit>();
 		GameManager.SetMainPlayer(PlayerIndex.One);
 		Config.GameConfig.InitInstance(PlayerIndex.One);
 		GameStats.InitInstance(PlayerIndex.One);
