@@ -26,6 +26,7 @@ public static class Program
 	private static TextWriter output;
 	private static StringWriter log;
 	private static float lastPrint;
+	private static float lastMusic;
 
 	public static int Main(string[] args)
 	{
@@ -165,6 +166,20 @@ public static class Program
 			text.AppendLine("rumble");
 		}
 		lastPrint = Time.realtimeSinceStartup;
+		// The music's volume (its two channels together), when it changed since the last command.
+		if (JukeboxScript.Instance != null)
+		{
+			float music = 0f;
+			foreach (AudioSource channel in JukeboxScript.Instance.GetComponentsInChildren<AudioSource>())
+			{
+				music += channel.volume;
+			}
+			if (Mathf.Abs(music - lastMusic) >= 0.005f)
+			{
+				text.AppendFormat("music: volume {0:0.00}", music).AppendLine();
+				lastMusic = music;
+			}
+		}
 		// The selected button's labels are marked with '>'; colour codes are what the font draws, not text.
 		GameObject selected = UICamera.selectedObject;
 		foreach (UIRoot root in UIRoot.list.ToArray())

@@ -49,6 +49,7 @@ public static class Scenes
 		GameObject root = UIRoot();
 		root.AddComponent<PanelManager>();
 		root.AddComponent<MenuScreenScript>();
+		Root("Jukebox").AddComponent<JukeboxScript>();
 	}
 
 	private static void BuildStage()
@@ -63,6 +64,7 @@ public static class Scenes
 		stage.AddComponent<StageScript>();
 		Root("GameObjectPool").AddComponent<GameObjectPool>();
 		UIRoot().AddComponent<PanelManager>().StartPanel = HudPanel;
+		Root("Jukebox").AddComponent<JukeboxScript>();
 	}
 
 	private static void BuildLoadNextLevel()

@@ -180,6 +180,20 @@ public class UiTests : IDisposable
 	}
 
 	[Fact]
+	public void MusicVolumeSettingReachesTheJukebox()
+	{
+		MainMenu();
+		Open("UI/Menu/Settings", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
+		Open("UI/Menu/SoundSettings", GamePadButton.Down, GamePadButton.A);
+		Tap(GamePadButton.Down);
+		Tap(GamePadButton.Right);
+		EngineLoop.Frames(180);
+
+		Assert.Equal(0.6f, Config.GameConfig.MusicVolume, 3);
+		Assert.Equal(0.6f * JukeboxScript.Instance.Volume, JukeboxScript.Instance.transform.Find("Channel0").audio.volume, 3);
+	}
+
+	[Fact]
 	public void ControlsBindChangesThePlayersButton()
 	{
 		StageScript stage = Stage();
