@@ -857,8 +857,8 @@ public class StageScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The final boss is dead: the last level counts as complete, then the credits, which return to
-	/// the winning score screen.
+	/// The final boss is dead: the last level counts as complete, then the ending that fits the
+	/// rooms cleared plays and loads the credits, which return to the winning score screen.
 	/// </summary>
 	public void GameWon()
 	{
@@ -869,7 +869,13 @@ public class StageScript : MonoBehaviour
 		playerLogic.Scoring.LevelComplete(currentLevel, LevelTime);
 		FinishRun(true);
 		MenuScreenScript.StartPanel = MenuScreenScript.MainMenuStartPanels.GameWon;
-		StartCoroutine(LoadSceneAfter("Credits", EndRunDelay));
+		StartCoroutine(ShowEndingAfter(EndRunDelay));
+	}
+
+	private IEnumerator ShowEndingAfter(float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		Instantiate(Resources.Load<GameObject>("Stage/Ending"));
 	}
 
 	private void PlayerLogic_OnDie()

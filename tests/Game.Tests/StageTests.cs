@@ -414,6 +414,23 @@ public class StageTests : IDisposable
 	}
 
 	[Fact]
+	public void WonGamePlaysTheEndingThatFitsItsRoomsClearedThenTheCredits()
+	{
+		// Four of the level's five rooms: at least 80%, the mixed ending.
+		for (int i = 0; i < 4; i++)
+			stage.PlayerLogic.Scoring.RoomClear(RoomTypes.Small);
+		stage.GameWon();
+
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<EndingScript>() != null, 300);
+		EndingScript ending = UnityEngine.Object.FindObjectOfType<EndingScript>();
+		Assert.False(stage.Player.activeSelf);
+		RunUntil(() => ending.label.text == Localization.Get("EndingMixed"));
+		Assert.True(ending.MixedEnding.Slide.activeSelf);
+		RunUntil(() => ending.label.text == Localization.Get("EndingFinal"));
+		RunUntil(() => Application.loadedLevelName == "Credits");
+	}
+
+	[Fact]
 	public void SaveAndQuitThenResumeRestoresTheRun()
 	{
 		RoomScript room = StandardRoom();
