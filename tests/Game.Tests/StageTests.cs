@@ -56,6 +56,8 @@ public class StageTests : IDisposable
 		GameStats.ClearInstance();
 		Config.GameConfig.ClearInstance();
 		GameManager.Clear();
+		// A won or lost run sends the menu to the score screen next time.
+		MenuScreenScript.StartPanel = MenuScreenScript.MainMenuStartPanels.Default;
 		EngineLoop.Reset();
 		GameMath.Random = sharedRandom;
 		if (Directory.Exists(saveFolder))
