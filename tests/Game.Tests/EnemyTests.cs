@@ -17,7 +17,7 @@ public class EnemyTests : IDisposable
 	public EnemyTests()
 	{
 		EngineLoop.Reset();
-		// The first scene's GameInit sets up the platform and the pad, as at the game's start.
+		// The first scene's GameInit sets up the platform and the pad; it does that once a process, so again here.
 		typeof(GameInit).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		new GameObject("GameInit").AddComponent<GameInit>();
 		GameManager.SetMainPlayer(PlayerIndex.One);

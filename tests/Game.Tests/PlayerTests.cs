@@ -26,7 +26,7 @@ public class PlayerTests : IDisposable
 		// The console's platform and pad, and the player signed in as the start screen does it.
 		EngineLoop.Reset();
 		EngineLoop.PersistentDataPath = saveFolder;
-		// The first scene's GameInit sets up the platform and the pad, as at the game's start.
+		// The first scene's GameInit does it, once a process, so again here.
 		typeof(GameInit).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		new GameObject("GameInit").AddComponent<GameInit>();
 		GameManager.SetMainPlayer(PlayerIndex.One);

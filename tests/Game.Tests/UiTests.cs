@@ -185,6 +185,7 @@ public class UiTests : IDisposable
 		MainMenu();
 		Open("UI/Menu/Settings", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
 		Open("UI/Menu/SoundSettings", GamePadButton.Down, GamePadButton.A);
+		// Music: one step up from 0.5; the jukebox eases to it.
 		Tap(GamePadButton.Down);
 		Tap(GamePadButton.Right);
 		EngineLoop.Frames(180);
