@@ -25,6 +25,8 @@ public static class Program
 
 	private static TextWriter output;
 	private static StringWriter log;
+	private static float lastPrint;
+	private static float lastMusic;
 
 	public static int Main(string[] args)
 	{
@@ -157,6 +159,26 @@ public static class Program
 				text.Append(", room ").Append(room != null ? room.name + " (" + room.RoomState + ")" : "none").Append(", enemies ").Append(StageScript.Instance.EnemiesAlive.Count);
 			}
 			text.AppendLine();
+		}
+		// The GamePad's motor, when it ran since the last command.
+		if (WiiUGamePad.VibratingUntil > lastPrint)
+		{
+			text.AppendLine("rumble");
+		}
+		lastPrint = Time.realtimeSinceStartup;
+		// The music's volume (its two channels together), when it changed since the last command.
+		if (JukeboxScript.Instance != null)
+		{
+			float music = 0f;
+			foreach (AudioSource channel in JukeboxScript.Instance.GetComponentsInChildren<AudioSource>())
+			{
+				music += channel.volume;
+			}
+			if (Mathf.Abs(music - lastMusic) >= 0.005f)
+			{
+				text.AppendFormat("music: volume {0:0.00}", music).AppendLine();
+				lastMusic = music;
+			}
 		}
 		// The selected button's labels are marked with '>'; colour codes are what the font draws, not text.
 		GameObject selected = UICamera.selectedObject;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Logic.CharacterClasses;
 using Logic.Mode;
@@ -9,7 +10,6 @@ using Logic.RoomModifier;
 using Logic.Shrine;
 using Lorrevia.Game;
 using Lorrevia.Game.Scores;
-using Lorrevia.Game.WiiU;
 using Lorrevia.GameUtils.Mode;
 using Lorrevia.Input;
 using Lorrevia.Utils;
@@ -30,9 +30,9 @@ public class StageTests : IDisposable
 	{
 		EngineLoop.Reset();
 		EngineLoop.PersistentDataPath = saveFolder;
-		WiiUPlatformInterface.Init();
-		WiiUGamepadManager.Init();
-		PlatformInterface.Instance.InitStatManager();
+		// The first scene's GameInit sets up the platform and the pad; it does that once a process, so again here.
+		typeof(GameInit).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		new GameObject("GameInit").AddComponent<GameInit>();
 		GameManager.SetMainPlayer(PlayerIndex.One);
 		Config.GameConfig.InitInstance(PlayerIndex.One);
 		GameStats.InitInstance(PlayerIndex.One);
@@ -56,6 +56,8 @@ public class StageTests : IDisposable
 		GameStats.ClearInstance();
 		Config.GameConfig.ClearInstance();
 		GameManager.Clear();
+		// A won or lost run sends the menu to the score screen next time.
+		MenuScreenScript.StartPanel = MenuScreenScript.MainMenuStartPanels.Default;
 		EngineLoop.Reset();
 		GameMath.Random = sharedRandom;
 		if (Directory.Exists(saveFolder))
@@ -422,6 +424,23 @@ public class StageTests : IDisposable
 		Assert.Equal(0, place);
 
 		RunUntil(() => Application.loadedLevelName == "MainMenu", 300);
+	}
+
+	[Fact]
+	public void WonGamePlaysTheEndingThatFitsItsRoomsClearedThenTheCredits()
+	{
+		// Four of the level's five rooms: at least 80%, the mixed ending.
+		for (int i = 0; i < 4; i++)
+			stage.PlayerLogic.Scoring.RoomClear(RoomTypes.Small);
+		stage.GameWon();
+
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<EndingScript>() != null, 300);
+		EndingScript ending = UnityEngine.Object.FindObjectOfType<EndingScript>();
+		Assert.False(stage.Player.activeSelf);
+		RunUntil(() => ending.label.text == Localization.Get("EndingMixed"));
+		Assert.True(ending.MixedEnding.Slide.activeSelf);
+		RunUntil(() => ending.label.text == Localization.Get("EndingFinal"));
+		RunUntil(() => Application.loadedLevelName == "Credits");
 	}
 
 	[Fact]
