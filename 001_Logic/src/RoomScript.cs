@@ -336,7 +336,7 @@ public class RoomScript : MonoBehaviour
 			{
 				p.y += enemy.SpawnYOffset;
 				float radius = Mathf.Max(0.1f, Mathf.Max(enemy.ColliderSize.x, enemy.ColliderSize.z) * 0.5f);
-				Vector3 top = p + new Vector3(0f, Mathf.Max(radius, enemy.ColliderSize.y - radius), 0f);
+				Vector3 top = p + new Vector3(0f, Mathf.Max(radius + 0.05f, enemy.ColliderSize.y - radius), 0f);
 				if (Physics.CheckCapsule(p + new Vector3(0f, radius + 0.05f, 0f), top, radius, 1 << GameGlobals.LayerLevel))
 					continue;
 			}

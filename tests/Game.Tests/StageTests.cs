@@ -109,6 +109,17 @@ public class StageTests : IDisposable
 		return UnityEngine.Object.FindObjectsOfType<DoorScript>().Where(d => d.room == room);
 	}
 
+	// The player's wand bolts, fired one after another from one point at another.
+	private void Shoot(Vector3 from, Vector3 at, int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			GameObject bolt = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Projectiles/WandBolt"), from, Quaternion.LookRotation(at - from)) as GameObject;
+			bolt.GetComponent<ProjectileScript>().Init(stage.Player, Teams.Player, from, null, 1f, EnemyStateEffects.None);
+			EngineLoop.Frames(20);
+		}
+	}
+
 	[Fact]
 	public void DungeonFromASeedHasTheRoomsAndLinksTheRulesAsk()
 	{
@@ -189,6 +200,30 @@ public class StageTests : IDisposable
 		}
 	}
 
+	// Bolts from the room break its secret door, and the player walks through into the secret room.
+	[Fact]
+	public void SecretDoorBrokenByBoltsLetsThePlayerIntoTheSecretRoom()
+	{
+		DoorScript door = UnityEngine.Object.FindObjectsOfType<DoorScript>().Single(d => d.isSecret);
+		Transform player = stage.Player.transform;
+		Vector3 outwards = door.transform.forward;
+		MovePlayer(door.transform.position - outwards * 8f + new Vector3(0f, 0.1f, 0f));
+		Clear(door.room.Fight, () => door.room.RoomState == RoomScript.RoomStates.Clear);
+		Shoot(player.position + new Vector3(0f, 1.5f, 0f), door.transform.position + new Vector3(0f, 1.5f, 0f), 2);
+
+		WiiUGamePad.SetLeftStick(new Vector2(Vector3.Dot(outwards, player.right), Vector3.Dot(outwards, player.forward)));
+		for (int i = 0; i < 600 && stage.CurrentRoom != door.connectedRoom; i++)
+		{
+			EngineLoop.Frame();
+			Gamepad.UpdateStatus();
+			InputManager.Instance.Update();
+		}
+		WiiUGamePad.SetLeftStick(Vector2.zero);
+
+		Assert.Same(door.connectedRoom, stage.CurrentRoom);
+		Assert.Equal(RoomTypes.Secret, door.connectedRoom.room.Definition.RoomType);
+	}
+
 	[Fact]
 	public void EnteringARoomStartsItsWaveAndKillingItsEnemiesClearsIt()
 	{
@@ -209,6 +244,13 @@ public class StageTests : IDisposable
 		Assert.All(Doors(room), d => Assert.Equal(DoorScript.DoorState.ReadyToOpen, d.State));
 		Assert.Equal(1, stage.PlayerLogic.Scoring.CurrentRoomsCleared);
 		Assert.Equal(GameGlobals.Score_RoomScore(room.room.Definition.RoomType), stage.PlayerLogic.Scoring.CurrentRoomScore);
+	}
+
+	// A squat enemy (a slime, as tall as it is wide) finds a spawn point as the others do.
+	[Fact]
+	public void SquatEnemyFindsASpawnPoint()
+	{
+		Assert.NotNull(StandardRoom().GetValidSpawnPoint(Resources.Load<EnemyDefinition>("EnemyDefinitions/Slime")));
 	}
 
 	[Fact]
@@ -237,7 +279,7 @@ public class StageTests : IDisposable
 		Assert.Equal(1f, scavenge.ItemProgress);
 
 		// Level 3 always has an obelisk room: its fight ends when the obelisks are broken and the
-		// enemies dead, and each broken obelisk leaves its experience.
+		// enemies dead (bolts break them), and each broken obelisk leaves its experience.
 		for (int level = 1; level <= 3; level++)
 		{
 			stage.LoadNextLevel();
@@ -251,7 +293,10 @@ public class StageTests : IDisposable
 		Assert.InRange(fight.Obelisks.Count, 2, 4);
 		int experienceDrops = UnityEngine.Object.FindObjectsOfType<PickupScript>().Count(p => p.PickupType == PickupTypes.Experience);
 		foreach (GameObject obelisk in fight.Obelisks)
-			obelisk.GetComponent<BreakableScript>().Break();
+		{
+			obelisk.GetComponent<BreakableScript>().MaxHealth = 20;
+			Shoot(obelisk.transform.position + new Vector3(4f, 1.5f, 0f), obelisk.transform.position + new Vector3(0f, 1.5f, 0f), 2);
+		}
 		Assert.Equal(experienceDrops + fight.Obelisks.Count, UnityEngine.Object.FindObjectsOfType<PickupScript>().Count(p => p.PickupType == PickupTypes.Experience));
 		Clear(fight, () => obeliskRoom.RoomState == RoomScript.RoomStates.Clear);
 	}
@@ -349,6 +394,28 @@ public class StageTests : IDisposable
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<PerkPickupScript>());
 		else
 			Assert.True(UnityEngine.Object.FindObjectsOfType<PickupScript>().Length > drops);
+	}
+
+	// An amulet, a perk and a weapon left in the air, as a chest leaves them, fall and are taken
+	// by the player walking under them.
+	[Fact]
+	public void AmuletPerkAndWeaponPickupsFallWithinReach()
+	{
+		Vector3 spot = stage.Rooms[0].RoomItemSpawn + new Vector3(0f, 3f, 6f);
+		List<IPickupScript> picked = new List<IPickupScript>();
+		stage.PlayerLogic.OnPickup += p => picked.Add(p);
+		GameObject[] pickups = { stage.SpawnAmulet(spot - Vector3.right, false, new FastRandom(1)), stage.SpawnPerk(spot, false), stage.SpawnWeapon(spot + Vector3.right, false, new FastRandom(1)) };
+		EngineLoop.Frames(120);
+
+		MovePlayer(new Vector3(spot.x, 0.1f, spot.z));
+		// Each shows its panel, which pauses the stage until it is closed.
+		foreach (GameObject pickup in pickups)
+		{
+			stage.Resume();
+			EngineLoop.Frames(2);
+		}
+
+		Assert.All(pickups, p => Assert.Contains(p.GetComponent<IPickupScript>(), picked));
 	}
 
 	[Fact]
