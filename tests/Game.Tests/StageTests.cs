@@ -278,8 +278,8 @@ public class StageTests : IDisposable
 		Assert.True(picked >= scavenge.targetItemCount);
 		Assert.Equal(1f, scavenge.ItemProgress);
 
-		// Level 3 always has an obelisk room: its fight ends when the obelisks are broken and the
-		// enemies dead (bolts break them), and each broken obelisk leaves its experience.
+		// Level 3 always has an obelisk room: its fight ends when bolts have broken the obelisks and
+		// the enemies are dead, and each broken obelisk leaves its experience.
 		for (int level = 1; level <= 3; level++)
 		{
 			stage.LoadNextLevel();
@@ -397,7 +397,7 @@ public class StageTests : IDisposable
 	}
 
 	// An amulet, a perk and a weapon left in the air, as a chest leaves them, fall and are taken
-	// by the player walking under them.
+	// by the player standing under them.
 	[Fact]
 	public void AmuletPerkAndWeaponPickupsFallWithinReach()
 	{
