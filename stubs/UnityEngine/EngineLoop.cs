@@ -54,7 +54,6 @@ namespace UnityEngine
 			Time.s_Time += Time.s_DeltaTime;
 			Time.s_Realtime += FrameStep;
 			WiiUGamePad.BeginFrame();
-			Input.BeginFrame();
 
 			RunStarts();
 			s_FixedAccumulator += Time.s_DeltaTime;
@@ -207,7 +206,6 @@ namespace UnityEngine
 			Application.s_LoadedLevelName = "";
 			QuitRequested = false;
 			WiiUGamePad.ResetAll();
-			Input.ResetAll();
 			Random.seed = 0;
 			Resources.ClearCache();
 		}

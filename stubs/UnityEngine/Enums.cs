@@ -74,6 +74,7 @@ namespace UnityEngine
 	}
 }
 
+// FlythoughWaypoint names this namespace in a using line; an empty one does not exist for the compiler, so it keeps its enum.
 namespace UnityEngine.Rendering
 {
 	public enum ShadowCastingMode

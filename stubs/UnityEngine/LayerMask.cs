@@ -27,10 +27,5 @@ namespace UnityEngine
 		{
 			return string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(s_Names, layerName);
 		}
-
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
-		}
 	}
 }

@@ -196,11 +196,6 @@ namespace UnityEngine
 			m_Invokes?.RemoveAll(i => i.Method == methodName);
 		}
 
-		public bool IsInvoking(string methodName)
-		{
-			return m_Invokes != null && m_Invokes.Exists(i => i.Method == methodName);
-		}
-
 		// Runs the timers that are due; false once this script has none left.
 		internal bool RunInvokes(float now)
 		{

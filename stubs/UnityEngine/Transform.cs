@@ -101,12 +101,6 @@ namespace UnityEngine
 			return m_Children[index];
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray())
-				child.parent = null;
-		}
-
 		public bool IsChildOf(Transform parent)
 		{
 			for (Transform t = this; t != null; t = t.m_Parent)
@@ -254,11 +248,6 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		// ---- movement ----
 
 		public void LookAt(Vector3 worldPosition)
@@ -286,11 +275,5 @@ namespace UnityEngine
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
 			Rotate(new Vector3(xAngle, yAngle, zAngle));
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position = position + TransformDirection(translation);
-		}
-	}
+		}	}
 }

@@ -12,8 +12,7 @@ namespace UnityEngine
 	{
 		private static readonly HashSet<GamePadButton> s_Held = new HashSet<GamePadButton>();
 		private static readonly HashSet<GamePadButton> s_Tapped = new HashSet<GamePadButton>();
-		private static HashSet<GamePadButton> s_Current = new HashSet<GamePadButton>();
-		private static HashSet<GamePadButton> s_Previous = new HashSet<GamePadButton>();
+		private static readonly HashSet<GamePadButton> s_Current = new HashSet<GamePadButton>();
 
 		public static bool Connected { get; set; } = true;
 		public static Vector2 LeftStick { get; private set; }
@@ -22,17 +21,6 @@ namespace UnityEngine
 		public static bool GetButton(GamePadButton button)
 		{
 			return s_Current.Contains(button);
-		}
-
-		// Pressed this frame.
-		public static bool GetButtonDown(GamePadButton button)
-		{
-			return s_Current.Contains(button) && !s_Previous.Contains(button);
-		}
-
-		public static bool GetButtonUp(GamePadButton button)
-		{
-			return !s_Current.Contains(button) && s_Previous.Contains(button);
 		}
 
 		// Down from the next frame until Release.
@@ -80,23 +68,19 @@ namespace UnityEngine
 			s_Held.Clear();
 			s_Tapped.Clear();
 			s_Current.Clear();
-			s_Previous.Clear();
 			LeftStick = Vector2.zero;
 			RightStick = Vector2.zero;
 			VibratingUntil = 0f;
 			Connected = true;
 		}
 
-		// Called once at the start of each frame: the edges of the frame are computed here.
+		// Called once at the start of each frame: what is held or tapped is down for this frame.
 		internal static void BeginFrame()
 		{
-			HashSet<GamePadButton> next = s_Previous;
-			s_Previous = s_Current;
-			next.Clear();
-			next.UnionWith(s_Held);
-			next.UnionWith(s_Tapped);
+			s_Current.Clear();
+			s_Current.UnionWith(s_Held);
+			s_Current.UnionWith(s_Tapped);
 			s_Tapped.Clear();
-			s_Current = next;
 		}
 	}
 }
