@@ -247,13 +247,11 @@ public class EnemyBehaviour : MonoBehaviour
 		}
 		else if (currentMove != null)
 		{
-			Vector3 target = currentMove.UpdateMove(Time.deltaTime * speedMultiplier);
-			moveSpeed = Vector3.SmoothDamp(moveSpeed, target, ref moveSpeedDamp, 0.1f);
-			if (target.sqrMagnitude > 0.01f)
-				direction = target.normalized;
+			currentMove.UpdateMove(ref moveSpeed, ref moveSpeedDamp, ref direction);
 		}
 		else
 		{
+			moveSpeed = Vector3.SmoothDamp(moveSpeed, Vector3.zero, ref moveSpeedDamp, 0.1f);
 			NextMove();
 		}
 
@@ -332,14 +330,15 @@ public class EnemyBehaviour : MonoBehaviour
 
 	/// <summary>
 	/// Horizontal speed comes from the move or attack, scaled by SpeedMultiplier, plus what is
-	/// left of the hits' impulse; the rigidbody keeps its own vertical speed.
+	/// left of the hits' impulse; a rigidbody with gravity keeps its own vertical speed, one
+	/// without (a flyer) takes the move's.
 	/// </summary>
 	private void Move()
 	{
 		impulse = Vector3.MoveTowards(impulse, Vector3.zero, GameGlobals.ImpulseFadeOut * Time.deltaTime);
 		Vector3 velocity = moveSpeed * speedMultiplier + impulse;
 		if (rigidbody != null)
-			rigidbody.velocity = new Vector3(velocity.x, rigidbody.velocity.y, velocity.z);
+			rigidbody.velocity = new Vector3(velocity.x, rigidbody.useGravity ? rigidbody.velocity.y : velocity.y, velocity.z);
 		else
 			transform.position += velocity * Time.deltaTime;
 

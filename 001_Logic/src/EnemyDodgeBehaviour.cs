@@ -91,6 +91,7 @@ class EnemyDodgeBehaviour : EnemyMoveAttackBehaviour
         /// </summary>
         public override void StartMove() {
                 lastDodge = stateStartTime = Time.time;
+                currentAngle = enemyBehaviour.Direction._XZ().VectorAngle();
                 wanderDuration = GameMath.Random.NextFloat(WanderTimeMin, WanderTimeMax);
                 bool success = false;
                 if(RelativeToPlayer) {
@@ -112,6 +113,19 @@ class EnemyDodgeBehaviour : EnemyMoveAttackBehaviour
 						if(CheckDodge(wanderDirection))
 							break;
 					}
+        }
+
+        /// <summary>
+        /// Steps along wanderDirection at WalkSpeed, facing its way; attacks once wanderDuration is
+        /// over.
+        /// </summary>
+        public override void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction) {
+                if(StateTime(stateStartTime) >= wanderDuration) {
+                        StartAttack();
+                        return;
+                }
+                moveSpeed = Vector3.SmoothDamp(moveSpeed, new Vector3(wanderDirection.x, 0, wanderDirection.y) * WalkSpeed, ref moveSpeedDamp, Inertia);
+                direction = Turn(ref currentAngle, ref currentAngleDamp, wanderDirection, RotateInertia);
         }
 
         /// <summary>

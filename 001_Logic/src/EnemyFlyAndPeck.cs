@@ -114,6 +114,37 @@ class EnemyFlyAndPeck : EnemyMoveBehaviour, IDamageSource
 				}
         }
 
+        /// <summary>
+        /// Approaching, flies at ApproachSpeed toward the player (by pathfinding beyond
+        /// PathfindingDistance), NearHeight above it when near and up to FarHeight at FarDistance,
+        /// and pecks once within AttackDistance after AttackWaitTime; attacking, dives along
+        /// attackDirection at AttackSpeed toward the target's height for AttackTime.
+        /// </summary>
+        public override void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction)
+        {
+                Vector3 toPlayer = player.transform.position - transform.position;
+                float distance = toPlayer._XZ().magnitude;
+                Vector2 flat = attackDirection._XZ();
+                float speed = AttackSpeed, height = attackTargetPosition.y, verticalSpeed = VerticalAttackSpeed;
+                if(currentState == FlyStates.Approaching) {
+                        if(distance <= AttackDistance && StateTime(stateStartTime) >= AttackWaitTime) {
+                                StartAttack();
+                                return;
+                        }
+                        flat = distance < PathfindingDistance ? toPlayer._XZ().normalized : pathfindingData.MoveTowards(transform.position, player.transform.position);
+                        speed = ApproachSpeed;
+                        height = player.transform.position.y + Mathf.Lerp(NearHeight, FarHeight, distance / FarDistance);
+                        verticalSpeed = VerticalSpeed;
+                } else if(StateTime(stateStartTime) >= AttackTime) {
+                        StopAttack();
+                        return;
+                }
+                moveSpeed = Vector3.SmoothDamp(moveSpeed, new Vector3(flat.x * speed, moveSpeed.y, flat.y * speed), ref moveSpeedDamp, Inertia);
+                moveSpeed.y = Mathf.SmoothDamp(moveSpeed.y, Mathf.Clamp(height - transform.position.y, -verticalSpeed, verticalSpeed), ref YSpeedDamp, VerticalInertia);
+                float angle = enemyBehaviour.Direction._XZ().VectorAngle();
+                direction = Turn(ref angle, ref currentAngleDamp, flat, RotateInertia);
+        }
+
         protected virtual void StopAttack()
         {
 				StartApproach();

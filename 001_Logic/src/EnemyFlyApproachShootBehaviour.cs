@@ -42,6 +42,24 @@ class EnemyFlyApproachShootBehaviour : EnemyMoveAttackBehaviour
 	private void StartApproach() {
 		stateStartTime = Time.time;
 		approachDuration = GameMath.Random.NextFloat(ApproachTimeMin, ApproachTimeMax);
+		currentAngle = enemyBehaviour.Direction._XZ().VectorAngle();
+	}
+
+	/// <summary>
+	/// Approaches the player at WalkSpeed until MinDistance, flying NearHeight above it when near
+	/// and up to FarHeight at FarDistance, facing it; prepares once approachDuration is over.
+	/// </summary>
+	public override void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction) {
+		if(StateTime(stateStartTime) >= approachDuration) {
+			StartPrepare();
+			return;
+		}
+		Vector3 toPlayer = player.transform.position - transform.position;
+		Vector2 flat = toPlayer._XZ();
+		Vector2 speed = flat.magnitude > MinDistance ? flat.normalized * WalkSpeed : Vector2.zero;
+		float height = toPlayer.y + Mathf.Lerp(NearHeight, FarHeight, flat.magnitude / FarDistance);
+		moveSpeed = Vector3.SmoothDamp(moveSpeed, new Vector3(speed.x, height / Inertia, speed.y), ref moveSpeedDamp, Inertia);
+		direction = Turn(ref currentAngle, ref currentAngleDamp, flat, RotateInertia);
 	}
 	
 	/// <summary>

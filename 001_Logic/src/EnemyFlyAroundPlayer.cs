@@ -132,7 +132,7 @@ class EnemyFlyAroundPlayer : EnemyMoveAttackBehaviour
 						else if(successRight)
 							useRight = true;
 						
-						moveDirection = useRight ? bestRight : bestLeft;
+						moveDirection = useRight ? bestRight._XZ() : bestLeft._XZ();
 						moveDuration = useRight ? bestRightDistance : bestLeftDistance;
 					}
 				} else {
@@ -141,6 +141,22 @@ class EnemyFlyAroundPlayer : EnemyMoveAttackBehaviour
 					moveDirection = (Vector2)pathfindingData.MoveTowards(transform.position, player.transform.position);
 				}
                 currentAngle = enemyBehaviour.Direction._XZ().VectorAngle();
+        }
+
+        /// <summary>
+        /// Flies along moveDirection at Speed for moveDuration, FlyHeight above the ground give or
+        /// take FlyVariation, facing its way or the player; then attacks.
+        /// </summary>
+        public override void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction)
+        {
+                if(StateTime(stateStartTime) >= moveDuration) {
+                        PrepareAttack();
+                        return;
+                }
+                time += Time.deltaTime * FlyVariationSpeed;
+                float height = GroundHeight(ref groundHeight, ref lastRaycast, RaycastPeriod) + FlyHeight + Mathf.Sin(time * FlyVariationFrequency) * FlyVariation;
+                moveSpeed = Vector3.SmoothDamp(moveSpeed, new Vector3(moveDirection.x * Speed, (height - transform.position.y) / FlyInertia, moveDirection.y * Speed), ref moveSpeedDamp, Inertia);
+                direction = Turn(ref currentAngle, ref currentAngleDamp, LookAtPlayer ? (player.transform.position - transform.position)._XZ() : moveDirection, RotateInertia);
         }
 
         protected virtual void PrepareAttack()

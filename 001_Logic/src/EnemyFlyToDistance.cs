@@ -88,6 +88,23 @@ class EnemyFlyToDistance : EnemyMoveAttackBehaviour
                 currentAngle = enemyBehaviour.Direction._XZ().VectorAngle();
         }
 
+        /// <summary>
+        /// Flies along moveDirection at Speed, FlyHeight above the ground give or take
+        /// FlyVariation, facing the player while it backs off; attacks when moveDuration is over or,
+        /// approaching, once within AttackDistance.
+        /// </summary>
+        public override void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction)
+        {
+                if(StateTime(stateStartTime) >= moveDuration || (!movingBack && (player.transform.position - transform.position)._XZ().magnitude <= AttackDistance)) {
+                        PrepareAttack();
+                        return;
+                }
+                time += Time.deltaTime;
+                float height = GroundHeight(ref groundHeight, ref lastRaycast, RaycastPeriod) + FlyHeight + Mathf.Sin(time * FlyVariationFrequency) * FlyVariation;
+                moveSpeed = Vector3.SmoothDamp(moveSpeed, new Vector3(moveDirection.x * Speed, (height - transform.position.y) / Inertia, moveDirection.y * Speed), ref moveSpeedDamp, Inertia);
+                direction = Turn(ref currentAngle, ref currentAngleDamp, movingBack ? -moveDirection : moveDirection, RotateInertia);
+        }
+
         protected virtual void PrepareAttack()
         {
                 StartAttack();

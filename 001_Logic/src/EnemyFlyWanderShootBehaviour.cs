@@ -65,4 +65,19 @@ class EnemyFlyWanderShootBehaviour : EnemyMoveAttackBehaviour
 			}
 			currentAngle = enemyBehaviour.Direction._XZ().VectorAngle();
 		}
+
+		/// <summary>
+		/// Wanders along wanderDirection at WalkSpeed, FlyHeight above the ground give or take
+		/// FlyVariation, facing its way; attacks once wanderDuration is over.
+		/// </summary>
+		public override void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction) {
+			if(StateTime(stateStartTime) >= wanderDuration) {
+				StartAttack();
+				return;
+			}
+			time += Time.deltaTime;
+			float height = GroundHeight(ref groundHeight, ref lastRaycast, RaycastPeriod) + FlyHeight + Mathf.Sin(time * FlyVariationFrequency) * FlyVariation;
+			moveSpeed = Vector3.SmoothDamp(moveSpeed, new Vector3(wanderDirection.x * WalkSpeed, (height - transform.position.y) / Inertia, wanderDirection.y * WalkSpeed), ref moveSpeedDamp, Inertia);
+			direction = Turn(ref currentAngle, ref currentAngleDamp, wanderDirection, RotateInertia);
+		}
 }

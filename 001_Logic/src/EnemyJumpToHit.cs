@@ -90,6 +90,24 @@ class EnemyJumpToHit : EnemyMoveBehaviour, IDamageSource
 		
 	}
 	
+	/// <summary>
+	/// Jumping, keeps JumpSpeed along jumpDirection until it lands or JumpMaxTime is over;
+	/// waiting, stands for WaitTime and ends the move.
+	/// </summary>
+	public override void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction)
+	{
+		if(currentState == MoveStates.Jumping) {
+			direction = new Vector3(jumpDirection.x, 0, jumpDirection.y);
+			moveSpeed = direction * JumpSpeed;
+			if(StateTime(stateStartTime) >= JumpMaxTime)
+				StartWait();
+		} else {
+			moveSpeed = Vector3.zero;
+			if(StateTime(stateStartTime) >= WaitTime)
+				MoveEnded();
+		}
+	}
+	
 	private void OnCollisionEnter(Collision collision)
 	{
         if(enemyBehaviour.CurrentMove != this)

@@ -106,6 +106,22 @@ class EnemyJumpToPlayer : EnemyMoveBehaviour, IDamageSource
 		rigidbody.velocity = new Vector3(rigidbody.velocity.x, JumpPower, rigidbody.velocity.z);
 	}
 	
+	/// <summary>
+	/// Jumping, keeps jumpSpeed along jumpDirection until it lands; waiting, stands for WaitTime
+	/// and ends the move.
+	/// </summary>
+	public override void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction)
+	{
+		if(currentState == MoveStates.Jumping) {
+			direction = new Vector3(jumpDirection.x, 0, jumpDirection.y);
+			moveSpeed = direction * jumpSpeed;
+		} else {
+			moveSpeed = Vector3.zero;
+			if(StateTime(stateStartTime) >= WaitTime)
+				MoveEnded();
+		}
+	}
+	
 	private void OnCollisionEnter(Collision collision)
 	{
         if(enemyBehaviour.CurrentMove != this)

@@ -3,8 +3,9 @@ using Lorrevia.Utils;
 
 /// <summary>
 /// Base of the enemies' moves. EnemyBehaviour picks a move whose conditions hold and begins it:
-/// StartMove sets it up, then the enemy heads for the player at MoveSpeed, stopping at
-/// StopDistance, until MoveTime has passed (in the enemy's scaled time) and the move ends.
+/// StartMove sets it up, then UpdateMove runs each frame until the move ends. A move that sets
+/// up nothing else heads for the player at MoveSpeed, stopping at StopDistance, until MoveTime
+/// has passed (in the enemy's scaled time).
 /// </summary>
 public abstract class EnemyMoveBehaviour : MonoBehaviour
 {
@@ -54,23 +55,63 @@ public abstract class EnemyMoveBehaviour : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the speed the enemy should move at this frame; scaledTime is the frame time scaled
-	/// by the enemy's SpeedMultiplier.
+	/// Sets the speed the enemy moves at this frame (vertical too, for an enemy without gravity)
+	/// and the direction it faces.
 	/// </summary>
-	internal Vector3 UpdateMove(float scaledTime)
+	public virtual void UpdateMove(ref Vector3 moveSpeed, ref Vector3 moveSpeedDamp, ref Vector3 direction)
 	{
-		moveTimeLeft -= scaledTime;
+		Vector3 target = Vector3.zero;
+		moveTimeLeft -= Time.deltaTime * enemyBehaviour.SpeedMultiplier;
 		if (moveTimeLeft <= 0f)
-		{
 			MoveTimeOut();
-			return Vector3.zero;
+		else
+		{
+			Vector3 toPlayer = player.transform.position - transform.position;
+			toPlayer.y = 0;
+			if (toPlayer.magnitude > StopDistance)
+				target = toPlayer.normalized * MoveSpeed;
 		}
+		moveSpeed = Vector3.SmoothDamp(moveSpeed, target, ref moveSpeedDamp, 0.1f);
+		if (target.sqrMagnitude > 0.01f)
+			direction = target.normalized;
+	}
 
-		Vector3 toPlayer = player.transform.position - transform.position;
-		toPlayer.y = 0;
-		if (toPlayer.magnitude <= StopDistance)
-			return Vector3.zero;
-		return toPlayer.normalized * MoveSpeed;
+	/// <summary>
+	/// Seconds since a state started, scaled by the enemy's SpeedMultiplier as the attacks count them.
+	/// </summary>
+	protected float StateTime(float stateStartTime)
+	{
+		return (Time.time - stateStartTime) * enemyBehaviour.SpeedMultiplier;
+	}
+
+	/// <summary>
+	/// Turns angle (radians on the ground plane, as GameMath.VectorAngle gives it) toward facing,
+	/// smoothed by rotateInertia, and returns the direction it makes.
+	/// </summary>
+	protected static Vector3 Turn(ref float angle, ref float angleDamp, Vector2 facing, float rotateInertia)
+	{
+		if (facing.sqrMagnitude > 0.0001f)
+		{
+			float delta = Mathf.DeltaAngle(angle * Mathf.Rad2Deg, facing.VectorAngle() * Mathf.Rad2Deg) * Mathf.Deg2Rad;
+			angle = rotateInertia > 0f ? Mathf.SmoothDamp(angle, angle + delta, ref angleDamp, rotateInertia) : angle + delta;
+		}
+		Vector2 d = GameMath.VectorFromAngle(angle);
+		return new Vector3(d.x, 0, d.y);
+	}
+
+	/// <summary>
+	/// The height of the level below the enemy, looked up again once period seconds have passed.
+	/// </summary>
+	protected float GroundHeight(ref float groundHeight, ref float lastRaycast, float period)
+	{
+		RaycastHit hit;
+		if (Time.time - lastRaycast >= period)
+		{
+			lastRaycast = Time.time;
+			if (Physics.Raycast(transform.position, Vector3.down, out hit, float.PositiveInfinity, 1 << GameGlobals.LayerLevel))
+				groundHeight = hit.point.y;
+		}
+		return groundHeight;
 	}
 
 	protected virtual void MoveTimeOut()

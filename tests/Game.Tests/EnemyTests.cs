@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using Logic.CharacterClasses;
+using Logic.GameEvents;
 using Logic.RoomModifier;
 using Lorrevia.Game;
 using Lorrevia.Game.WiiU;
 using Lorrevia.GameUtils.Mode;
+using Lorrevia.Utils;
 using UnityEngine;
 using Xunit;
 
@@ -204,5 +207,68 @@ public class EnemyTests : IDisposable
 		Assert.NotNull(copy);
 		Assert.Equal(enemy.Id, copy.Id);
 		Assert.Contains(hits, h => h.Team == Teams.None && h.Damage > 0f);
+	}
+
+	[Fact]
+	public void EachMoveMovesAsItsOwnStartMoveStatesAndFieldsSetIt()
+	{
+		EnemyBehaviour slime = Place("Slime", new Vector3(0f, 0f, 12f));
+		EnemyBehaviour imp = Place("Imp", new Vector3(-12f, 2.5f, 0f));
+		EnemyBehaviour orc = Place("Orc", new Vector3(12f, 0f, 0f));
+		float top = 0f;
+		for (int i = 0; i < 120; i++)
+		{
+			EngineLoop.Frame();
+			top = Mathf.Max(top, slime.transform.position.y - Spot.y);
+		}
+
+		// The jumper leapt and came down within its RadiusAroundPlayer of the player.
+		Assert.True(top > 1f);
+		Assert.True(slime.transform.position.y - Spot.y < 0.1f);
+		Assert.True(DistanceToPlayer(slime) < 3f);
+
+		// The flyer climbed to its flight height and stopped at its attack distance.
+		EngineLoop.Frames(120);
+		Assert.True(imp.transform.position.y - Spot.y > 3f);
+		Assert.InRange(DistanceToPlayer(imp), 6f, 8f);
+
+		// Hit, the dodger steps sideways across the line to the player, then attacks.
+		Vector3 before = orc.transform.position;
+		Vector2 toPlayer = (logic.transform.position - before)._XZ().normalized;
+		Hurt(orc, 1f);
+		EngineLoop.Frames(25);
+		Vector2 step = (orc.transform.position - before)._XZ();
+		Assert.IsType<EnemyDodgeBehaviour>(orc.CurrentMove);
+		Assert.True(Mathf.Abs(step.x * toPlayer.y - step.y * toPlayer.x) > 1.5f && Mathf.Abs(Vector2.Dot(step, toPlayer)) < 1f);
+	}
+
+	[Fact]
+	public void OrcAndShamanJoinTheFightsAndTheirKillsCountTowardTheirClasses()
+	{
+		Localization.LoadCSV(Resources.Load<TextAsset>("Languages/Languages"));
+		Localization.language = "English";
+
+		// The picks of ten fights, made as a wave makes them on this level.
+		List<string> picked = new List<string>();
+		FastRandom random = new FastRandom(1);
+		for (int i = 0; i < 10; i++)
+			picked.AddRange(EnemyDefinitionManager.RandomEnemies(2, GameGlobals.AvailableSpawnCategories, stage.CurrentLevel, stage.Difficulty, random).ConvertAll(d => d.Id));
+		Assert.Contains("Orc", picked);
+		Assert.Contains("Shaman", picked);
+
+		int orcs = GameStats.GetEnemyDeaths("Orc");
+		int shamans = GameStats.GetEnemyDeaths("Shaman");
+		Hurt(Place("Orc", new Vector3(0f, 0f, 10f)), 10000f);
+		Hurt(Place("Shaman", new Vector3(0f, 2.5f, -10f)), 10000f);
+
+		// The character choice screen's sheet of each locked class shows the count.
+		CharacterSheetScript sheet = new GameObject("Sheet").AddComponent<CharacterSheetScript>();
+		sheet.NameLabel = new GameObject("Name").AddComponent<UILabel>();
+		sheet.TitleLabel = new GameObject("Title").AddComponent<UILabel>();
+		sheet.DescriptionLabel = new GameObject("Description").AddComponent<UILabel>();
+		sheet.SetCharacter(CharacterClassManager.GetClass(Battlemage.ClassId));
+		Assert.Equal("Defeat orcs: " + (orcs + 1) + "/120", sheet.DescriptionLabel.text);
+		sheet.SetCharacter(CharacterClassManager.GetClass(Shaman.ClassId));
+		Assert.Equal("Defeat shamans: " + (shamans + 1) + "/40", sheet.DescriptionLabel.text);
 	}
 }

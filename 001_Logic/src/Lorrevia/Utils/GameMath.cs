@@ -153,11 +153,12 @@ namespace Lorrevia.Utils
         }
 
         /// <summary>
-        /// Unit vector pointing from 'from' to 'to'.
+        /// Unit normal of the line from 'from' to 'to': its direction turned a quarter to the left.
         /// </summary>
         public static Vector2 Normal(Vector2 to, Vector2 from)
         {
-            return (to - from).normalized;
+            Vector2 d = (to - from).normalized;
+            return new Vector2(-d.y, d.x);
         }
 
         public static Vector2 VectorSetLength(Vector2 vector, float length)
