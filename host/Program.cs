@@ -155,6 +155,13 @@ public static class Program
 			{
 				RoomScript room = StageScript.Instance.CurrentRoom;
 				text.Append(", room ").Append(room != null ? room.name + " (" + room.RoomState + ")" : "none").Append(", enemies ").Append(StageScript.Instance.EnemiesAlive.Count);
+				// Each enemy of the fight: where it stands, how far from the player on the ground, its move and state.
+				foreach (GameObject enemy in StageScript.Instance.EnemiesAlive)
+				{
+					EnemyBehaviour e = enemy.GetComponent<EnemyBehaviour>();
+					Vector3 d = enemy.transform.position - StageScript.Instance.Player.transform.position;
+					text.AppendLine().AppendFormat("  enemy {0} at ({1:0.0}, {2:0.0}, {3:0.0}), {4:0.0} away, {5}", e.Id, enemy.transform.position.x, enemy.transform.position.y, enemy.transform.position.z, new Vector2(d.x, d.z).magnitude, e.CurrentMove != null ? e.CurrentMove.GetType().Name + " " + e.CurrentMove.MoveState : "no move");
+				}
 			}
 			text.AppendLine();
 		}
