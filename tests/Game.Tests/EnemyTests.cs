@@ -16,6 +16,7 @@ public class EnemyTests : IDisposable
 
 	private StageScript stage;
 	private PlayerLogicScript logic;
+	private readonly FastRandom sharedRandom = GameMath.Random;
 
 	public EnemyTests()
 	{
@@ -26,6 +27,8 @@ public class EnemyTests : IDisposable
 		GameManager.SetMainPlayer(PlayerIndex.One);
 		UnlockManager.InitInstance(PlayerIndex.One);
 		GameStats.InitInstance(PlayerIndex.One);
+		// Waves roll their enemies and room modifiers from the shared random; a seed of its own keeps them the same whatever ran before.
+		GameMath.Random = new FastRandom(25);
 
 		stage = new GameObject("Stage").AddComponent<StageScript>();
 		logic = stage.PlayerLogic;
@@ -45,6 +48,7 @@ public class EnemyTests : IDisposable
 		GameStats.ClearInstance();
 		GameManager.ClearMainPlayer();
 		EngineLoop.Reset();
+		GameMath.Random = sharedRandom;
 	}
 
 	private EnemyBehaviour Place(string id, Vector3 offset)
