@@ -126,10 +126,15 @@ public class UiTests : IDisposable
 		MainMenu();
 		Open("UI/Menu/Settings", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
 
-		// Sound: one step up from 0.8.
+		// Sound: one step up from 0.8; music one step up from 0.5, which the jukebox eases to.
 		Open("UI/Menu/SoundSettings", GamePadButton.Down, GamePadButton.A);
 		Tap(GamePadButton.Right);
 		Assert.Equal("90", Text("Rows/01_Sound/Value"));
+		Tap(GamePadButton.Down);
+		Tap(GamePadButton.Right);
+		EngineLoop.Frames(180);
+		Assert.Equal(0.6f, Config.GameConfig.MusicVolume, 3);
+		Assert.Equal(0.6f * JukeboxScript.Instance.Volume, JukeboxScript.Instance.transform.Find("Channel0").audio.volume, 3);
 		Open("UI/Menu/Settings", GamePadButton.B);
 
 		// Game: the field of view a step wider (shown as horizontal degrees), no view bobbing.
@@ -177,21 +182,6 @@ public class UiTests : IDisposable
 		Assert.False(Config.GameConfig.GameConfigSection.ViewBob);
 		Assert.True(Config.GameConfig.GameConfigSection.InvertVertical);
 		Assert.False(Config.GameConfig.GameConfigSection.InvertHorizontal);
-	}
-
-	[Fact]
-	public void MusicVolumeSettingReachesTheJukebox()
-	{
-		MainMenu();
-		Open("UI/Menu/Settings", GamePadButton.Down, GamePadButton.Down, GamePadButton.A);
-		Open("UI/Menu/SoundSettings", GamePadButton.Down, GamePadButton.A);
-		// Music: one step up from 0.5; the jukebox eases to it.
-		Tap(GamePadButton.Down);
-		Tap(GamePadButton.Right);
-		EngineLoop.Frames(180);
-
-		Assert.Equal(0.6f, Config.GameConfig.MusicVolume, 3);
-		Assert.Equal(0.6f * JukeboxScript.Instance.Volume, JukeboxScript.Instance.transform.Find("Channel0").audio.volume, 3);
 	}
 
 	[Fact]
