@@ -70,8 +70,8 @@ public class ShockwaveScript : MonoBehaviour {
 			}
 		}
 
-		// Teams.None hits every enemy alive; any other team hits only the player.
-		if(SourceDamage == Teams.None) {
+		// Teams.None hits every enemy alive and the player; a team hits only the other side.
+		if(SourceDamage != Teams.Enemy) {
 			var enemys = StageScript.Instance.EnemiesAlive;
 			if(enemys != null) {
 				// Loops over a copy so a change to EnemiesAlive during a Hurt call can't break the
@@ -98,7 +98,8 @@ public class ShockwaveScript : MonoBehaviour {
 				}
 				tempList.Clear();
 			}
-		} else {
+		}
+		if(SourceDamage != Teams.Player) {
 			GameObject player = StageScript.Instance.Player;
 			
 			if(player != null) {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using Logic.Amulets;
 using Logic.CharacterClasses;
 using Logic.Mode;
 using Logic.RoomModifier;
@@ -499,6 +500,8 @@ public class StageTests : IDisposable
 		// Four of the level's five rooms: at least 80%, the mixed ending.
 		for (int i = 0; i < 4; i++)
 			stage.PlayerLogic.Scoring.RoomClear(RoomTypes.Small);
+		// Fire still held from the last fight skips nothing.
+		WiiUGamePad.Press(GamePadButton.ZR);
 		stage.GameWon();
 
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<EndingScript>() != null, 300);
@@ -506,6 +509,7 @@ public class StageTests : IDisposable
 		Assert.False(stage.Player.activeSelf);
 		RunUntil(() => ending.label.text == Localization.Get("EndingMixed"));
 		Assert.True(ending.MixedEnding.Slide.activeSelf);
+		WiiUGamePad.Release(GamePadButton.ZR);
 		RunUntil(() => ending.label.text == Localization.Get("EndingFinal"));
 		RunUntil(() => Application.loadedLevelName == "Credits");
 	}
@@ -593,6 +597,30 @@ public class StageTests : IDisposable
 			shockwave |= UnityEngine.Object.FindObjectOfType<ShockwaveScript>() != null;
 			return fire && fireball && shockwave;
 		});
+	}
+
+	// A ring hurts the side its team fights: the player's amulet an enemy beside him, a trap's, of
+	// no team, the player.
+	[Fact]
+	public void ShockwavesHurtTheOtherSide()
+	{
+		RoomScript room = StandardRoom();
+		Enter(room);
+		GameObject enemy = null;
+		RunUntil(() => (enemy = stage.EnemiesAlive.FirstOrDefault()) != null);
+		EnemyBehaviour hit = enemy.GetComponent<EnemyBehaviour>();
+		enemy.transform.position = stage.Player.transform.position + new Vector3(2f, 0f, 0f);
+		stage.PlayerLogic.EquipAmulet(AmuletManager.GetAmulet("AmuletShockwave"), 300, false);
+		stage.PlayerLogic.CurrentAmulet.Amulet.UseAmulet();
+		EngineLoop.Frames(10);
+		Assert.True(hit.Health < hit.MaxHealth);
+
+		Clear(room.Fight, () => room.RoomState == RoomScript.RoomStates.Clear);
+		room = HazardRoom();
+		room.transform.Find("Traps/FireballTrap").gameObject.SetActive(false);
+		float health = stage.PlayerLogic.Health.Value;
+		MovePlayer(room.transform.Find("Traps/ShockwaveTrap").position + new Vector3(3f, 0.1f, 0f));
+		RunUntil(() => stage.PlayerLogic.Health.Value < health, 400);
 	}
 
 	[Fact]

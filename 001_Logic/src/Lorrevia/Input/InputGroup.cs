@@ -12,6 +12,7 @@ namespace Lorrevia.Input
         private HashSet<int> down = new HashSet<int>();
         private HashSet<int> lastDown = new HashSet<int>();
         private HashSet<int> held = new HashSet<int>();
+        private bool updated;
 
         public void AddInput<T>(int code, T input) where T : ButtonInputState
         {
@@ -40,8 +41,8 @@ namespace Lorrevia.Input
         }
 
         /// <summary>
-        /// A disabled group reads as nothing held, and a code held through it stays up until
-        /// released.
+        /// A disabled group reads as nothing held, and a code held through it, or held before the
+        /// group's first update, stays up until released.
         /// </summary>
         internal void Update(bool enabled)
         {
@@ -60,10 +61,11 @@ namespace Lorrevia.Input
                     }
                 }
             }
-            if (!enabled)
+            if (!enabled || !updated)
             {
                 held.UnionWith(down);
             }
+            updated = true;
             held.IntersectWith(down);
             down.ExceptWith(held);
         }
