@@ -496,6 +496,32 @@ class CircleAttack : EnemyAttackBehaviour
 
     newAngleDamp = 0;
   }
+
+  protected override void DoUpdateAttack(ref Vector3 moveSpeed, ref Vector3 direction)
+  {
+    float speedMul = this.enemy.SpeedMultiplier;
+    // The attack turns RotationSpeed degrees a second in rotateDirection, in time scaled by
+    // SpeedMultiplier, and the enemy's facing follows it, smoothed by RotateInertia.
+    currentAngle += rotateDirection * RotationSpeed * Mathf.Deg2Rad * Time.deltaTime * speedMul;
+    float angle = GameMath.VectorAngle(direction._XZ());
+    angle = Mathf.SmoothDamp(angle, angle + Mathf.DeltaAngle(angle * Mathf.Rad2Deg, currentAngle * Mathf.Rad2Deg) * Mathf.Deg2Rad, ref newAngleDamp, RotateInertia);
+    Vector2 facing = GameMath.VectorFromAngle(angle);
+    direction = new Vector3(facing.x, 0, facing.y);
+    if (attacksDone < NumAttacks)
+    {
+      // The rest of the shots follow one every AttackInterval, as long as the attack window lasts.
+      if ((Time.time - lastAttack) * speedMul >= AttackInterval)
+      {
+        Attack.Attack(this.gameObject, Teams.Enemy, enemy.attackTransform.transform.position, enemy.attackTransform.transform.rotation, this.enemy.DamageMultiplier);
+        lastAttack = Time.time;
+        attacksDone++;
+        if (ShowAttackEffectsWithEachShot)
+        {
+          ShowAttackEffects();
+        }
+      }
+    }
+  }
 }
 
 /// <summary>

@@ -258,6 +258,25 @@ public class EnemyTests : IDisposable
 	}
 
 	[Fact]
+	public void ShamansCircleAttackFiresAllItsBolts()
+	{
+		EnemyBehaviour shaman = Place("Shaman", new Vector3(0f, 2.5f, 10f));
+		CircleAttack circle = shaman.GetComponent<CircleAttack>();
+		HashSet<ProjectileScript> bolts = new HashSet<ProjectileScript>();
+		// Counted from the start until a second after the attack begins, before the next one can.
+		int left = 600;
+		circle.OnAttack += () => left = 60;
+		for (; left > 0; left--)
+		{
+			EngineLoop.Frame();
+			bolts.UnionWith(UnityEngine.Object.FindObjectsOfType<ProjectileScript>());
+		}
+
+		Assert.Equal(8, circle.NumAttacks);
+		Assert.Equal(circle.NumAttacks, bolts.Count);
+	}
+
+	[Fact]
 	public void OrcAndShamanJoinTheFightsAndTheirKillsCountTowardTheirClasses()
 	{
 		Localization.LoadCSV(Resources.Load<TextAsset>("Languages/Languages"));
