@@ -2,11 +2,17 @@ using UnityEngine;
 
 
 /// <summary>
-/// Inner room trigger; it reports the player entering and kills living enemies that leave it. Its
+/// Inner room trigger; it reports the player entering or kills living enemies that leave it. Its
 /// parent must hold a RoomScript.
 /// </summary>
 internal class RoomInnerBoundsTrigger : MonoBehaviour
 {
+    /// <summary>
+    /// The player's box lies short of the doors, so that they close behind him; the enemies' box is
+    /// the floor inside the walls, so that an enemy against a wall is still in the room.
+    /// </summary>
+    public bool PlayerEntry;
+
     RoomScript roomScript;
 
 
@@ -18,7 +24,7 @@ internal class RoomInnerBoundsTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
-        if (collider.tag == "Player")
+        if (PlayerEntry && collider.tag == "Player")
         {
             roomScript.PlayerEntered();
         }
@@ -29,7 +35,7 @@ internal class RoomInnerBoundsTrigger : MonoBehaviour
     {
         var obj = collider.GetComponent<EnemyBehaviour>();
 
-        if (obj != null
+        if (!PlayerEntry && obj != null
             && obj.State == EnemyBehaviour.EnemyState.Alive)
         {
             Debug.Log("Auto-killing " + collider.name);

@@ -240,6 +240,23 @@ public class StageTests : IDisposable
 		Assert.True(stage.IsFighting);
 		Assert.All(Doors(room), d => Assert.Equal(DoorScript.DoorState.Closed, d.State));
 
+		// An enemy against the wall is still in the room; one past the wall has left it.
+		RunUntil(() => room.Fight.EnemiesAlive.Count >= 2);
+		EngineLoop.Frames(2);
+		EnemyBehaviour[] enemies = room.Fight.EnemiesAlive.Take(2).Select(e => e.GetComponent<EnemyBehaviour>()).ToArray();
+		for (int i = 0; i < 2; i++)
+		{
+			Transform enemy = enemies[i].transform;
+			float halfWidth = enemy.GetComponent<Collider>().bounds.extents.x;
+			Vector3 local = room.transform.InverseTransformPoint(enemy.position);
+			// The wall's faces stand at -19.5 and -20.5.
+			float x = i == 0 ? -19.5f + halfWidth : -20.5f - halfWidth;
+			enemy.position = room.transform.TransformPoint(new Vector3(x, local.y, 10f));
+		}
+		EngineLoop.Frames(2);
+		Assert.Equal(EnemyBehaviour.EnemyState.Alive, enemies[0].State);
+		Assert.Equal(EnemyBehaviour.EnemyState.Dead, enemies[1].State);
+
 		Clear(room.Fight, () => room.RoomState == RoomScript.RoomStates.Clear);
 
 		Assert.False(stage.IsFighting);
