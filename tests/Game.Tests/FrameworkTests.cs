@@ -244,6 +244,9 @@ public class FrameworkTests : IDisposable
 			}
 		};
 
+		// The menu group has run before the press, as it has in play; a button held before its
+		// first update waits for a release.
+		frame();
 		WiiUGamePad.Press(GamePadButton.Down);
 		for (int i = 0; i < 60; i++)
 		{
