@@ -504,9 +504,7 @@ class CircleAttack : EnemyAttackBehaviour
     // SpeedMultiplier, and the enemy's facing follows it, smoothed by RotateInertia.
     currentAngle += rotateDirection * RotationSpeed * Mathf.Deg2Rad * Time.deltaTime * speedMul;
     float angle = GameMath.VectorAngle(direction._XZ());
-    angle = Mathf.SmoothDamp(angle, angle + Mathf.DeltaAngle(angle * Mathf.Rad2Deg, currentAngle * Mathf.Rad2Deg) * Mathf.Deg2Rad, ref newAngleDamp, RotateInertia);
-    Vector2 facing = GameMath.VectorFromAngle(angle);
-    direction = new Vector3(facing.x, 0, facing.y);
+    direction = EnemyMoveBehaviour.Turn(ref angle, ref newAngleDamp, GameMath.VectorFromAngle(currentAngle), RotateInertia);
     if (attacksDone < NumAttacks)
     {
       // The rest of the shots follow one every AttackInterval, as long as the attack window lasts.

@@ -88,7 +88,7 @@ public abstract class EnemyMoveBehaviour : MonoBehaviour
 	/// Turns angle (radians on the ground plane, as GameMath.VectorAngle gives it) toward facing,
 	/// smoothed by rotateInertia, and returns the direction it makes.
 	/// </summary>
-	protected static Vector3 Turn(ref float angle, ref float angleDamp, Vector2 facing, float rotateInertia)
+	internal static Vector3 Turn(ref float angle, ref float angleDamp, Vector2 facing, float rotateInertia)
 	{
 		if (facing.sqrMagnitude > 0.0001f)
 		{
