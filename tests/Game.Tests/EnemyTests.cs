@@ -260,20 +260,35 @@ public class EnemyTests : IDisposable
 	[Fact]
 	public void ShamansCircleAttackFiresAllItsBolts()
 	{
+		// In play the clock has run a while before a fight, and its sum of frame steps then falls short of a round interval.
+		EngineLoop.Frames(600);
 		EnemyBehaviour shaman = Place("Shaman", new Vector3(0f, 2.5f, 10f));
 		CircleAttack circle = shaman.GetComponent<CircleAttack>();
-		HashSet<ProjectileScript> bolts = new HashSet<ProjectileScript>();
+		// Each bolt's heading as it leaves, and the player's bearing from the Shaman as the first leaves.
+		List<ProjectileScript> bolts = new List<ProjectileScript>();
+		List<float> headings = new List<float>();
+		float bearing = 0f;
 		// Counted from the start until a second after the attack begins, before the next one can.
 		int left = 600;
 		circle.OnAttack += () => left = 60;
 		for (; left > 0; left--)
 		{
 			EngineLoop.Frame();
-			bolts.UnionWith(UnityEngine.Object.FindObjectsOfType<ProjectileScript>());
+			foreach (ProjectileScript bolt in UnityEngine.Object.FindObjectsOfType<ProjectileScript>())
+				if (!bolts.Contains(bolt))
+				{
+					if (bolts.Count == 0)
+						bearing = (logic.transform.position - shaman.transform.position)._XZ().VectorAngle() * Mathf.Rad2Deg;
+					bolts.Add(bolt);
+					headings.Add(bolt.transform.forward._XZ().VectorAngle() * Mathf.Rad2Deg);
+				}
 		}
 
 		Assert.Equal(8, circle.NumAttacks);
 		Assert.Equal(circle.NumAttacks, bolts.Count);
+		Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(headings[0], bearing)), 0f, 5f);
+		for (int i = 1; i < headings.Count; i++)
+			Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(headings[i], headings[i - 1])), 10f, 180f);
 	}
 
 	[Fact]
