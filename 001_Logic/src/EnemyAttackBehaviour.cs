@@ -220,6 +220,7 @@ public abstract partial class EnemyAttackBehaviour : MonoBehaviour
         Aim(ref direction);
       }
       DoAttack();
+      PrepareFXHide();
       EndAttack();
     }
 
