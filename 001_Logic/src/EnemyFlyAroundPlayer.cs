@@ -107,10 +107,10 @@ class EnemyFlyAroundPlayer : EnemyMoveAttackBehaviour
 										bestLeftDistance = dist;
 									else
 										bestRightDistance = dist;
-		                                // A shortened but usable path also stops the search, so
-		                                // the other side is never tried after the first side.
-		                                break;
-								}
+		                                // A shortened but usable path is kept with its reduced
+		                                // duration.
+								} else
+									continue;
 		                } 
 							if(i == 0) {
 								successLeft = true;
