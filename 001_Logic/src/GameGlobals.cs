@@ -705,11 +705,11 @@ public static class GameGlobals
 				break;
 		}
 		
-		var totalExperience = Mathf.RoundToInt((250 + level * 175) * itemCountMultiplier);
-		itemCount = Mathf.RoundToInt(itemCount * itemExperienceDiffMultiplier);
+		var totalExperience = Mathf.RoundToInt((250 + level * 175) * itemExperienceDiffMultiplier);
+		itemCount = Mathf.RoundToInt(itemCount * itemCountMultiplier);
 		// The total is divided by the rescaled item count, so the two rounded steps above must
-		// stay in this order. Level 0, Big room: total = round(250 * 1.4) = 350, items = round(10
-		// * 0.8) = 8, 350 / 8 = 43 per item through integer division. An item count that rounds to
+		// stay in this order. Level 0, Big room: total = round(250 * 0.8) = 200, items = round(10
+		// * 1.4) = 14, 200 / 14 = 14 per item through integer division. An item count that rounds to
 		// 0 would divide by zero.
 		itemExperience = Mathf.RoundToInt(totalExperience / itemCount);
 		
