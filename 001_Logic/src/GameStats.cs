@@ -876,12 +876,13 @@ public class GameStats
 	}
 
 	/// <summary>
-	/// classStats is not cleared here, so per-class counts survive both a failed load and
+	/// classStats is cleared here too, so per-class counts are reset by both a failed load and
 	/// ClearStats.
 	/// </summary>
 	private void Init()
 	{
 		weaponStats.Clear();
+		classStats.Clear();
 		enemyStats.Clear();
 		perkStats.Clear();
 		globalStats = new GlobalStats();
