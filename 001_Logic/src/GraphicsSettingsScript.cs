@@ -52,6 +52,15 @@ public class GraphicsSettingsScript : MonoBehaviour {
   void GetResolutions() {
     resolutionSelector.Options.Clear();
 
+    resolutions = Screen.resolutions;
+    for (int i = 0; i < resolutions.Length; i++) {
+      var r = resolutions[i];
+      resolutionSelector.Options.Add(r.width + "x" + r.height + " @ " + r.refreshRate + "Hz");
+      if (CompareResolutions(r, Screen.currentResolution)) {
+        resolutionSelector.CurrentOptionIndex = i;
+      }
+    }
+
     resolutionSelector.UpdateValues();
   }
 
@@ -83,6 +92,13 @@ public class GraphicsSettingsScript : MonoBehaviour {
     // QualitySettings order.
     GlobalConfig.GraphicsConfig.Quality = qualitySelector.CurrentOptionIndex;
     GlobalConfig.GraphicsConfig.VSync = vSyncToggle.value;
+
+    if (resolutions != null && resolutionSelector.CurrentOptionIndex >= 0 && resolutionSelector.CurrentOptionIndex < resolutions.Length) {
+      var res = resolutions[resolutionSelector.CurrentOptionIndex];
+      Screen.SetResolution(res.width, res.height, fullscreenToggle.value, res.refreshRate);
+    } else {
+      Screen.fullScreen = fullscreenToggle.value;
+    }
 
     // Listeners are notified before both configs apply the new values.
     SceneUtils.BroadcastAll("OnSettingsChanged");
