@@ -92,14 +92,13 @@ public class HudPlayerLabel : MonoBehaviour
                 }
                 tint = GameGlobals.GetManaTint(WeaponCategories.Free);
                 break;
-            // Listens to every pool; each event rounds up the value it carries, which may be from
-            // a pool other than the current weapon's.
+            // Listens to every pool; each event rounds up and shows the current weapon's pool.
             case HudPlayerProgress.PlayerAttribute.CurrentMana:
                 move.OnChangeWeapon += OnChangeWeapon;
-                logic.ManaFree.OnValueChange += updateValueCeilFloat;
-                logic.Mana1.OnValueChange += updateValueCeilFloat;
-                logic.Mana2.OnValueChange += updateValueCeilFloat;
-                logic.Mana3.OnValueChange += updateValueCeilFloat;
+                logic.ManaFree.OnValueChange += updateCurrentManaCeil;
+                logic.Mana1.OnValueChange += updateCurrentManaCeil;
+                logic.Mana2.OnValueChange += updateCurrentManaCeil;
+                logic.Mana3.OnValueChange += updateCurrentManaCeil;
                 // Draws the current weapon's pool straight away instead of waiting for the first
                 // switch.
                 this.OnChangeWeapon(move.CurrentWeapon, true);
@@ -161,10 +160,10 @@ public class HudPlayerLabel : MonoBehaviour
                 break;
             case HudPlayerProgress.PlayerAttribute.CurrentMana:
                 move.OnChangeWeapon -= OnChangeWeapon;
-                logic.ManaFree.OnValueChange -= updateValueCeilFloat;
-                logic.Mana1.OnValueChange -= updateValueCeilFloat;
-                logic.Mana2.OnValueChange -= updateValueCeilFloat;
-                logic.Mana3.OnValueChange -= updateValueCeilFloat;
+                logic.ManaFree.OnValueChange -= updateCurrentManaCeil;
+                logic.Mana1.OnValueChange -= updateCurrentManaCeil;
+                logic.Mana2.OnValueChange -= updateCurrentManaCeil;
+                logic.Mana3.OnValueChange -= updateCurrentManaCeil;
                 break;
         }
     }
@@ -216,6 +215,11 @@ public class HudPlayerLabel : MonoBehaviour
         {
             valueLabel.text = GameMath.IntToString(Mathf.CeilToInt(value), "#,0");
         }
+    }
+
+    private void updateCurrentManaCeil(float value)
+    {
+        updateValueCeilFloat(StageScript.Instance.PlayerLogic.GetMana(StageScript.Instance.PlayerMove.CurrentWeapon.weaponCategory).Value);
     }
 
     void updateValue(float value)
