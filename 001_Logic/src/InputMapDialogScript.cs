@@ -112,7 +112,8 @@ public class InputMapDialogScript : MonoBehaviour {
         }
 		else if (currentEvent.isMouse && currentEvent.type == EventType.MouseDown) {
 			Debug.Log(currentEvent.button);
-			lastInputButton = currentEvent.button;
+			if (UICamera.hoveredObject != cancelButton)
+				lastInputButton = currentEvent.button;
 		}
 		else if (currentEvent.type == EventType.ScrollWheel) {
 			Debug.Log(currentEvent.delta.y);

@@ -27,6 +27,8 @@ public class UICamera : MonoBehaviour
 	public static int currentTouchID = -1;
 	public static KeyCode currentKey = (KeyCode)0;
 	public static bool inputHasFocus;
+	// The object under the mouse; the console has no mouse, so nothing is ever under it.
+	public static GameObject hoveredObject;
 
 	public bool useMouse = true;
 	public bool useKeyboard = true;
