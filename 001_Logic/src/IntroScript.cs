@@ -265,7 +265,7 @@ internal class IntroScript : MonoBehaviour
 	{
 		// A skip stops every slide coroutine, then fades out while the exit scene loads
 		// asynchronously.
-		if (!this.GeneratedSlides[this.currentIndex].Unskippable && this.inputGroup.IsPressed(0))
+		if (this.loadLevelOperation == null && !this.GeneratedSlides[this.currentIndex].Unskippable && this.inputGroup.IsPressed(0))
 		{
 			base.StopAllCoroutines();
 			base.StartCoroutine(this.SkipLevel());
@@ -274,7 +274,7 @@ internal class IntroScript : MonoBehaviour
 
 	private IEnumerator SkipLevel()
 	{
-		AsyncOperation op = Application.LoadLevelAsync(this.ExitSceneName);
+		this.loadLevelOperation = Application.LoadLevelAsync(this.ExitSceneName);
 		yield return base.StartCoroutine(this.FadeOut());
 		yield break;
 	}
