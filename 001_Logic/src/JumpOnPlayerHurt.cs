@@ -16,6 +16,12 @@ class JumpOnPlayerHurt : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        if ( playerLogicScript != null )
+            playerLogicScript.OnHurt -= playerLogicScript_OnHurt;
+    }
+
     /// <summary>
     /// Every hit, whatever its damage, forces a jump.
     /// </summary>
