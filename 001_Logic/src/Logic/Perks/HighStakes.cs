@@ -23,10 +23,15 @@ namespace Logic.Perks
         }
 
         /// <summary>
-        /// Has no loading guard, so a reapply rolls again and may change stats again.
+        /// Does nothing when reapplied while loading, so a saved roll is not rolled again.
         /// </summary>
         public override void ApplyPerk(bool isLoading, int level)
         {
+            if (isLoading)
+            {
+                return;
+            }
+
             var playerObj = GameObject.Find("Player");
             if (null == playerObj)
             {
