@@ -63,16 +63,14 @@ namespace Logic.Perks
                     }
                 }
 
-                // With no mana weapon, it returns early and the free-category penalties are
-                // skipped too.
-                if (weapons.Count == 0)
+                // With no mana weapon, nothing is moved, but the free-category penalties below
+                // still apply, as they do on load.
+                if (weapons.Count != 0)
                 {
-                    return;
+                    var weapon = Lorrevia.Utils.GameMath.PickOne(weapons);
+                    // The chosen weapon's category is switched to Free.
+                    movement.SwitchWeaponCategory(weapon.weaponCategory, WeaponCategories.Free, false);
                 }
-
-                var weapon = Lorrevia.Utils.GameMath.PickOne(weapons);
-                // The chosen weapon's category is switched to Free.
-                movement.SwitchWeaponCategory(weapon.weaponCategory, WeaponCategories.Free, false);
             }
 
             // Half damage and 2.5 times mana usage in the free category, which compound if applied
