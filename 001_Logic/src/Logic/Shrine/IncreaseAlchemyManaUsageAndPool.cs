@@ -35,7 +35,8 @@ namespace Logic.Shrine {
 			// Cost rises by half and the Mana3 pool doubles. For example 100 max becomes 200, so
 			// more shots fit in the pool even at the higher cost.
 			StageScript.Instance.PlayerLogic.CategoryManaUsageFactor(WeaponCategories.Mana3).MulValue(1.5f);
-			StageScript.Instance.PlayerLogic.Mana3.MaxValue *= 2;
+			if (!isLoading)
+				StageScript.Instance.PlayerLogic.Mana3.MaxValue *= 2;
 		}
 
 	}
