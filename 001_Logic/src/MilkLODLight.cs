@@ -104,6 +104,8 @@ public class MilkLODLight : MonoBehaviour
 			currentValue = Mathf.SmoothDamp(currentValue, targetValue, ref lerpSpeed, 0.2f);
 			light.intensity = currentValue * initialIntensity;
 			light.enabled = light.intensity > 0;
+			if (halo != null)
+				halo.enabled = light.enabled;
 			yield return null;
 		}
 		light.intensity = targetValue * initialIntensity;
