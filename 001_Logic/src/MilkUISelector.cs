@@ -197,7 +197,7 @@ public class MilkUISelector : MonoBehaviour
 
     void OnClick()
     {
-        if (enabled == false)
+        if (enabled == false || !SelectNextOnClick)
         {
             return;
         }
