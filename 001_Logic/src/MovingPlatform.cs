@@ -33,7 +33,7 @@ public class MovingPlatform : MonoBehaviour
     {
         transform.localPosition = To;
         // Puts the cycle exactly at the To end, since PingPong peaks at Interval.
-        elapsed = -Interval * 0.5f - TimeOffset;
+        elapsed = Interval - TimeOffset;
     }
 
     private void FixedUpdate()
