@@ -376,8 +376,8 @@ public class PanelManager : MonoBehaviour
 
         if (state != PanelManagerState.Idle)
         {
-            // With more than one panel the fade-out path runs first and chains into FadeIn itself.
-            if (panelStack.Count > 1)
+            // With more than one panel, or when popping, the fade-out path runs first and chains into FadeIn itself.
+            if (panelStack.Count > 1 || state == PanelManagerState.FadeOut)
             {
                 StartCoroutine(FadeOut());
             }
