@@ -12,6 +12,7 @@ public class PhysicThrowScript : MonoBehaviour {
 	Vector3 force;
 	Vector3 torque;
 	private const float MaxVisibleTime = 4f;
+	bool isInvisible;
 	
 	
 	void Awake() {
@@ -39,7 +40,18 @@ public class PhysicThrowScript : MonoBehaviour {
 		}
 	}
 	
+	void OnBecameVisible() {
+		isInvisible = false;
+	}
+	
+	void Update() {
+		if (isInvisible) {
+			OnBecameInvisible();
+		}
+	}
+	
 	void OnBecameInvisible() {
+		isInvisible = true;
 		if (rigidbody == null) {
 			return;
 		}
