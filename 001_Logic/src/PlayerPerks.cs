@@ -198,8 +198,8 @@ public class PlayerPerks
             }
         }
 
-        // This fallback runs even when tempList is empty; what RandomSelect returns then is not
-        // handled here.
+        // When tempList is empty this fallback has nothing to upgrade and returns null.
+        if (tempList.Count == 0) return null;
         PlayerPerk ppselected = random.RandomSelect<PlayerPerk>(tempList);
         UpgradePerk(ppselected);
         if (null != OnSinglePerkUpgraded)
