@@ -90,7 +90,7 @@ public class ScavengeItemsScript : FightScript
 
         // Uses >= so the transition still fires if several pickups are counted in one frame past
         // the target.
-        if (itemsPickedUp >= targetItemCount)
+        if (itemsPickedUp >= targetItemCount && waveState == WaveState.Playing)
         {
             //all items are picked up
             waveState = WaveState.ItemsPickedUp;
