@@ -45,9 +45,8 @@ public class ScoreBreakdownScript : MonoBehaviour
         {
             if (isGameFinished)
             {
-                // This branch reads agd.Stage, which can be null when the run was marked finished
-                // for that reason.
-                if (agd.Stage.WonGame)
+                // agd.Stage can be null when the run was marked finished for that reason.
+                if ((agd.Stage != null) && agd.Stage.WonGame)
                 {
                     titleLabel.text = Localization.Get("YouWin");
                 }
@@ -73,7 +72,7 @@ public class ScoreBreakdownScript : MonoBehaviour
 
             // Daily challenges and demos cannot be retried, so the retry button inside the
             // end-game group is hidden.
-            if (GameInit.Instance.IsDemo || agd.Stage.Difficulty == GameDifficulty.DailyChallenge)
+            if (GameInit.Instance.IsDemo || ((agd.Stage != null) && agd.Stage.Difficulty == GameDifficulty.DailyChallenge))
             {
                 GameObject retryButton = SceneUtils.GetChildWithSuffix(endGameButton, "Retry");
                 retryButton.SetActive(false);
