@@ -52,7 +52,10 @@ class ShrineScript : MonoBehaviour
 
 	private void Awake()
 	{
-		ActivatedFX.SetActive(true);
+		if (ActivatedFX != null)
+		{
+			ActivatedFX.SetActive(true);
+		}
 
 		switch (ShrineType)
 		{
@@ -255,8 +258,8 @@ class ShrineScript : MonoBehaviour
 			return;
 		}
 
-		// A collider without a parent still gets through this check.
-		if (c.transform.parent != null && c.transform.parent.gameObject != StageScript.Instance.Player)
+		// Only the player object itself or a direct child of it gets through this check.
+		if (c.gameObject != StageScript.Instance.Player && (c.transform.parent == null || c.transform.parent.gameObject != StageScript.Instance.Player))
 		{
 			return;
 		}
