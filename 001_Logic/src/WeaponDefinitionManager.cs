@@ -58,6 +58,10 @@ public static class WeaponDefinitionManager
 			}
 		}
 		// If the category has no unlocked weapons, the list is empty here.
+		if (weighted.Count == 0)
+		{
+			return null;
+		}
 		var ret = random.PickOne(weighted);
 		int spTimes = 0;
 		// Records this pick so later calls favour other weapons; the caller's dictionary is
