@@ -4184,11 +4184,12 @@ public class WUNA_Pia
     //==============================================================================
     public static uint GetStationIndex()
     {
-        for ( int i = 0; i < s_PiaStationList.Count; i++ )
+        for ( uint i = 0; i < 32u; i++ )
         {
-            if ( GetPid() == s_PiaStationList[i].pId )
+            WiiUNexPlugin.WUPP_STATION_DATA buffer = new WiiUNexPlugin.WUPP_STATION_DATA();
+            if ( WiiUNexPlugin.Transport_GetStationDataByStationIndex( ref buffer , i ) && GetPid() == buffer.pId )
             {
-                return (uint)i;
+                return i;
             }
         }
 
