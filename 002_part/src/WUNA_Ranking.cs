@@ -133,6 +133,18 @@ public class WUNA_Ranking : WUNC_Core
         {
             m_GetResult = GETRNK_PROGRESS.NOW;
             // getArg needs a callback; without one GetRankAsync returns at once.
+            RankingGetCB userCallback = getArg.callback;
+            if (userCallback != null)
+            {
+                getArg.callback = delegate(bool ret, WiiUNexPlugin.WUNP_RANKINGRESULT result, uint neterrcode, int returncode)
+                {
+                    if (!ret)
+                    {
+                        m_GetResult = GETRNK_PROGRESS.ERROR;
+                    }
+                    userCallback(ret, result, neterrcode, returncode);
+                };
+            }
             GetRankAsync(getArg);
         }
         else if( m_GetResult == GETRNK_PROGRESS.NOW)
