@@ -2447,9 +2447,8 @@ public class WUNC_Core
             return false;
         }
 
-        // Only one uninit-all chain may run at a time. async_now is set here and cleared only in
-        // CorePiaCommonEndCallBack, so a chain stopped early by a smaller depth leaves it true and
-        // every later call returns false.
+        // Only one uninit-all chain may run at a time. async_now is set here and cleared when the
+        // chain ends, whether it runs through PIACOMMON or stops early at a smaller depth.
         if(s_UninitAllAsyncArg.async_now)
         {
             WUNC_LOG(string.Format("WUNC_Core::UninitNexAssetAll::Uninit all now!"));
@@ -2500,6 +2499,7 @@ public class WUNC_Core
         }
         else
         {
+            s_UninitAllAsyncArg.async_now=false;
             if(s_UninitAllAsyncArg.callback!=null)
             {
                 // A chain that stops before PIACOMMON reports false, even when every step it ran
@@ -2531,6 +2531,7 @@ public class WUNC_Core
         }
         else
 		{
+            s_UninitAllAsyncArg.async_now=false;
             if(s_UninitAllAsyncArg.callback!=null)
             {
                 s_UninitAllAsyncArg.callback(
@@ -2560,6 +2561,7 @@ public class WUNC_Core
         }
         else
 		{
+            s_UninitAllAsyncArg.async_now=false;
             if(s_UninitAllAsyncArg.callback!=null)
             {
                 s_UninitAllAsyncArg.callback(
@@ -2589,6 +2591,7 @@ public class WUNC_Core
         }
         else
 		{
+            s_UninitAllAsyncArg.async_now=false;
             if(s_UninitAllAsyncArg.callback!=null)
             {
                 s_UninitAllAsyncArg.callback(
@@ -2619,6 +2622,7 @@ public class WUNC_Core
         }
         else
 		{
+            s_UninitAllAsyncArg.async_now=false;
             if(s_UninitAllAsyncArg.callback!=null)
             {
                 s_UninitAllAsyncArg.callback(
@@ -2650,6 +2654,7 @@ public class WUNC_Core
         }
         else
 		{
+            s_UninitAllAsyncArg.async_now=false;
             if(s_UninitAllAsyncArg.callback!=null)
             {
                 s_UninitAllAsyncArg.callback(
@@ -2681,6 +2686,7 @@ public class WUNC_Core
         }
         else
 		{
+            s_UninitAllAsyncArg.async_now=false;
             if(s_UninitAllAsyncArg.callback!=null)
             {
                 s_UninitAllAsyncArg.callback(
