@@ -19,7 +19,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             IntPtr p = new IntPtr(ret.ToInt64());
             for (int i = 0; i < count; i++)
             {
-                Marshal.StructureToPtr(src[i], p, false);
+                Marshal.WriteByte(p, (byte)(src[i] ? 1 : 0));
                 // Each element gets a 1-byte slot, so the buffer holds count bytes. For example, 3
                 // flags fill bytes 0, 1 and 2.
                 p = new IntPtr(p.ToInt64() + 1);
