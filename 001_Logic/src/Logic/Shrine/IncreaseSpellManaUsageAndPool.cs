@@ -29,7 +29,8 @@ namespace Logic.Shrine
             // passive effects are not saved in the stats.
             StageScript.Instance.PlayerLogic.CategoryManaUsageFactor(WeaponCategories.Mana1).MulValue(1.15f);
 			// Doubles the current maximum, so 50 becomes 100. Repeated spawns stack: 50, 100, 200.
-			StageScript.Instance.PlayerLogic.Mana1.MaxValue *= 2;
+			if (!isLoading)
+				StageScript.Instance.PlayerLogic.Mana1.MaxValue *= 2;
         }
     }
 }

@@ -28,7 +28,8 @@ namespace Logic.Shrine
 			// Runs again on load, like the other passive stat changes, so the modifier comes back.
 			StageScript.Instance.PlayerLogic.CategoryManaUsageFactor(WeaponCategories.Mana2).MulValue(1.1f);
 			// Doubles the pool, so 40 becomes 80. The factor on the line above stays at 1.1.
-			StageScript.Instance.PlayerLogic.Mana2.MaxValue *= 2;
+			if (!isLoading)
+				StageScript.Instance.PlayerLogic.Mana2.MaxValue *= 2;
         }
     }
 }
