@@ -92,6 +92,10 @@ namespace Logic.Amulets
 					list.RemoveAt(i);
 				}
 			}
+			if (list.Count == 0)
+			{
+				return null;
+			}
 			Amulet amulet2 = random.PickOne(list);
 			int num4 = 0;
 			if (!spawnedAmulets.TryGetValue(amulet2, out num4))
