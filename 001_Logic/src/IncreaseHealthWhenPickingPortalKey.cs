@@ -17,6 +17,12 @@ class IncreaseHealthWhenPickingPortalKey : MonoBehaviour
         StageScript.Instance.PlayerLogic.OnKeyChange += OnKeyChanged;
     }
 
+    void OnDestroy()
+    {
+        if ( playerLogicScript != null )
+            playerLogicScript.OnKeyChange -= OnKeyChanged;
+    }
+
     /// <summary>
     /// Runs only when a key is gained, not when one is lost.
     /// </summary>

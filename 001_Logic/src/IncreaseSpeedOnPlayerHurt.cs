@@ -18,6 +18,12 @@ class IncreaseSpeedOnPlayerHurt : MonoBehaviour
         playerLogicScript.OnHurt += playerLogicScript_OnHurt;
     }
 
+    void OnDestroy()
+    {
+        if ( playerLogicScript != null )
+            playerLogicScript.OnHurt -= playerLogicScript_OnHurt;
+    }
+
     void playerLogicScript_OnHurt( DamageStruct obj )
     {
         // Buff speed for a short time

@@ -14,6 +14,12 @@ class PlayerHurtShield : MonoBehaviour
         playerLogicScript.OnHurt += playerLogicScript_OnHurt;
     }
 
+    private void OnDestroy()
+    {
+        if (playerLogicScript != null)
+            playerLogicScript.OnHurt -= playerLogicScript_OnHurt;
+    }
+
     private void playerLogicScript_OnHurt(DamageStruct obj)
     {
         playerLogicScript.SetTemporalInvulnerability(Duration);

@@ -17,6 +17,12 @@ class PlayerPickupShield : MonoBehaviour
         playerLogicScript.OnPickup += pls_OnPickup;
     }
 
+    void OnDestroy()
+    {
+        if (playerLogicScript != null)
+            playerLogicScript.OnPickup -= pls_OnPickup;
+    }
+
     /// <summary>
     /// Grants invulnerability for Duration seconds whenever the picked-up item's type is in
     /// PickupTypes.

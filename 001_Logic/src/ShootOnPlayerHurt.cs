@@ -32,8 +32,14 @@ class ShootOnPlayerHurt : MonoBehaviour
     {
         playerMoveScript = StageScript.Instance.PlayerMove;
         playerLogicScript = StageScript.Instance.PlayerLogic;
-        // The handler is subscribed here and never removed.
+        // The handler is removed again in OnDestroy.
         playerLogicScript.OnHurt += playerLogicScript_OnHurt;
+    }
+
+    void OnDestroy()
+    {
+        if (playerLogicScript != null)
+            playerLogicScript.OnHurt -= playerLogicScript_OnHurt;
     }
 
     void playerLogicScript_OnHurt(DamageStruct obj)

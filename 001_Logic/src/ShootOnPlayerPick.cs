@@ -36,6 +36,12 @@ class ShootOnPlayerPick : MonoBehaviour
         playerLogicScript.OnPickup += pls_OnPickup;
     }
 
+    void OnDestroy()
+    {
+        if (playerLogicScript != null)
+            playerLogicScript.OnPickup -= pls_OnPickup;
+    }
+
     void pls_OnPickup(IPickupScript obj)
     {
         PickupScript p = obj as PickupScript;
