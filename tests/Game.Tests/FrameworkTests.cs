@@ -101,6 +101,7 @@ public class FrameworkTests : IDisposable
 		UnlockManager.InitInstance(PlayerIndex.One);
 		GameStats.TreasureOpened();
 		GameStats.TreasureOpened();
+		GameStats.GameFinished(true, CharacterClassManager.GetClass(0), GameDifficulty.Normal);
 		UnlockManager.Instance.UnlockLore(lore);
 
 		GameStats.ClearInstance();
@@ -108,6 +109,7 @@ public class FrameworkTests : IDisposable
 		GameStats.InitInstance(PlayerIndex.One);
 		UnlockManager.InitInstance(PlayerIndex.One);
 		Assert.Equal(2, GameStats.GetTreasuresOpened());
+		Assert.Equal(1, GameStats.GetGamesWon(CharacterClassManager.GetClass(0), GameDifficulty.Normal));
 		Assert.True(UnlockManager.Instance.IsUnlocked(lore));
 		Assert.False(UnlockManager.Instance.IsUnlocked(LoreManager.GetLore(1).Id));
 
@@ -117,6 +119,7 @@ public class FrameworkTests : IDisposable
 		UnlockManager.InitInstance(PlayerIndex.One);
 		Assert.False(UnlockManager.Instance.IsUnlocked(lore));
 		Assert.Equal(0, GameStats.GetTreasuresOpened());
+		Assert.Equal(0, GameStats.GetGamesWon(CharacterClassManager.GetClass(0), GameDifficulty.Normal));
 		Assert.True(UnlockManager.Instance.IsUnlocked(CharacterClassManager.GetClass(0).Id));
 	}
 

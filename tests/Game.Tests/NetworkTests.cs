@@ -115,6 +115,8 @@ public class NetworkTests : IDisposable
 	public void CoreBringsUpLogsInAndTearsDown()
 	{
 		WUNC_Core core = new GameObject("Nex").AddComponent<WUNC_Core>();
+		// A teardown that stops after the logout leaves the next one free to run.
+		Await<bool[]>(cb => core.UninitNexAssetAll(new WUNC_Core.NEXALL_UNINIT_ARG { depth = WUNC_Core.FINALIZE_DEPTH.NGSLOGOUT, callback = (ret, list, net, rc) => cb(list) }));
 		TearDown(core);
 
 		WUNC_Core.NEXINIT_ARG nex = new WUNC_Core.NEXINIT_ARG();

@@ -298,6 +298,36 @@ public class StageTests : IDisposable
 		Assert.True(picked >= scavenge.targetItemCount);
 		Assert.Equal(1f, scavenge.ItemProgress);
 
+		// The last two items picked up in one frame, with no enemy left, clear the fight once.
+		ScavengeItemsScript again = room.gameObject.AddComponent<ScavengeItemsScript>();
+		again.Init(room);
+		int clears = 0;
+		again.OnClear += f => clears++;
+		again.StartFight();
+		picked = 0;
+		Clear(again, () =>
+		{
+			GameObject[] items = again.PickUps.Where(i => i != null).ToArray();
+			if (picked < again.targetItemCount - 1 && items.Length > 0)
+			{
+				UnityEngine.Object.Destroy(items[0]);
+				picked++;
+				return false;
+			}
+			return picked == again.targetItemCount - 1 && items.Length >= 2;
+		});
+		foreach (GameObject enemy in again.EnemiesAlive.ToArray())
+			enemy.GetComponent<EnemyBehaviour>().Kill(false);
+		foreach (GameObject item in again.PickUps)
+			UnityEngine.Object.Destroy(item);
+		EngineLoop.Frames(2);
+		Assert.Equal(1, clears);
+
+		// A big room asks for more items than a small one.
+		GameGlobals.GetScavengeFightDetails(0, GameDifficulty.Normal, 3, RoomTypes.Small, out _, out int small, out _, out _);
+		GameGlobals.GetScavengeFightDetails(0, GameDifficulty.Normal, 3, RoomTypes.Big, out _, out int big, out _, out _);
+		Assert.True(big > small);
+
 		// Level 3 always has an obelisk room: its fight ends when bolts have broken the obelisks and
 		// the enemies are dead, and each broken obelisk leaves its experience.
 		for (int level = 1; level <= 3; level++)
@@ -343,6 +373,15 @@ public class StageTests : IDisposable
 		stage.OnEndShrineSequence += () => ended = true;
 		float maxHealth = stage.PlayerLogic.Health.MaxValue;
 		float health = stage.PlayerLogic.Health.Value;
+
+		// A loose body that is not the player, such as a bolt, uses nothing.
+		GameObject stray = new GameObject("Stray");
+		stray.AddComponent<BoxCollider>();
+		stray.AddComponent<Rigidbody>().isKinematic = true;
+		stray.transform.position = room.transform.Find("Shrine").position;
+		EngineLoop.Frames(2);
+		Assert.Null(given);
+		UnityEngine.Object.Destroy(stray);
 
 		MovePlayer(room.transform.Find("Shrine").position);
 
