@@ -42,9 +42,9 @@ namespace Logic.Amulets
 			}
 		}
 
-		private static void AddAmulet(Amulet perk)
+		private static void AddAmulet(Amulet amulet)
 		{
-			amuletList.Add(perk);
+			amuletList.Add(amulet);
 		}
 
 		/// <summary>
@@ -69,44 +69,44 @@ namespace Logic.Amulets
 		/// </summary>
 		public static Amulet GetRandomAmulet(UnlockManager unlockData, bool ignoreUnlockManager, Dictionary<Amulet, int> spawnedAmulets, FastRandom random)
 		{
-			List<Amulet> list = new List<Amulet>(amuletList.Count);
+			List<Amulet> candidates = new List<Amulet>(amuletList.Count);
 			// Starts at int.MaxValue and drops to the lowest spawn count among the candidates.
-			int num = 2147483647;
+			int fewestSpawns = 2147483647;
 			foreach (Amulet amulet in amuletList)
 			{
 				if (ignoreUnlockManager || unlockData.IsUnlocked(amulet.Id))
 				{
-					list.Add(amulet);
-					int num2;
-					spawnedAmulets.TryGetValue(amulet, out num2);
-					num = Math.Min(num2, num);
+					candidates.Add(amulet);
+					int spawns;
+					spawnedAmulets.TryGetValue(amulet, out spawns);
+					fewestSpawns = Math.Min(spawns, fewestSpawns);
 				}
 			}
-			for (int i = list.Count - 1; i >= 0; i--)
+			for (int i = candidates.Count - 1; i >= 0; i--)
 			{
-				Amulet key = list[i];
-				int num3;
-				spawnedAmulets.TryGetValue(key, out num3);
-				if (num < num3)
+				Amulet candidate = candidates[i];
+				int spawns;
+				spawnedAmulets.TryGetValue(candidate, out spawns);
+				if (fewestSpawns < spawns)
 				{
-					list.RemoveAt(i);
+					candidates.RemoveAt(i);
 				}
 			}
-			if (list.Count == 0)
+			if (candidates.Count == 0)
 			{
 				return null;
 			}
-			Amulet amulet2 = random.PickOne(list);
-			int num4 = 0;
-			if (!spawnedAmulets.TryGetValue(amulet2, out num4))
+			Amulet picked = random.PickOne(candidates);
+			int pickedSpawns = 0;
+			if (!spawnedAmulets.TryGetValue(picked, out pickedSpawns))
 			{
-				spawnedAmulets.Add(amulet2, 1);
+				spawnedAmulets.Add(picked, 1);
 			}
 			else
 			{
-				spawnedAmulets[amulet2] = num4 + 1;
+				spawnedAmulets[picked] = pickedSpawns + 1;
 			}
-			return amulet2;
+			return picked;
 		}
 	}
 }
