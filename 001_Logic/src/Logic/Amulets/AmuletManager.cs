@@ -71,7 +71,7 @@ namespace Logic.Amulets
 		{
 			List<Amulet> candidates = new List<Amulet>(amuletList.Count);
 			// Starts at int.MaxValue and drops to the lowest spawn count among the candidates.
-			int fewestSpawns = 2147483647;
+			int fewestSpawns = int.MaxValue;
 			foreach (Amulet amulet in amuletList)
 			{
 				if (ignoreUnlockManager || unlockData.IsUnlocked(amulet.Id))
