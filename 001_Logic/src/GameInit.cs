@@ -101,9 +101,9 @@ public class GameInit : MonoBehaviour
 			Debug.Log("GameInit.Awake");
 			// A fully transparent 1x1 texture as the hardware cursor hides the system pointer
 			// image.
-			Texture2D texture2D = new Texture2D(1, 1, TextureFormat.RGBA32, false);
-			texture2D.SetPixel(0, 0, new Color(0f, 0f, 0f, 0f));
-			Cursor.SetCursor(texture2D, Vector2.zero, CursorMode.Auto);
+			Texture2D blankCursor = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+			blankCursor.SetPixel(0, 0, new Color(0f, 0f, 0f, 0f));
+			Cursor.SetCursor(blankCursor, Vector2.zero, CursorMode.Auto);
 			bool flag = this.InitializePlatform();
 			if (!flag)
 			{
@@ -157,16 +157,16 @@ public class GameInit : MonoBehaviour
 			ShaderList shaderList = AssetCache.Load<ShaderList>("GrabPassShaders");
 			foreach (Shader shader in shaderList.Shaders)
 			{
-				bool flag = false;
+				bool alreadyListed = false;
 				foreach (Shader grabPassShader in this.grabPassShaders)
 				{
 					if (grabPassShader == shader)
 					{
-						flag = true;
+						alreadyListed = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!alreadyListed)
 				{
 					this.grabPassShaders.Add(shader);
 				}
@@ -216,10 +216,10 @@ public class GameInit : MonoBehaviour
 			{
 				if (StageScript.HasInstance)
 				{
-					StageScript instance = StageScript.Instance;
-					if (instance.State != StageScript.StageState.Paused)
+					StageScript stage = StageScript.Instance;
+					if (stage.State != StageScript.StageState.Paused)
 					{
-						instance.Pause();
+						stage.Pause();
 					}
 				}
 				if (!PanelManager.Instance.IsFading && (PanelManager.Instance.CurrentPanel == null || (PanelManager.Instance.CurrentPanel.name != "UI/Menu/GamepadDisconnected" && PanelManager.Instance.CurrentPanel.name != "UI/Menu/StageLoader")))
@@ -374,26 +374,26 @@ public class GameInit : MonoBehaviour
 	/// </summary>
 	private void UpdateFonts()
 	{
-		bool flag = false;
-		bool flag2 = false;
+		bool isChinese = false;
+		bool isPolish = false;
 		Debug.Log("Loading localization");
-		flag = (Localization.language == "Chinese");
-		flag2 = (Localization.language == "Polish");
+		isChinese = (Localization.language == "Chinese");
+		isPolish = (Localization.language == "Polish");
 		Debug.Log("Localization Loaded");
-		int num = this.Fonts.Length;
-		for (int i = 0; i < num; i++)
+		int fontCount = this.Fonts.Length;
+		for (int i = 0; i < fontCount; i++)
 		{
 			FontSet fontSet = this.Fonts[i];
-			FontSet fontSet2 = fontSet;
-			if (flag && i != this.ChineseFontIndex)
+			FontSet sourceSet = fontSet;
+			if (isChinese && i != this.ChineseFontIndex)
 			{
-				fontSet2 = this.Fonts[this.ChineseFontIndex];
+				sourceSet = this.Fonts[this.ChineseFontIndex];
 			}
-			if (flag2 && i != 0)
+			if (isPolish && i != 0)
 			{
-				fontSet2 = this.Fonts[0];
+				sourceSet = this.Fonts[0];
 			}
-			fontSet.targetFont.replacement = fontSet2.WiiUFont;
+			fontSet.targetFont.replacement = sourceSet.WiiUFont;
 		}
 	}
 }
