@@ -104,8 +104,7 @@ public class GameInit : MonoBehaviour
 			Texture2D blankCursor = new Texture2D(1, 1, TextureFormat.RGBA32, false);
 			blankCursor.SetPixel(0, 0, new Color(0f, 0f, 0f, 0f));
 			Cursor.SetCursor(blankCursor, Vector2.zero, CursorMode.Auto);
-			bool flag = this.InitializePlatform();
-			if (!flag)
+			if (!this.InitializePlatform())
 			{
 				return;
 			}
