@@ -178,8 +178,8 @@ public class GameInit : MonoBehaviour
 	{
 		foreach (Shader grabPassShader in this.grabPassShaders)
 		{
-			// 2147483647 is int.MaxValue, which lifts the LOD cap set by FixGrabPass.
-			grabPassShader.maximumLOD = 2147483647;
+			// Lifts the LOD cap set by FixGrabPass.
+			grabPassShader.maximumLOD = int.MaxValue;
 		}
 	}
 
