@@ -20,20 +20,20 @@ internal class EndingScript : IntroScript
 		this.MixedEnding.Slide.SetActive(false);
 		this.BadEnding.Slide.SetActive(false);
 		int totalStandardRoomsCleared = StageScript.Instance.PlayerLogic.Scoring.TotalStandardRoomsCleared;
-		int num = 0;
-		for (int num2 = StageScript.Instance.CurrentLevel; num2 >= 0; num2--)
+		int totalRooms = 0;
+		for (int level = StageScript.Instance.CurrentLevel; level >= 0; level--)
 		{
-			num += GameGlobals.GetLevelRoomCount(num2, StageScript.Instance.Difficulty);
+			totalRooms += GameGlobals.GetLevelRoomCount(level, StageScript.Instance.Difficulty);
 		}
-		Debug.Log(totalStandardRoomsCleared + " / " + num);
+		Debug.Log(totalStandardRoomsCleared + " / " + totalRooms);
 		// Room total spans levels 0 through the current one. All rooms cleared gives the good
 		// ending and at least 80% gives the mixed one. Example: with 50 rooms, 40 cleared is mixed
 		// and 39 is bad.
-		if (totalStandardRoomsCleared >= num)
+		if (totalStandardRoomsCleared >= totalRooms)
 		{
 			this.Slides.Add(this.GoodEnding);
 		}
-		else if ((float)totalStandardRoomsCleared >= (float)num * 0.8f)
+		else if ((float)totalStandardRoomsCleared >= (float)totalRooms * 0.8f)
 		{
 			this.Slides.Add(this.MixedEnding);
 		}
