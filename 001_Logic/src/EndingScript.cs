@@ -33,7 +33,7 @@ internal class EndingScript : IntroScript
 		{
 			this.Slides.Add(this.GoodEnding);
 		}
-		else if ((float)totalStandardRoomsCleared >= (float)totalRooms * 0.8f)
+		else if (totalStandardRoomsCleared >= totalRooms * 0.8f)
 		{
 			this.Slides.Add(this.MixedEnding);
 		}
