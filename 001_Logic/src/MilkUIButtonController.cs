@@ -147,29 +147,29 @@ public class MilkUIButtonController : MonoBehaviour
     {
         if (mCurrentSelection != null)
         {
-            var nextButtonKeys = this.mCurrentSelection.GetComponent<MilkUIButtonKeys>();
-            if (nextButtonKeys != null)
+            var selectionKeys = this.mCurrentSelection.GetComponent<MilkUIButtonKeys>();
+            if (selectionKeys != null)
             {
                 if (NextItem)
                 {
                     // Vertical links take priority over horizontal ones, and ForceScroll rules out
                     // one axis. If neither allowed link exists, the selection stays.
-                    if (nextButtonKeys.selectOnDown != null && ForceScroll != ScrollDirection.Horizontal)
+                    if (selectionKeys.selectOnDown != null && ForceScroll != ScrollDirection.Horizontal)
                     {
                         MoveSelection(StickDirection.DOWN);
                     }
-                    else if (nextButtonKeys.selectOnRight != null && ForceScroll != ScrollDirection.Vertical)
+                    else if (selectionKeys.selectOnRight != null && ForceScroll != ScrollDirection.Vertical)
                     {
                         MoveSelection(StickDirection.RIGHT);
                     }
                 }
                 else
                 { 
-                    if (nextButtonKeys.selectOnUp != null && ForceScroll != ScrollDirection.Horizontal)
+                    if (selectionKeys.selectOnUp != null && ForceScroll != ScrollDirection.Horizontal)
                     {
                         MoveSelection(StickDirection.UP);
                     }
-                    else if (nextButtonKeys.selectOnLeft != null && ForceScroll != ScrollDirection.Vertical)
+                    else if (selectionKeys.selectOnLeft != null && ForceScroll != ScrollDirection.Vertical)
                     {
                         MoveSelection(StickDirection.LEFT);
                     }
@@ -182,34 +182,34 @@ public class MilkUIButtonController : MonoBehaviour
     {
         if (mCurrentSelection != null)
         {
-            int num = 0;
-            int num2 = 0;
+            int vertical = 0;
+            int horizontal = 0;
             switch (dir)
             {
                 case StickDirection.UP:
-                    num++;
+                    vertical++;
                     break;
                 case StickDirection.DOWN:
-                    num--;
+                    vertical--;
                     break;
                 case StickDirection.LEFT:
-                    num2--;
+                    horizontal--;
                     break;
                 case StickDirection.RIGHT:
-                    num2++;
+                    horizontal++;
                     break;
             }
 
-            if (num != 0)
+            if (vertical != 0)
             {
                 // The move is done by the selected object's own OnKey handler; with no receiver
                 // the message is silently dropped.
-                mCurrentSelection.SendMessage("OnKey", (num <= 0) ? KeyCode.DownArrow : KeyCode.UpArrow, SendMessageOptions.DontRequireReceiver);
+                mCurrentSelection.SendMessage("OnKey", (vertical <= 0) ? KeyCode.DownArrow : KeyCode.UpArrow, SendMessageOptions.DontRequireReceiver);
             }
 
-            if (num2 != 0)
+            if (horizontal != 0)
             {
-                mCurrentSelection.SendMessage("OnKey", (num2 <= 0) ? KeyCode.LeftArrow : KeyCode.RightArrow, SendMessageOptions.DontRequireReceiver);
+                mCurrentSelection.SendMessage("OnKey", (horizontal <= 0) ? KeyCode.LeftArrow : KeyCode.RightArrow, SendMessageOptions.DontRequireReceiver);
             }
         }
     }
