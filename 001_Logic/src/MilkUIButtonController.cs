@@ -72,7 +72,7 @@ public class MilkUIButtonController : MonoBehaviour
     public class ButtonData
     {
         private UIButton button;
-        public InputManager.MenuInputCodes InputCode = (InputManager.MenuInputCodes)1;
+        public InputManager.MenuInputCodes InputCode = InputManager.MenuInputCodes.Interact;
         public string ButtonTag = string.Empty;
         public bool OnRelease;
 
