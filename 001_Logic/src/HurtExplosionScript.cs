@@ -40,60 +40,60 @@ public class HurtExplosionScript : MonoBehaviour
 	public virtual void Init(Teams attackerTeam, IDamageSource damageSource, float damageMultiplier, EnemyStateEffects stateEffect)
 	{
 		// Only characters and breakable projectiles can be hit.
-		Collider[] array = Physics.OverlapSphere(base.transform.position, this.SphereRadius, 1 << GameGlobals.LayerCharacter | 1 << GameGlobals.LayerBreakableProjectile);
-		foreach (Collider collider in array)
+		Collider[] hits = Physics.OverlapSphere(base.transform.position, this.SphereRadius, 1 << GameGlobals.LayerCharacter | 1 << GameGlobals.LayerBreakableProjectile);
+		foreach (Collider collider in hits)
 		{
-			Teams teams = Teams.None;
+			Teams hitTeam = Teams.None;
 			if (collider.CompareTag(GameGlobals.TagPlayer))
 			{
-				teams = Teams.Player;
+				hitTeam = Teams.Player;
 			}
 			else if (collider.CompareTag(GameGlobals.TagEnemy))
 			{
-				teams = Teams.Enemy;
+				hitTeam = Teams.Enemy;
 			}
-			Vector3 vector = collider.ClosestPointOnBounds(base.transform.position);
-			Vector3 vector2 = vector - base.transform.position;
-			float magnitude = vector2.magnitude;
-			float num;
+			Vector3 closestPoint = collider.ClosestPointOnBounds(base.transform.position);
+			Vector3 toHit = closestPoint - base.transform.position;
+			float distance = toHit.magnitude;
+			float damage;
 			// Damage is full inside FullDamageRadius and falls linearly to
 			// MaxDamage*MinDamagePercent at SphereRadius. Example: max 5, min 0.3, full radius
 			// 0.25, sphere 1; a hit at 0.625 gives a=0.5 and damage 3.25. If SphereRadius <=
 			// FullDamageRadius, every hit takes MaxDamage.
 			if (this.SphereRadius - this.FullDamageRadius > 0f)
 			{
-				float a = (magnitude - this.FullDamageRadius) / (this.SphereRadius - this.FullDamageRadius);
+				float a = (distance - this.FullDamageRadius) / (this.SphereRadius - this.FullDamageRadius);
 				float b = this.MaxDamage * this.MinDamagePercent;
-				num = Mathf.Lerp(this.MaxDamage, b, Mathf.Clamp01(a));
+				damage = Mathf.Lerp(this.MaxDamage, b, Mathf.Clamp01(a));
 			}
 			else
 			{
-				num = this.MaxDamage;
+				damage = this.MaxDamage;
 			}
 			Teams damageTeam = attackerTeam;
 			// Untagged colliders never count as friendly. Same-team hits are scaled and sent with
 			// team None.
-			if (teams != Teams.None && attackerTeam == teams)
+			if (hitTeam != Teams.None && attackerTeam == hitTeam)
 			{
-				num *= this.FriendlyFireDamageFactor;
+				damage *= this.FriendlyFireDamageFactor;
 				damageTeam = Teams.None;
 			}
-			num *= damageMultiplier;
+			damage *= damageMultiplier;
 			// Level geometry between the centre and the closest point blocks the damage. Zero
 			// damage is never sent.
-			if (num > 0f && !Physics.Raycast(base.transform.position, vector2, magnitude, 1 << GameGlobals.LayerLevel))
+			if (damage > 0f && !Physics.Raycast(base.transform.position, toHit, distance, 1 << GameGlobals.LayerLevel))
 			{
-				collider.gameObject.SendMessageUpwards("Hurt", new DamageStruct(damageTeam, num, vector2.normalized, vector, this.Impulse, damageSource, stateEffect), SendMessageOptions.DontRequireReceiver);
+				collider.gameObject.SendMessageUpwards("Hurt", new DamageStruct(damageTeam, damage, toHit.normalized, closestPoint, this.Impulse, damageSource, stateEffect), SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		// Players within SphereRadius+8 get a tremble of (remaining distance, range). Example:
 		// sphere 1 and player 3 away gives (6, 9).
-		float num2 = this.SphereRadius + 8f;
-		Vector3 vector3 = base.transform.position - StageScript.Instance.Player.transform.position;
-		if (vector3.magnitude < num2)
+		float trembleRange = this.SphereRadius + 8f;
+		Vector3 playerToExplosion = base.transform.position - StageScript.Instance.Player.transform.position;
+		if (playerToExplosion.magnitude < trembleRange)
 		{
-			float arg = num2 - vector3.magnitude;
-			StageScript.Instance.Player.SendMessageUpwards("Tremble", new KeyValuePair<float, float>(arg, num2), SendMessageOptions.DontRequireReceiver);
+			float tremblePower = trembleRange - playerToExplosion.magnitude;
+			StageScript.Instance.Player.SendMessageUpwards("Tremble", new KeyValuePair<float, float>(tremblePower, trembleRange), SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
