@@ -47,17 +47,17 @@ public class HurtFragmentsExplosionScript : HurtExplosionScript
 			{
 				radians = GameMath.RandomAngle();
 			}
-			Vector2 vector = GameMath.VectorFromAngle(radians);
+			Vector2 flatDirection = GameMath.VectorFromAngle(radians);
 			// The vertical part is random in [-MaxY, MaxY], or [0, MaxY] with OnlyUpDirection.
 			// Normalizing afterwards means a larger MaxY tilts fragments more steeply.
-			Vector3 vector2 = new Vector3(vector.x, GameMath.Random.NextFloat((!this.OnlyUpDirection) ? (-this.MaxY) : 0f, this.MaxY), vector.y);
-			vector2 = vector2.normalized;
-			Vector3 vector3 = base.transform.position + vector2 * this.Offset + Vector3.up * this.YOffset;
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.Fragment, vector3, Quaternion.LookRotation(vector2)) as GameObject;
-			ProjectileScript component = gameObject.GetComponent<ProjectileScript>();
+			Vector3 direction = new Vector3(flatDirection.x, GameMath.Random.NextFloat((!this.OnlyUpDirection) ? (-this.MaxY) : 0f, this.MaxY), flatDirection.y);
+			direction = direction.normalized;
+			Vector3 spawnPosition = base.transform.position + direction * this.Offset + Vector3.up * this.YOffset;
+			GameObject fragment = UnityEngine.Object.Instantiate(this.Fragment, spawnPosition, Quaternion.LookRotation(direction)) as GameObject;
+			ProjectileScript projectile = fragment.GetComponent<ProjectileScript>();
 			// The Fragment prefab must carry a ProjectileScript. Fragments share the explosion's
 			// team, source, multiplier and effect.
-			component.Init(null, attackerTeam, vector3, damageSource, damageMultiplier, stateEffect);
+			projectile.Init(null, attackerTeam, spawnPosition, damageSource, damageMultiplier, stateEffect);
 		}
 	}
 }
