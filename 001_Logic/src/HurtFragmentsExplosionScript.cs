@@ -41,7 +41,7 @@ public class HurtFragmentsExplosionScript : HurtExplosionScript
 			if (this.UniformFragments)
 			{
 				// Evenly spaced angles. For example, Count 4 gives 0, 90, 180 and 270 degrees.
-				radians = (float)i / (float)this.Count * 2f * Mathf.PI;
+				radians = (float)i / this.Count * 2f * Mathf.PI;
 			}
 			else
 			{
