@@ -609,15 +609,15 @@ namespace Logic.RoomModifier
                 previousAmbience.EnableAmbience = false;
             }
 
-            var obj = new GameObject("Ambience");
+            var blackAmbienceObject = new GameObject("Ambience");
 
-            obj.transform.parent = fightScript.Room.transform;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = Quaternion.identity;
+            blackAmbienceObject.transform.parent = fightScript.Room.transform;
+            blackAmbienceObject.transform.localPosition = Vector3.zero;
+            blackAmbienceObject.transform.localRotation = Quaternion.identity;
             // Put on the trigger layer, like other ambience objects.
-            obj.layer = GameGlobals.LayerTrigger;
+            blackAmbienceObject.layer = GameGlobals.LayerTrigger;
 
-            ambience = obj.AddComponent<RoomAmbience>();
+            ambience = blackAmbienceObject.AddComponent<RoomAmbience>();
             ambience.LightSettings = Resources.Load<StageLightingSettings>("LightSettings/Black");
             ambience.EnableAmbience = true;
             ambience.EnableLightConditions = true;
@@ -636,26 +636,26 @@ namespace Logic.RoomModifier
 
             // A new ambience is created instead of switching the old one back on, so the room's
             // previous light settings are applied again.
-            var obj2 = new GameObject("Ambience");
+            var restoredAmbienceObject = new GameObject("Ambience");
 
-            obj2.transform.parent = obj.Room.transform;
-            obj2.transform.localPosition = Vector3.zero;
-            obj2.transform.localRotation = Quaternion.identity;
+            restoredAmbienceObject.transform.parent = obj.Room.transform;
+            restoredAmbienceObject.transform.localPosition = Vector3.zero;
+            restoredAmbienceObject.transform.localRotation = Quaternion.identity;
 
-            var ambience2 = obj2.AddComponent<RoomAmbience>();
+            var restoredAmbience = restoredAmbienceObject.AddComponent<RoomAmbience>();
 
             if (previousAmbience != null)
             {
-                ambience2.LightSettings = previousAmbience.LightSettings;
+                restoredAmbience.LightSettings = previousAmbience.LightSettings;
             }
             else
             {
                 // Without a room ambience, the stage's level light settings are used.
-                ambience2.LightSettings = StageScript.Instance.LevelLightSettings;
+                restoredAmbience.LightSettings = StageScript.Instance.LevelLightSettings;
             }
 
-            ambience2.EnableAmbience = true;
-            ambience2.EnableLightConditions = true;
+            restoredAmbience.EnableAmbience = true;
+            restoredAmbience.EnableLightConditions = true;
 
 
             // The black ambience is switched off but not destroyed; clearing the fields stops it
