@@ -89,8 +89,8 @@ namespace Logic.RoomModifier {
 			AddModifier(new NextGen());
 		}
 
-		static void AddModifier(RoomModifier perk) {
-			roomModifierList.Add(perk);
+		static void AddModifier(RoomModifier modifier) {
+			roomModifierList.Add(modifier);
 		}
 
 		/// <summary>
@@ -116,20 +116,20 @@ namespace Logic.RoomModifier {
 
 			int min = int.MaxValue;
 			foreach(var p in roomModifierList) {
-				int num;
-				// A missing key leaves num at 0, so modifiers never spawned count as zero and
+				int spawns;
+				// A missing key leaves spawns at 0, so modifiers never spawned count as zero and
 				// always belong to the lowest group.
-				spawnedModifiers.TryGetValue(p, out num);
-				min = Math.Min(num, min);
+				spawnedModifiers.TryGetValue(p, out spawns);
+				min = Math.Min(spawns, min);
 			}
 
 			foreach(var m in roomModifierList) {
-				int num;
-				spawnedModifiers.TryGetValue(m, out num);
+				int spawns;
+				spawnedModifiers.TryGetValue(m, out spawns);
 
 				// At least the modifier holding the minimum passes, so tempList is never empty
 				// while roomModifierList is not.
-				if(num <= min) {
+				if(spawns <= min) {
 					tempList.Add(m);
 				}
 			}
@@ -137,11 +137,11 @@ namespace Logic.RoomModifier {
 			// tempList is a shared static list, reused on every call.
 			var result = random.PickOne(tempList);
 
-			int dummy = 0;
-			if(!spawnedModifiers.TryGetValue(result, out dummy)) {
+			int resultSpawns = 0;
+			if(!spawnedModifiers.TryGetValue(result, out resultSpawns)) {
 				spawnedModifiers.Add(result, 1);
 			} else {
-				spawnedModifiers[result] = dummy+1;
+				spawnedModifiers[result] = resultSpawns+1;
 			}
 
 			return result;
