@@ -171,7 +171,7 @@ public class InputMapDialogScript : MonoBehaviour {
                     // A zero start time means B was already down before this dialog saw the press,
                     // so it never counts toward a skip. After a skip the start time is reset, so
                     // holding B longer skips again every 0.6 seconds.
-                    if (buttonBPress != 0 && (Time.realtimeSinceStartup - buttonBPress) >= (float)0.6) {
+                    if (buttonBPress != 0 && (Time.realtimeSinceStartup - buttonBPress) >= 0.6f) {
                         buttonBPress = Time.realtimeSinceStartup;
                         skip = true;
                         buttonBSkipped = true;
