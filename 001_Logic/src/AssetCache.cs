@@ -27,8 +27,8 @@ public class AssetCache
 		assetPool = new Dictionary<string, UnityEngine.Object>();
 		initialized = false;
 		requests = new List<KeyValuePair<string, AssetBundleRequest>>();
-		string text = Application.streamingAssetsPath + "/Assets.unity3d";
-		assetBundle = AssetBundle.CreateFromFile(text);
+		string bundlePath = Application.streamingAssetsPath + "/Assets.unity3d";
+		assetBundle = AssetBundle.CreateFromFile(bundlePath);
 		initialized = true;
 		if (assetBundle == null)
 		{
@@ -39,8 +39,8 @@ public class AssetCache
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);
 		MonoBehaviour monoBehaviour = gameObject.AddComponent<MonoBehaviour>();
 		monoBehaviour.StartCoroutine(Initialize(gameObject));
-		bool flag = OsVersionHelper.Is64BitOperatingSystem();
-		Debug.Log("Preload: " + flag);
+		bool doPreload = OsVersionHelper.Is64BitOperatingSystem();
+		Debug.Log("Preload: " + doPreload);
 	}
 
 	public static void DummyInit()
@@ -57,12 +57,12 @@ public class AssetCache
 			// while the async load was pending.
 			if (assetList == null)
 			{
-				TextAsset obj = request.asset as TextAsset;
-				if (obj == null)
+				TextAsset listAsset = request.asset as TextAsset;
+				if (listAsset == null)
 				{
 					Debug.LogError("Could not load Asset List from Asset bundle!");
 				}
-				assetList = obj.text.Split(new char[2] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+				assetList = listAsset.text.Split(new char[2] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 			}
 		}
 		bool doPreload = OsVersionHelper.Is64BitOperatingSystem();
@@ -128,13 +128,13 @@ public class AssetCache
 		}
 		List<T> list = new List<T>();
 		string[] array = assetList;
-		foreach (string text in array)
+		foreach (string assetName in array)
 		{
 			// Matching is an ordinal-insensitive-free StartsWith on the listed names, so an empty
 			// prefix returns every asset.
-			if (text.StartsWith(prefix))
+			if (assetName.StartsWith(prefix))
 			{
-				list.Add(Load<T>(text));
+				list.Add(Load<T>(assetName));
 			}
 		}
 		return list.ToArray();

@@ -8,12 +8,12 @@ class BoomerangAttackBehaviour : ProjectileAttackBehaviour
 {
     public override void Attack(GameObject attacker, Teams team, Vector3 origin, Quaternion direction, float damageMultiplier, StateEffect? stateEffect)
     {
-        int num = this.Projectiles.Count;
+        int projectileCount = this.Projectiles.Count;
         this.CheckAim(team, origin, ref direction);
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < projectileCount; i++)
         {
             GameObject original = this.Projectiles[i];
-            Vector2 centeredDispersion = this.GetDispersion(i, num);
+            Vector2 centeredDispersion = this.GetDispersion(i, projectileCount);
             Vector2 dispersion = Vector2.Scale(centeredDispersion, new Vector2(this.HorizontalSpray, this.VerticalSpray));
             Quaternion spray = Quaternion.LookRotation(new Vector3(dispersion.x, dispersion.y, 1f), Vector3.up);
             Quaternion directionWithSpray = direction * spray;

@@ -37,8 +37,8 @@ internal class GrenadeLobAttackBehaviour : AttackBehaviour
                 float projectileSpeed = Projectiles[0].GetComponent<ProjectileScript>().Speed;
                 Vector3 playerDirection = StageScript.Instance.PlayerMove.Speed;
                 // Prediction is done on the XZ plane only; the target's height is kept as it is.
-                Vector2 vector = GameGlobals.InterceptPoint(aimPoint._XZ(), playerDirection._XZ(), origin._XZ(), projectileSpeed, MaxPredictionTime);
-                aimPoint = new Vector3(vector.x, aimPoint.y, vector.y);
+                Vector2 interceptPoint = GameGlobals.InterceptPoint(aimPoint._XZ(), playerDirection._XZ(), origin._XZ(), projectileSpeed, MaxPredictionTime);
+                aimPoint = new Vector3(interceptPoint.x, aimPoint.y, interceptPoint.y);
             }
 
             int projectileCount = Projectiles.Count;

@@ -27,10 +27,10 @@ public class HurtDebrisScript : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 vector = obj.ClosestPointOnBounds(base.transform.position);
+		Vector3 hitPoint = obj.ClosestPointOnBounds(base.transform.position);
 		// Not normalized: this points from this object to the closest point on the struck
 		// collider.
-		Vector3 hitNormal = vector - base.transform.position;
-		obj.gameObject.SendMessageUpwards("Hurt", new DamageStruct(this.DamageSource, (float)this.Damage, hitNormal, vector, this.Impulse, null, EnemyStateEffects.None), SendMessageOptions.DontRequireReceiver);
+		Vector3 hitNormal = hitPoint - base.transform.position;
+		obj.gameObject.SendMessageUpwards("Hurt", new DamageStruct(this.DamageSource, (float)this.Damage, hitNormal, hitPoint, this.Impulse, null, EnemyStateEffects.None), SendMessageOptions.DontRequireReceiver);
 	}
 }

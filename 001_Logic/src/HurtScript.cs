@@ -17,8 +17,8 @@ public class HurtScript : MonoBehaviour
 	/// </summary>
 	private void OnTriggerEnter(Collider obj)
 	{
-		Vector3 vector = obj.ClosestPointOnBounds(base.transform.position);
-		Vector3 hitNormal = vector - base.transform.position;
-		obj.gameObject.SendMessageUpwards("Hurt", new DamageStruct(this.DamageSource, (float)this.Damage, hitNormal, vector, this.Impulse, null, EnemyStateEffects.None), SendMessageOptions.DontRequireReceiver);
+		Vector3 hitPoint = obj.ClosestPointOnBounds(base.transform.position);
+		Vector3 hitNormal = hitPoint - base.transform.position;
+		obj.gameObject.SendMessageUpwards("Hurt", new DamageStruct(this.DamageSource, (float)this.Damage, hitNormal, hitPoint, this.Impulse, null, EnemyStateEffects.None), SendMessageOptions.DontRequireReceiver);
 	}
 }

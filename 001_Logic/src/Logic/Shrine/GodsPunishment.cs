@@ -38,7 +38,7 @@ namespace Logic.Shrine {
 				return;
 			}
 			List<WeaponCategories> removableWeapons = new List<WeaponCategories>();
-			WeaponCategories[] array = new WeaponCategories[]
+			WeaponCategories[] manaCategories = new WeaponCategories[]
 			{
 				WeaponCategories.Mana1,
 				WeaponCategories.Mana2,
@@ -46,9 +46,9 @@ namespace Logic.Shrine {
 			};
 			// Gathers only the mana categories the player holds. Free weapons are never candidates
 			// for removal.
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < manaCategories.Length; i++)
 			{
-				WeaponCategories category = array[i];
+				WeaponCategories category = manaCategories[i];
 				if (StageScript.Instance.PlayerMove.HasWeapon(category))
 				{
 					removableWeapons.Add(category);
