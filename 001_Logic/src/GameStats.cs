@@ -1137,13 +1137,13 @@ public class GameStats
 
 	private static ClassStats GetCharacterClass( string characterId )
 	{
-		ClassStats crctr;
-		if( !Instance.classStats.TryGetValue( characterId, out crctr ) )
+		ClassStats characterClass;
+		if( !Instance.classStats.TryGetValue( characterId, out characterClass ) )
 		{
-			crctr = new ClassStats( characterId );
-			Instance.classStats.Add( crctr.Id, crctr );
+			characterClass = new ClassStats( characterId );
+			Instance.classStats.Add( characterClass.Id, characterClass );
 		}
-		return crctr;
+		return characterClass;
 	}
 
 	private static PerkStat GetPerk( string perkId )

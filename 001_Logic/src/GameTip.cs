@@ -145,16 +145,16 @@ class GameTip : MonoBehaviour {
       case LoadStats.PerkRatio:
         var perk = GameMath.PickOne(PerkManager.Perks);
 
-        int peres, perle;
-        GameStats.GetPerkStats(perk.Id, out peres, out perle);
+        int offeredCount, selectedCount;
+        GameStats.GetPerkStats(perk.Id, out offeredCount, out selectedCount);
 
         // This is the second value as a percentage of the first. For example, 3 of 12 shows 25.
         // Zero in either value is skipped, so there is no division by zero.
-        if (perle > 0 && peres > 0) {
+        if (selectedCount > 0 && offeredCount > 0) {
           text = string.Format(
             Localization.Get("StatPerk"),
             Localization.Get(perk.Id),
-            GameMath.FloatToString((float)perle / (float)peres * 100f, "0.##"));
+            GameMath.FloatToString((float)selectedCount / (float)offeredCount * 100f, "0.##"));
           return true;
         }
         return false;

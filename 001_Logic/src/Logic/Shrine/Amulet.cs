@@ -18,11 +18,11 @@ namespace Logic.Shrine
             // Nothing is granted on load, so a loaded save does not get a second amulet.
             if (isLoading) return; // cant save in the middle of a wave
 
-            Amulets.Amulet xpm = Amulets.AmuletManager.GetRandomAmulet(UnlockManager.Instance,
+            Amulets.Amulet amulet = Amulets.AmuletManager.GetRandomAmulet(UnlockManager.Instance,
                 StageScript.Instance.IgnoreUnlockManager,
                 StageScript.Instance.SpawnedAmulets, GameMath.Random);
             // The amulet is equipped with the energy it requires.
-            StageScript.Instance.PlayerLogic.EquipAmulet(xpm, xpm.RequiredEnergy, true);
+            StageScript.Instance.PlayerLogic.EquipAmulet(amulet, amulet.RequiredEnergy, true);
         }
     }
 }
