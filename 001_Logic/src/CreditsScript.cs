@@ -74,9 +74,9 @@ public class CreditsScript : MonoBehaviour {
 
   private void Start() {
     startTime = Time.time;
-    var text = label.GetComponent<TweenPosition>();
+    var scrollTween = label.GetComponent<TweenPosition>();
     // The roll's tween length sets when the screen exits, so the scroll and the exit stay in step.
-    CreditsDuration = text.duration;
+    CreditsDuration = scrollTween.duration;
     StartCoroutine(FinishCredits());
 
     PlatformInterface.Instance.SetPresence(GameManager.MainPlayerIndex.Value, "Credits", "PresenceCredits");

@@ -69,36 +69,36 @@ class GameOverEnemyScript : MonoBehaviour
             GameMath.Random.NextFloat(-boxSize.x, boxSize.x),
             GameMath.Random.NextFloat(-boxSize.y, boxSize.y),
             GameMath.Random.NextFloat(-boxSize.z, boxSize.z)) * 0.5f;
-        var enemyPrefab = Instantiate(prefab, pos, Random.rotation) as GameObject;
+        var enemy = Instantiate(prefab, pos, Random.rotation) as GameObject;
 
         // Behaviour, movement, attack and animation scripts are disabled so they don't fight the
         // physics of the fall.
-        var skullScripts = enemyPrefab.GetComponentsInChildren<EnemyBehaviour>();
+        var skullScripts = enemy.GetComponentsInChildren<EnemyBehaviour>();
         foreach (var scr in skullScripts)
         {
             scr.enabled = false;
         }
 
-        var enemyMoveBehaviours = enemyPrefab.GetComponentsInChildren<EnemyMoveBehaviour>();
+        var enemyMoveBehaviours = enemy.GetComponentsInChildren<EnemyMoveBehaviour>();
         foreach (var enemyMoveBehaviour in enemyMoveBehaviours)
         {
             enemyMoveBehaviour.enabled = false;
         }
 
-        var enemyAttackBehaviours = enemyPrefab.GetComponentsInChildren<EnemyAttackBehaviour>();
+        var enemyAttackBehaviours = enemy.GetComponentsInChildren<EnemyAttackBehaviour>();
         foreach (var enemyAttackBehaviour in enemyAttackBehaviours)
         {
             enemyAttackBehaviour.enabled = false;
         }
 
-        var enemyAnimations = enemyPrefab.GetComponentsInChildren<EnemyAnimation>();
+        var enemyAnimations = enemy.GetComponentsInChildren<EnemyAnimation>();
         foreach (var enemyAnimation in enemyAnimations)
         {
             enemyAnimation.enabled = false;
         }
 
 
-        var ragdoll = enemyPrefab.GetComponentsInChildren<RagdollScript>();
+        var ragdoll = enemy.GetComponentsInChildren<RagdollScript>();
         foreach (var rs in ragdoll)
         {
             rs.StartRagdoll(
@@ -111,7 +111,7 @@ class GameOverEnemyScript : MonoBehaviour
         // the body moves as a unit, plus a random spin no stronger than that velocity.
         if (ragdoll.Length == 0)
         {
-            var list = enemyPrefab.GetComponentsInChildren<Rigidbody>();
+            var list = enemy.GetComponentsInChildren<Rigidbody>();
             var impulse = new Vector3(Random.Range(minImpulse.x, maxImpulse.x),
                     Random.Range(minImpulse.y, maxImpulse.y),
                     Random.Range(minImpulse.z, maxImpulse.z));

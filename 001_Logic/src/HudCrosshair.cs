@@ -94,13 +94,13 @@ public class HudCrosshair : MonoBehaviour
                 var collider = info.collider;
                 if (collider != null)
                 {
-                    var idComponent = collider.GetComponent<EnemyBehaviour>();
-                    if (idComponent != null && idComponent.State != EnemyBehaviour.EnemyState.Dead)
+                    var enemy = collider.GetComponent<EnemyBehaviour>();
+                    if (enemy != null && enemy.State != EnemyBehaviour.EnemyState.Dead)
                     {
                         // Health fraction 0.15 or below is fully red, 1.0 is fully green; for
                         // example, half health gives (0.5-0.15)/0.85 ≈ 0.41 of the way to green.
                         sprite.color = Color.Lerp(new Color(1, 0.2f, 0.2f), new Color(0.2f, 1, 0.2f, 1),
-                            Mathf.Clamp01((idComponent.Health/idComponent.MaxHealth - 0.15f) / 0.85f));
+                            Mathf.Clamp01((enemy.Health/enemy.MaxHealth - 0.15f) / 0.85f));
                     }
                 }
             }

@@ -33,15 +33,15 @@ internal class RoomInnerBoundsTrigger : MonoBehaviour
 
     void OnTriggerExit(Collider collider)
     {
-        var obj = collider.GetComponent<EnemyBehaviour>();
+        var enemy = collider.GetComponent<EnemyBehaviour>();
 
-        if (!PlayerEntry && obj != null
-            && obj.State == EnemyBehaviour.EnemyState.Alive)
+        if (!PlayerEntry && enemy != null
+            && enemy.State == EnemyBehaviour.EnemyState.Alive)
         {
             Debug.Log("Auto-killing " + collider.name);
             // Only enemies in the Alive state are killed, so enemies already dying are not killed
             // twice.
-            obj.Kill(true);
+            enemy.Kill(true);
         }
     }
 }
