@@ -37,8 +37,7 @@ public class AssetCache
 		}
 		GameObject gameObject = new GameObject("_AssetPreloader");
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);
-		MonoBehaviour monoBehaviour = gameObject.AddComponent<MonoBehaviour>();
-		monoBehaviour.StartCoroutine(Initialize(gameObject));
+		gameObject.AddComponent<MonoBehaviour>().StartCoroutine(Initialize(gameObject));
 		bool doPreload = OsVersionHelper.Is64BitOperatingSystem();
 		Debug.Log("Preload: " + doPreload);
 	}
@@ -86,8 +85,7 @@ public class AssetCache
 				// takes at least four rounds.
 				while (requests.Count < 3 && assetIndex < assetList.Length)
 				{
-					string[] array = assetList;
-					string name = array[assetIndex++];
+					string name = assetList[assetIndex++];
 					AssetBundleRequest assetBundleRequest = assetBundle.LoadAsync(name, typeof(UnityEngine.Object));
 					assetBundleRequest.allowSceneActivation = false;
 					requests.Add(new KeyValuePair<string, AssetBundleRequest>(name, assetBundleRequest));
@@ -127,8 +125,7 @@ public class AssetCache
 			InitializeAssetList();
 		}
 		List<T> list = new List<T>();
-		string[] array = assetList;
-		foreach (string assetName in array)
+		foreach (string assetName in assetList)
 		{
 			// Matching is an ordinal-insensitive-free StartsWith on the listed names, so an empty
 			// prefix returns every asset.

@@ -335,8 +335,7 @@ public class DungeonGenerator : IEqualityComparer<Int2> {
         roomConnections.Clear();
 
         BuildMap(roomCount, roomTheme, difficulty);
-        Dungeon result = new Dungeon(placedRooms, roomConnections, boss, roomTheme);
-        return result;
+        return new Dungeon(placedRooms, roomConnections, boss, roomTheme);
     }
 
     /// <summary>

@@ -210,8 +210,7 @@ class HudFightBar : MonoBehaviour
     {
         if (value > 0)
         {
-            var maxValue = initialWaveHealth;
-            slider.value = Mathf.Clamp01(value / maxValue);
+            slider.value = Mathf.Clamp01(value / initialWaveHealth);
             widget.alpha = 1;
         }
         else

@@ -116,8 +116,7 @@ class HudObeliskWave : MonoBehaviour
     {
         if (value > 0)
         {
-            int initialHealth = initialWaveHealth;
-            this.slider.value = Mathf.Clamp01((float)value / (float)initialHealth);
+            this.slider.value = Mathf.Clamp01((float)value / (float)initialWaveHealth);
             this.widget.alpha = 1;
         }
         else
@@ -131,8 +130,7 @@ class HudObeliskWave : MonoBehaviour
     {
         if (value > 0)
         {
-            int initialHealth = initialWaveHealth;
-            this.slider.value = Mathf.Clamp01(value / initialHealth);
+            this.slider.value = Mathf.Clamp01(value / initialWaveHealth);
             this.widget.alpha = 1;
         }
         else
