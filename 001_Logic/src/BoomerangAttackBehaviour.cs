@@ -22,7 +22,7 @@ class BoomerangAttackBehaviour : ProjectileAttackBehaviour
             // Even-numbered projectiles return from one unit to the left and odd-numbered ones
             // from one unit to the right. Mirroring the horizontal dispersion makes the return
             // path cross the outbound path.
-            Vector3 boomerangOrigin = projectileOrigin + Vector3.right * (float)((i % 2 == 0) ? -1 : 1);
+            Vector3 boomerangOrigin = projectileOrigin + Vector3.right * ((i % 2 == 0) ? -1 : 1);
             Quaternion boomerangDirection = direction * Quaternion.LookRotation(new Vector3(-dispersion.x, dispersion.y, 1f), Vector3.up);
 
             BoomerangScript boomerangScript = projectileObject.GetComponent<BoomerangScript>();

@@ -138,7 +138,7 @@ class EnemyFlyAroundPlayer : EnemyMoveAttackBehaviour
 				} else {
 					// Far away, the pathfinding step toward the player is used as the move
 					// direction.
-					moveDirection = (Vector2)pathfindingData.MoveTowards(transform.position, player.transform.position);
+					moveDirection = pathfindingData.MoveTowards(transform.position, player.transform.position);
 				}
                 currentAngle = enemyBehaviour.Direction._XZ().VectorAngle();
         }

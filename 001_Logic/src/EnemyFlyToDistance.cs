@@ -82,7 +82,7 @@ class EnemyFlyToDistance : EnemyMoveAttackBehaviour
 					if(toPlayer.magnitude < PathfindingDistance) {
 						moveDirection = toPlayer._XZ().normalized;
 					} else {
-						moveDirection = (Vector2)pathfindingData.MoveTowards(transform.position, player.transform.position);
+						moveDirection = pathfindingData.MoveTowards(transform.position, player.transform.position);
 					}
 				}
                 currentAngle = enemyBehaviour.Direction._XZ().VectorAngle();

@@ -31,6 +31,6 @@ public class HurtDebrisScript : MonoBehaviour
 		// Not normalized: this points from this object to the closest point on the struck
 		// collider.
 		Vector3 hitNormal = hitPoint - base.transform.position;
-		obj.gameObject.SendMessageUpwards("Hurt", new DamageStruct(this.DamageSource, (float)this.Damage, hitNormal, hitPoint, this.Impulse, null, EnemyStateEffects.None), SendMessageOptions.DontRequireReceiver);
+		obj.gameObject.SendMessageUpwards("Hurt", new DamageStruct(this.DamageSource, this.Damage, hitNormal, hitPoint, this.Impulse, null, EnemyStateEffects.None), SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -19,6 +19,6 @@ public class HurtScript : MonoBehaviour
 	{
 		Vector3 hitPoint = obj.ClosestPointOnBounds(base.transform.position);
 		Vector3 hitNormal = hitPoint - base.transform.position;
-		obj.gameObject.SendMessageUpwards("Hurt", new DamageStruct(this.DamageSource, (float)this.Damage, hitNormal, hitPoint, this.Impulse, null, EnemyStateEffects.None), SendMessageOptions.DontRequireReceiver);
+		obj.gameObject.SendMessageUpwards("Hurt", new DamageStruct(this.DamageSource, this.Damage, hitNormal, hitPoint, this.Impulse, null, EnemyStateEffects.None), SendMessageOptions.DontRequireReceiver);
 	}
 }

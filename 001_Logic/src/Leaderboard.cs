@@ -99,7 +99,7 @@ internal class Leaderboard
 	
 	private void updateData() {
 		if (leaderboard != null) {
-			Debug.Log("Requesting scores" + this.baseIndex + " " + (int) this.scoresPerPage);
+			Debug.Log("Requesting scores" + this.baseIndex + " " + this.scoresPerPage);
 			leaderboard.RequestScores(baseIndex, baseIndex + scoresPerPage, ++lastScoreRequestIndex, OnEntriesReceived);
 		} else {
 			

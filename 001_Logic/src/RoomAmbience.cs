@@ -253,7 +253,7 @@ public class RoomAmbience : MonoBehaviour
 
         if (audio == null && AmbientSound != null)
         {
-            AudioSource audioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+            AudioSource audioSource = gameObject.AddComponent<AudioSource>();
             audioSource.clip = AmbientSound;
             audioSource.loop = true;
         }

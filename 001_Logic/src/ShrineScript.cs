@@ -73,7 +73,7 @@ class ShrineScript : MonoBehaviour
 				shrineActualType = (ShrineActualTypes)((int)ShrineActualTypes.Mana1 + manaId);
 				foreach (var col in ColorizeObjects)
 				{
-					ColorizeObject(col, new Color(0.05f, 0.05f, 0.05f) + GameGlobals.GetManaTint((WeaponCategories)(WeaponCategories.Mana1 + manaId)));
+					ColorizeObject(col, new Color(0.05f, 0.05f, 0.05f) + GameGlobals.GetManaTint(WeaponCategories.Mana1 + manaId));
 				}
 				break;
 		}
