@@ -51,8 +51,8 @@ public class GameSettingsScript : MonoBehaviour {
       // The slider stores vertical FOV from 47 to 84 degrees, but the labels show horizontal FOV
       // at 4:3. 47 becomes 2*atan(tan(23.5°)*4/3), about 60.2, shown as 60. 84 becomes about
       // 100.4, shown as 100.
-      fovValue.MinValue = (int)(Mathf.Rad2Deg * VerticalToHorizontalFOV(Mathf.Deg2Rad * 47f, aspectRatio));
-      fovValue.MaxValue = (int)(Mathf.Rad2Deg * VerticalToHorizontalFOV(Mathf.Deg2Rad * 84f, aspectRatio));
+      fovValue.MinValue = (int)(Mathf.Rad2Deg * VerticalToHorizontalFOV(Mathf.Deg2Rad * GameGlobals.MinFieldOfView, aspectRatio));
+      fovValue.MaxValue = (int)(Mathf.Rad2Deg * VerticalToHorizontalFOV(Mathf.Deg2Rad * GameGlobals.MaxFieldOfView, aspectRatio));
 
       // One step per 5 displayed degrees: (100 - 60) / 5 + 1 = 9 steps. That is 37/8 = 4.625
       // vertical degrees per step.
@@ -64,8 +64,8 @@ public class GameSettingsScript : MonoBehaviour {
 
     var hudScaleValue = hudScaleObject.GetComponentInChildren<UISliderValue>();
     if (hudScaleValue != null) {
-      hudScaleValue.MinValue = 0.5f;
-      hudScaleValue.MaxValue = 1f;
+      hudScaleValue.MinValue = GameGlobals.MinHudScale;
+      hudScaleValue.MaxValue = GameGlobals.MaxHudScale;
 
       // Six steps over 0.5 to 1 give increments of 0.1.
       hudScaleSlider.numberOfSteps = 6;
@@ -80,8 +80,8 @@ public class GameSettingsScript : MonoBehaviour {
     GetLanguages();
 
     // InverseLerp clamps, so a stored value outside 47 to 84 shows at the slider's end.
-    fieldOfViewSlider.value = Mathf.InverseLerp(47f, 84f, (float)GameConfig.GameConfigSection.FOV);
-    hudScaleSlider.value = Mathf.InverseLerp(0.5f, 1f, GameConfig.GameConfigSection.HudScale);
+    fieldOfViewSlider.value = Mathf.InverseLerp(GameGlobals.MinFieldOfView, GameGlobals.MaxFieldOfView, (float)GameConfig.GameConfigSection.FOV);
+    hudScaleSlider.value = Mathf.InverseLerp(GameGlobals.MinHudScale, GameGlobals.MaxHudScale, GameConfig.GameConfigSection.HudScale);
     viewBobToggle.value = GameConfig.GameConfigSection.ViewBob;
     rotateMinimapToggle.value = GameConfig.GameConfigSection.RotateMinimap;
     showTipsToggle.value = GameConfig.GameConfigSection.ShowTips;
@@ -130,7 +130,7 @@ public class GameSettingsScript : MonoBehaviour {
   void OnSliderChange() {
     // FOV is applied live so the player's view updates while dragging. The other settings apply
     // only on Back.
-    GameConfig.GameConfigSection.FOV = Mathf.Lerp(47f, 84f, fieldOfViewSlider.value);
+    GameConfig.GameConfigSection.FOV = Mathf.Lerp(GameGlobals.MinFieldOfView, GameGlobals.MaxFieldOfView, fieldOfViewSlider.value);
 
     if (StageScript.Instance != null) {
       StageScript.Instance.PlayerMove.OnSettingsChanged();
@@ -143,8 +143,8 @@ public class GameSettingsScript : MonoBehaviour {
       Localization.language = languageSelector.CurrentOption;
     }
 
-    GameConfig.GameConfigSection.FOV = Mathf.Lerp(47f, 84f, fieldOfViewSlider.value);
-    GameConfig.GameConfigSection.HudScale = Mathf.Lerp(0.5f, 1f, hudScaleSlider.value);
+    GameConfig.GameConfigSection.FOV = Mathf.Lerp(GameGlobals.MinFieldOfView, GameGlobals.MaxFieldOfView, fieldOfViewSlider.value);
+    GameConfig.GameConfigSection.HudScale = Mathf.Lerp(GameGlobals.MinHudScale, GameGlobals.MaxHudScale, hudScaleSlider.value);
     GameConfig.GameConfigSection.ViewBob = viewBobToggle.value;
     GameConfig.GameConfigSection.RotateMinimap = rotateMinimapToggle.value;
     GameConfig.GameConfigSection.ShowTips = showTipsToggle.value;

@@ -15,7 +15,7 @@ public abstract class IPickupScript : MonoBehaviour
         get { return allowPickup; }
     }
 
-    protected float grabDistance = 1f;
+    protected float grabDistance = GameGlobals.PickupGrabDistance;
 
     
     public virtual void FixedUpdate()

@@ -19,12 +19,12 @@ public class MilkUICamera : UICamera
         bool submitReleased = false;
 
         // A key code of zero (KeyCode.None) marks an unused slot.
-        if (submitKey0 != (KeyCode)0 && Input.GetKeyDown(submitKey0)) { currentKey = submitKey0; submitPressed = true; }
-        if (submitKey1 != (KeyCode)0 && Input.GetKeyDown(submitKey1)) { currentKey = submitKey1; submitPressed = true; }
+        if (submitKey0 != KeyCode.None && Input.GetKeyDown(submitKey0)) { currentKey = submitKey0; submitPressed = true; }
+        if (submitKey1 != KeyCode.None && Input.GetKeyDown(submitKey1)) { currentKey = submitKey1; submitPressed = true; }
         
         // A press and a release in the same frame are passed to ProcessTouch together.
-        if (submitKey0 != (KeyCode)0 && Input.GetKeyUp(submitKey0)) { currentKey = submitKey0; submitReleased = true; }
-        if (submitKey1 != (KeyCode)0 && Input.GetKeyUp(submitKey1)) { currentKey = submitKey1; submitReleased = true; }
+        if (submitKey0 != KeyCode.None && Input.GetKeyUp(submitKey0)) { currentKey = submitKey0; submitReleased = true; }
+        if (submitKey1 != KeyCode.None && Input.GetKeyUp(submitKey1)) { currentKey = submitKey1; submitReleased = true; }
 
         if (submitPressed || submitReleased)
         {
@@ -75,14 +75,14 @@ public class MilkUICamera : UICamera
             currentScheme = ControlScheme.Controller;
             Notify(selectedObject, "OnKey", KeyCode.Tab);
         }
-        if (cancelKey0 != (KeyCode)0 && Input.GetKeyDown(cancelKey0))
+        if (cancelKey0 != KeyCode.None && Input.GetKeyDown(cancelKey0))
         {
             currentKey = cancelKey0;
             currentScheme = ControlScheme.Controller;
             // Both cancel keys reach receivers as Escape.
             Notify(selectedObject, "OnKey", KeyCode.Escape);
         }
-        if (cancelKey1 != (KeyCode)0 && Input.GetKeyDown(cancelKey1))
+        if (cancelKey1 != KeyCode.None && Input.GetKeyDown(cancelKey1))
         {
             currentKey = cancelKey1;
             currentScheme = ControlScheme.Controller;
@@ -91,6 +91,6 @@ public class MilkUICamera : UICamera
 
         // Cleared so code running later this frame doesn't see this controller touch or key.
         currentTouch = null;
-        currentKey = (KeyCode)0;
+        currentKey = KeyCode.None;
     }
 }

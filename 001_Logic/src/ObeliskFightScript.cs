@@ -136,7 +136,7 @@ public class ObeliskFightScript : FightScript
 		lastSpawn = Time.time;
 		// Backdates the last death by the same 8 seconds Update waits after a death, so spawning
 		// is not held back at the start.
-		lastDeath = Time.time - 8f;
+		lastDeath = Time.time - GameGlobals.Obelisk_EnemyDeathWait;
 
 		//
 		// Spawning the obelisks
@@ -399,9 +399,9 @@ public class ObeliskFightScript : FightScript
 			// Spawns at most one enemy per frame, at least 0.66 s apart, not within 8 s of a death
 			// that came while threat was over target, and never with 20 or more alive.
 			if ((currentWaveThreat < waveThreat) &&
-				((Time.time - lastSpawn) > 0.66f) &&
-				((Time.time - lastDeath) > 8f) &&
-				(enemiesAlive < 20))
+				((Time.time - lastSpawn) > GameGlobals.Obelisk_SpawnInterval) &&
+				((Time.time - lastDeath) > GameGlobals.Obelisk_EnemyDeathWait) &&
+				(enemiesAlive < GameGlobals.MaxSimultaneousEnemies))
 			{
 				SpawnEnemy();
 			}

@@ -46,7 +46,7 @@ public class RagdollScript : MonoBehaviour {
 			// Every collider gets a body (mass 3 if newly added) so it becomes its own bone.
 			if (c.gameObject.rigidbody == null) {
 				var rb = c.gameObject.AddComponent<Rigidbody>();
-				rb.mass = 3f;
+				rb.mass = GameGlobals.RagdollMass;
 			}
 			if (c.gameObject != gameObject) {
 				c.gameObject.layer = GameGlobals.LayerDebris;
@@ -55,7 +55,7 @@ public class RagdollScript : MonoBehaviour {
 		// With no joints in the rig, every body gets its own random impulse and the pieces fly
 		// apart. Otherwise only the root is pushed.
 		autoImpulseAll = GetComponentInChildren<Joint>() == null;
-		impulseStrength = 6f;
+		impulseStrength = GameGlobals.RagdollImpulseVelocity;
 		bodies = GetComponentsInChildren<Rigidbody>();
 		foreach (var rb in bodies) {
 			// CreateBoneConfig destroys the bodies, but Destroy takes effect at frame end, so

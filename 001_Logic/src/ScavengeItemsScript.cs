@@ -77,7 +77,7 @@ public class ScavengeItemsScript : FightScript
         lastSpawn = Time.time;
         // Backdating the last death by 15 seconds lets the first spawn skip the 15-second pause
         // that Update otherwise enforces after a death.
-        lastDeath = Time.time - 15f;
+        lastDeath = Time.time - GameGlobals.Scavenge_EnemyDeathWait;
         waveState = WaveState.Playing;
     }
 
@@ -314,12 +314,12 @@ public class ScavengeItemsScript : FightScript
 
         // Spawns at most one enemy per 1.33 seconds, stays under the threat budget, waits 15
         // seconds after a qualifying death, and caps living enemies at 20.
-        if (currentWaveThreat < waveThreat && Time.time - lastSpawn > 1.33f && Time.time - lastDeath > 15f && enemiesAlive < 20)
+        if (currentWaveThreat < waveThreat && Time.time - lastSpawn > GameGlobals.Scavenge_EnemySpawnInterval && Time.time - lastDeath > GameGlobals.Scavenge_EnemyDeathWait && enemiesAlive < GameGlobals.MaxSimultaneousEnemies)
         {
             SpawnEnemy();
         }
 
-        if (pickUps.Count < simultaneousItems && Time.time - lastItemSpawn > 1.5f)
+        if (pickUps.Count < simultaneousItems && Time.time - lastItemSpawn > GameGlobals.Scavenge_ItemSpawnInterval)
         {
             SpawnDrop();
         }

@@ -106,7 +106,7 @@ public class WaveScript : FightScript
         // Currently, there's a 20% chance (modified by luck) for a room to have a modifier. If it has one, we'll roll on the
         // next cascading table and apply it here. We'll also store the modifier on the current run, so on reenter, the ui
         // knows.
-        bool roomHasModifier = currentRoom.Random.RollDice(0.2f * StageScript.Instance.PlayerLogic.RoomModifierChanceFactor);
+        bool roomHasModifier = currentRoom.Random.RollDice(GameGlobals.RoomModifierChance * StageScript.Instance.PlayerLogic.RoomModifierChanceFactor);
         // Stays 1 when no modifier is rolled, leaving the alive-threat cap untouched.
         float threatMultiplier = 1.0f; // Also applies to this first wave.
         if (roomHasModifier)
@@ -333,7 +333,7 @@ public class WaveScript : FightScript
                 // Spawns at most one enemy per frame and only while budget remains, alive threat
                 // is under the cap, 0.66 s passed since the last spawn, 2 s since a throttling
                 // death, and fewer than 20 are alive.
-                if (waveHealth > 0 && currentWaveThreat < waveThreat && Time.time - lastSpawn > 0.66f && Time.time - lastDeath > 2.0f && enemiesAlive < 20) {
+                if (waveHealth > 0 && currentWaveThreat < waveThreat && Time.time - lastSpawn > GameGlobals.Wave_SpawnInterval && Time.time - lastDeath > GameGlobals.Wave_EnemyDeathWait && enemiesAlive < GameGlobals.MaxSimultaneousEnemies) {
                     SpawnEnemy();
                 }
 

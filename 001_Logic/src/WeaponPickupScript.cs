@@ -19,7 +19,7 @@ public class WeaponPickupScript : IPickupScript
 
     void Awake() {
         // Set in Awake so it applies before any player proximity check runs.
-        grabDistance = 2.0f;
+        grabDistance = GameGlobals.PickupWeaponGrabDistance;
     }
 
     /// <summary>
