@@ -80,7 +80,7 @@ public class GameSettingsScript : MonoBehaviour {
     GetLanguages();
 
     // InverseLerp clamps, so a stored value outside 47 to 84 shows at the slider's end.
-    fieldOfViewSlider.value = Mathf.InverseLerp(GameGlobals.MinFieldOfView, GameGlobals.MaxFieldOfView, (float)GameConfig.GameConfigSection.FOV);
+    fieldOfViewSlider.value = Mathf.InverseLerp(GameGlobals.MinFieldOfView, GameGlobals.MaxFieldOfView, GameConfig.GameConfigSection.FOV);
     hudScaleSlider.value = Mathf.InverseLerp(GameGlobals.MinHudScale, GameGlobals.MaxHudScale, GameConfig.GameConfigSection.HudScale);
     viewBobToggle.value = GameConfig.GameConfigSection.ViewBob;
     rotateMinimapToggle.value = GameConfig.GameConfigSection.RotateMinimap;
