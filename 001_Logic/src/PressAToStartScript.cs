@@ -39,7 +39,7 @@ public class PressAToStartScript : MonoBehaviour
 		
 		Debug.Log("Press A to Start pressed by gamepad " + whoPressed);
 		// -1 stands for no gamepad, as sent by OnClick.
-		if ((int) whoPressed == -1) return;
+		if (whoPressed == GamepadIndex.Invalid) return;
 		
 		ISignedInGamer gamer = PlatformInterface.Instance.GetGamer(whoPressed);
 		// Unknown pads or a forced request go through the sign-in dialog first.
@@ -53,7 +53,7 @@ public class PressAToStartScript : MonoBehaviour
 	
 	public void OnClick() {
 		if (interacting) return;
-		PressedA(unchecked((GamepadIndex)(-1)), false);
+		PressedA(GamepadIndex.Invalid, false);
 	}
 
 	private void GamerPressedA(ISignedInGamer gamer, GamepadIndex gamepad) {
