@@ -35,9 +35,9 @@ public class AssetCache
 			Debug.LogError("Could not load Asset Cache Bundle!");
 			return;
 		}
-		GameObject gameObject = new GameObject("_AssetPreloader");
-		UnityEngine.Object.DontDestroyOnLoad(gameObject);
-		gameObject.AddComponent<MonoBehaviour>().StartCoroutine(Initialize(gameObject));
+		GameObject preloader = new GameObject("_AssetPreloader");
+		UnityEngine.Object.DontDestroyOnLoad(preloader);
+		preloader.AddComponent<MonoBehaviour>().StartCoroutine(Initialize(preloader));
 		bool doPreload = OsVersionHelper.Is64BitOperatingSystem();
 		Debug.Log("Preload: " + doPreload);
 	}
