@@ -525,15 +525,15 @@ public class WeaponScript : MonoBehaviour
         } else {
             RaycastHit hit = new RaycastHit();
             Vector3 origin = AttackTransform.transform.position;
-            Vector3 target = originCam + (Camera.main.transform.forward * 100.0f);
+            Vector3 target = originCam + (Camera.main.transform.forward * GameGlobals.WeaponMaxAimDistance);
 
             // Only the level layer is hit-tested, so characters do not pull the aim point.
-            if (Physics.Raycast(originCam, Camera.main.transform.forward, out hit, 100.0f, 1 << GameGlobals.LayerLevel)) {
+            if (Physics.Raycast(originCam, Camera.main.transform.forward, out hit, GameGlobals.WeaponMaxAimDistance, 1 << GameGlobals.LayerLevel)) {
                 // **NOTE** If there's something in front of you within 5 meters, this hit is discarded to improve gameplay.
-                if (hit.distance <= 5.0f) {
+                if (hit.distance <= GameGlobals.WeaponMinAimDistance) {
                     // Near hits get a point 5 m ahead, which keeps the angle from the offset
                     // muzzle to the crosshair small.
-                    target = originCam + (Camera.main.transform.forward * 5.0f);
+                    target = originCam + (Camera.main.transform.forward * GameGlobals.WeaponMinAimDistance);
                 } else {
                     target = hit.point;
                 }
