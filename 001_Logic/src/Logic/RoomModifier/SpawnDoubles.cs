@@ -34,8 +34,8 @@ namespace Logic.RoomModifier {
 				float minDist = 2f;
 				float maxDist = 5f;
 
-				var capsuleCollider = enemy.collider as BoxCollider;
-				var v = capsuleCollider.size;
+				var boxCollider = enemy.collider as BoxCollider;
+				var v = boxCollider.size;
 
 				// The capsule radius is half the box's wider horizontal side, capped so the
 				// capsule still fits its height. Size (1,2,3) gives min(0.95,1.5)=0.95.
@@ -53,7 +53,7 @@ namespace Logic.RoomModifier {
 					// Rejects the spot if something already stands there.
 					bool possible = Physics.CheckCapsule(
 						randomPos + new Vector3(0, r + 0.1f,0),
-						randomPos + new Vector3(0, capsuleCollider.size.y - r, 0),
+						randomPos + new Vector3(0, boxCollider.size.y - r, 0),
 						r,
 						(1 << GameGlobals.LayerLevel) | (1 << GameGlobals.LayerCharacter) | (1 << GameGlobals.LayerDefault));
 
@@ -61,7 +61,7 @@ namespace Logic.RoomModifier {
 					// never appear behind walls.
 					possible = possible || Physics.CapsuleCast(
 						enemy.transform.position + new Vector3(0,r+0.1f,0),
-						enemy.transform.position + new Vector3(0, capsuleCollider.size.y - r, 0),
+						enemy.transform.position + new Vector3(0, boxCollider.size.y - r, 0),
 						r,
 						randomPosDir.normalized,
 						randomPosDir.magnitude,
