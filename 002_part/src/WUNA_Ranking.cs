@@ -20,7 +20,7 @@ public class WUNA_Ranking : WUNC_Core
     public bool m_DataListObject = false;
 	private Vector2 m_ScrollBarPosition;
 
-    private uint m_GetRankPid = (uint)0;
+    private uint m_GetRankPid = 0;
     public bool m_GetParamFold = false;
     public RANKING_MODE m_GetMode = RANKING_MODE.MODE_RANGE;
     public string m_StrGetRankPid = "0";
@@ -47,56 +47,56 @@ public class WUNA_Ranking : WUNC_Core
      --------------*/
     public bool    m_GuiFold = false;
     public string  m_ScoreboardTitle = "title";
-    public int     m_TitleHeight = (int)24;
+    public int     m_TitleHeight = 24;
     public bool    m_CommonGui = false;
-    public GUIINDEX m_GuiIndex = ((GUIINDEX)(GUIINDEX.PID | GUIINDEX.ORDER | GUIINDEX.SCORE));
+    public GUIINDEX m_GuiIndex = (GUIINDEX.PID | GUIINDEX.ORDER | GUIINDEX.SCORE);
     public GUISkin m_GuiSkin;
 
     public GUIPOSITION_TYPE m_GuiPosType = GUIPOSITION_TYPE.INPUT;
-    public int              m_GuiPosMargin_v = (int)0;
-    public int              m_GuiPosMargin_h = (int)0;
+    public int              m_GuiPosMargin_v = 0;
+    public int              m_GuiPosMargin_h = 0;
     public GUIPOSITION_ALIGN_V  m_GuiPosAlign_v = GUIPOSITION_ALIGN_V.CENTER;
     public GUIPOSITION_ALIGN_H m_GuiPosAlign_h = GUIPOSITION_ALIGN_H.CENTER;
 
     public GUISIZE_TYPE     m_GuiSizeType = GUISIZE_TYPE.PIXEL;
     public Vector2      m_RnkBoardPosition = new Vector2((int)(0f), (int)(0f));
-    public Vector2      m_RnkBoardSize = new Vector2((int)(MENU_WIDTH), (int)(MENU_HEIGHT));
+    public Vector2      m_RnkBoardSize = new Vector2(MENU_WIDTH, MENU_HEIGHT);
     public Vector2      m_RnkBoardPercentage = new Vector2((int)(100f), (int)(100f));
     
     public int          m_ColumnPidPriority = 10;
-    public int          m_ColumnPid = (int)COLUMN_SIZE;
+    public int          m_ColumnPid = COLUMN_SIZE;
     public string       m_ColumnPidTitle = "PID";
 
     public int          m_ColumnUidPriority = 20;
-    public int          m_ColumnUid = (int)COLUMN_SIZE_L;
+    public int          m_ColumnUid = COLUMN_SIZE_L;
     public string       m_ColumnUidTitle = "UID";
 
     public int          m_ColumnCategoryPriority = 30;
-    public int          m_ColumnCategory = (int)COLUMN_SIZE;
+    public int          m_ColumnCategory = COLUMN_SIZE;
     public string       m_ColumnCategoryTitle = "Category";
 
     public int          m_ColumnOrderPriority = 40;
-    public int          m_ColumnOrder = (int)COLUMN_SIZE;
+    public int          m_ColumnOrder = COLUMN_SIZE;
     public string       m_ColumnOrderTitle = "Order";
 
     public int          m_ColumnScorePriority = 50;
-    public int          m_ColumnScore = (int)COLUMN_SIZE;
+    public int          m_ColumnScore = COLUMN_SIZE;
     public string       m_ColumnScoreTitle = "Score";
 
     public int          m_ColumnGroup0Priority = 60;
-    public int          m_ColumnGroup0 = (int)COLUMN_SIZE;
+    public int          m_ColumnGroup0 = COLUMN_SIZE;
     public string       m_ColumnGroup0Title = "Group0";
 
     public int          m_ColumnGroup1Priority = 70;
-    public int          m_ColumnGroup1 = (int)COLUMN_SIZE;
+    public int          m_ColumnGroup1 = COLUMN_SIZE;
     public string       m_ColumnGroup1Title = "Group1";
 
     public int          m_ColumnParamPriority = 80;
-    public int          m_ColumnParam = (int)COLUMN_SIZE;
+    public int          m_ColumnParam = COLUMN_SIZE;
     public string       m_ColumnParamTitle = "Param";
 
     public int          m_ColumnCommonPriority = 90;
-    public int          m_ColumnCommon = (int)COLUMN_SIZE;
+    public int          m_ColumnCommon = COLUMN_SIZE;
     public string       m_ColumnCommonTitle = "Common";
 
     private struct COLUMN_ARG
@@ -500,7 +500,7 @@ public class WUNA_Ranking : WUNC_Core
         }
         pRnkScore.category = u_param;
 
-        pRnkScore.score = (uint)0;
+        pRnkScore.score = 0;
         pRnkScore.orderBy = (byte)m_UpOrderby;
         pRnkScore.updateMode = (byte)m_UpMode;
         pRnkScore.group0 = (byte)m_UpGroup0;
@@ -768,7 +768,7 @@ public class WUNA_Ranking : WUNC_Core
                         // The call counts as successful only when all three codes agree: the
                         // network code is NET_OK, and both the return code and the error code pass
                         // QSUCCEEDED.
-                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED((int)m_ErrCode) == false)
+                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED(m_ErrCode) == false)
                         {
                             retBool = false;
                             // Feeds the RankingGUI state machine, so the board switches from
@@ -817,7 +817,7 @@ public class WUNA_Ranking : WUNC_Core
                         m_NetErrCode = res.netErrCode;
                         m_ReturnCode = res.returnCode;
                         m_ErrCode = (int)res.errCode;
-                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED((int)m_ErrCode) == false)
+                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED(m_ErrCode) == false)
                         {
                             retBool = false;
                             WUNC_LOG(string.Format("WUNA:: *** NetworkErrorCode:{0}", m_NetErrCode));
@@ -851,7 +851,7 @@ public class WUNA_Ranking : WUNC_Core
                         m_NetErrCode = res.netErrCode;
                         m_ReturnCode = res.returnCode;
                         m_ErrCode = (int)res.errCode;
-                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED((int)m_ErrCode) == false)
+                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED(m_ErrCode) == false)
                         {
                             retBool = false;
                             WUNC_LOG(string.Format("WUNA:: *** NetworkErrorCode:{0}", m_NetErrCode));
@@ -885,7 +885,7 @@ public class WUNA_Ranking : WUNC_Core
                         m_NetErrCode = res.netErrCode;
                         m_ReturnCode = res.returnCode;
                         m_ErrCode = (int)res.errCode;
-                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED((int)m_ErrCode) == false)
+                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED(m_ErrCode) == false)
                         {
                             retBool = false;
                             WUNC_LOG(string.Format("WUNA:: *** NetworkErrorCode:{0}", m_NetErrCode));
@@ -920,7 +920,7 @@ public class WUNA_Ranking : WUNC_Core
                         m_NetErrCode = res.netErrCode;
                         m_ReturnCode = res.returnCode;
                         m_ErrCode = (int)res.errCode;
-                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED((int)m_ErrCode) == false)
+                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED(m_ErrCode) == false)
                         {
                             retBool = false;
                             WUNC_LOG(string.Format("WUNA:: *** NetworkErrorCode:{0}", m_NetErrCode));
@@ -970,7 +970,7 @@ public class WUNA_Ranking : WUNC_Core
                         m_NetErrCode = res.netErrCode;
                         m_ReturnCode = res.returnCode;
                         m_ErrCode = (int)res.errCode;
-                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED((int)m_ErrCode) == false)
+                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED(m_ErrCode) == false)
                         {
                             retBool = false;
                             WUNC_LOG(string.Format("WUNA:: *** NetworkErrorCode:{0}", m_NetErrCode));
@@ -1005,7 +1005,7 @@ public class WUNA_Ranking : WUNC_Core
                         m_NetErrCode = res.netErrCode;
                         m_ReturnCode = res.returnCode;
                         m_ErrCode = (int)res.errCode;
-                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED((int)m_ErrCode) == false)
+                        if ((m_NetErrCode != (uint)WiiUNexPlugin.eNetErrCode.NET_OK) || QSUCCEEDED(m_ReturnCode) == false || QSUCCEEDED(m_ErrCode) == false)
                         {
                             retBool = false;
                             WUNC_LOG(string.Format("WUNA:: *** NetworkErrorCode:{0}", m_NetErrCode));
@@ -1628,7 +1628,7 @@ public class WUNA_Ranking : WUNC_Core
         if ( m_PiaLib && !WiiUNexPlugin.IsCommonInitialized())
         {
             PIACOMMON_INIT_ARG arg = new PIACOMMON_INIT_ARG();
-            arg.async_num = (int)async_num;
+            arg.async_num = async_num;
             arg.callback = new PiaCommonInitCB(this.PiaInitCallBack);
             ret = InitPiaCommonAsync(ref arg);
             if(ret)

@@ -634,10 +634,10 @@ public class WUNC_Core
         s_SyncGetDataList.Clear();
         // The sync receive table is 32 sessions by 16 data units. It is rebuilt on every Awake, so
         // data not yet consumed is discarded.
-        for(int i=0;i<(long)SYSTEM_MAX_SESSION_NUM;++i)
+        for(int i=0;i<SYSTEM_MAX_SESSION_NUM;++i)
         {
             List<WiiUNexPlugin.PIA_SYNC_DATA>br=new List<WiiUNexPlugin.PIA_SYNC_DATA>();
-            for(int j=0;j<(long)SYSTEM_MAX_DATAUNIT_ELEMENT_NUM;++j)
+            for(int j=0;j<SYSTEM_MAX_DATAUNIT_ELEMENT_NUM;++j)
             {
                 WiiUNexPlugin.PIA_SYNC_DATA buf=new WiiUNexPlugin.PIA_SYNC_DATA();
                 buf.pBuffer=null;
@@ -2268,7 +2268,7 @@ public class WUNC_Core
         syncSetting.pDataUnitSize=new uint[SYSTEM_MAX_DATAUNIT_ELEMENT_NUM];
         for(int i=0;i < SYSTEM_MAX_DATAUNIT_ELEMENT_NUM;++i)
         {
-            syncSetting.pDataUnitSize[i]=(uint)s_PiaInit.pDataUnitSize[i];
+            syncSetting.pDataUnitSize[i]=s_PiaInit.pDataUnitSize[i];
         }
         syncSetting.isUsingChangeDelay=s_PiaInit.isUsingChangeDelay;
         syncSetting.maxDelay=s_PiaInit.maxDelay;
@@ -2346,10 +2346,10 @@ public class WUNC_Core
         m_ReturnCode=0;
 
         WiiUNexPlugin.WUPP_CLONE_SETTING cloneSetting=new WiiUNexPlugin.WUPP_CLONE_SETTING();
-        cloneSetting.clockPerFrame=(uint)s_PiaInit.clockPerFrame;
+        cloneSetting.clockPerFrame=s_PiaInit.clockPerFrame;
         cloneSetting.clockPerSec=s_PiaInit.clockPerSec;
         cloneSetting.clockRegulationRate=s_PiaInit.clockRegulationRate;
-        cloneSetting.clockType=(uint)s_PiaInit.clockType;
+        cloneSetting.clockType=s_PiaInit.clockType;
         // Clone, sync and topology values are set in GetPiaInitParam or SetSessionInitParam, and
         // not in this call.
         cloneSetting.dataCompressionLevel=s_PiaInit.cloneDataCompressionLevel;

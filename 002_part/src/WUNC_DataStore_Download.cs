@@ -3756,7 +3756,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			// At most the first 100 children are used, matching the batch limit checked when the
 			// request is sent.
-			dlParameterList.RemoveRange (100,(Int32)dlParameterList.Count-100);
+			dlParameterList.RemoveRange (100,dlParameterList.Count-100);
 		}
 
 		uint param = (UInt32)dlParameterList.Count;
@@ -3852,7 +3852,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		}
 
 		//メタ情報をセットする数を計算
-		uint param = (uint)end-(uint)begin;
+		uint param = end-begin;
 
 		//引数に設定する数が100よりも大きい場合100で抑える
 		if(param > 100)
@@ -3936,7 +3936,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 	// 取得したメタ情報の結果のリセット
 	public void ResetGetMetaResult( ref WiiUNexPlugin.WUNP_DATASTOREMETAINFO pResult )
 	{
-		pResult.dataId          = (UInt64)0 ;
+		pResult.dataId          = 0 ;
 		pResult.ownerId         = 0 ;
 		pResult.size            = 0;
 		pResult.name            = "";

@@ -344,7 +344,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         // zero-length allocation.
         if (res.pApplicationDataBuffer != null && res.pApplicationDataBuffer.Length > 0)
         {
-            result.pApplicationDataBuffer = Util_UnmanagedManager.AllocHGlobal((int)res.pApplicationDataBuffer.Length, isUnicode: true);
+            result.pApplicationDataBuffer = Util_UnmanagedManager.AllocHGlobal(res.pApplicationDataBuffer.Length, isUnicode: true);
             Marshal.Copy(res.pApplicationDataBuffer, 0, result.pApplicationDataBuffer, res.pApplicationDataBuffer.Length);
         }
         return result;

@@ -176,7 +176,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
                 // Each child's pPersistenceTarget is freed before the array that holds it (freed
                 // after the loop), because the pointer can only be read from that array.
                 Util_UnmanagedManager.FreeHGlobal(dataListChild.pPersistenceTarget, true);
-                ptrBufferOffset = (IntPtr)ptrBufferOffset + getMetaParamUnit;
+                ptrBufferOffset = ptrBufferOffset + getMetaParamUnit;
             }
 
             Util_UnmanagedManager.FreeHGlobal(dataStoreGetMetaDataListInt.pDataStoreGetMetaParams, true);

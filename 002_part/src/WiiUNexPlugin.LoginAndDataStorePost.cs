@@ -315,7 +315,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pRatingInit   = System.IntPtr.Zero;
 		}
 
-		System.IntPtr pOffset4 = new System.IntPtr(((System.IntPtr)pUpParamInt.pRatingInit).ToInt64());
+		System.IntPtr pOffset4 = new System.IntPtr(pUpParamInt.pRatingInit.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.ratingInitCount ; ++i)
 		{
 			Marshal.StructureToPtr(pUpParam.ratingInit[i], pOffset4, false);
@@ -479,7 +479,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pRatingInit   = System.IntPtr.Zero;
 		}
 
-		System.IntPtr pOffset4 = new System.IntPtr(((System.IntPtr)pUpParamInt.pRatingInit).ToInt64());
+		System.IntPtr pOffset4 = new System.IntPtr(pUpParamInt.pRatingInit.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.ratingInitCount ; ++i)
 		{
 			Marshal.StructureToPtr(pUpParam.ratingInit[i], pOffset4, false);

@@ -222,7 +222,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         int sizeOfRankingRankData_int = Marshal.SizeOf(typeof(WUNP_RANKINGRANKDATA_INT));
         int sizeofDateTime = Marshal.SizeOf(typeof(WUNP_DATETIME));
         rankingResult_int.pRankData = Util_UnmanagedManager.AllocHGlobal(sizeOfRankingRankData_int * count, true);
-        IntPtr ptr = new IntPtr(((IntPtr)rankingResult_int.pRankData).ToInt64());
+        IntPtr ptr = new IntPtr(rankingResult_int.pRankData.ToInt64());
         for (int i = 0; i < count; i++)
         {
             // Every rank entry gets its own zeroed 255-byte common-data buffer for the native side
@@ -449,7 +449,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             for (int i = 0; i < rankings.countRankingOrderParams; i++)
             {
                 Marshal.StructureToPtr(pRankings.pRankingOrderParams[i], pRankingOrderParamInt, false);
-                pRankingOrderParamInt = new IntPtr(((IntPtr)pRankingOrderParamInt).ToInt64() + sizeOfRankingOrder);
+                pRankingOrderParamInt = new IntPtr(pRankingOrderParamInt.ToInt64() + sizeOfRankingOrder);
             }
         }
 
