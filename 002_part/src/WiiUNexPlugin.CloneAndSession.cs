@@ -581,10 +581,9 @@ public partial class WiiUNexPlugin : MonoBehaviour
         // arrays it points to.
         Marshal.StructureToPtr(pp, ptr, fDeleteOld: false);
         res = GetSessionInfoListInt(ptr);
-        WUPP_SESSION_INFO_LIST_INT pp1 = new WUPP_SESSION_INFO_LIST_INT();
         // The struct is read back after the call, and the values are taken from the pointers found
         // there, one uint per entry for s_BrowsedSessionInfoListNum entries.
-        pp1 = (WUPP_SESSION_INFO_LIST_INT)Marshal.PtrToStructure(ptr, typeof(WUPP_SESSION_INFO_LIST_INT));
+        WUPP_SESSION_INFO_LIST_INT pp1 = (WUPP_SESSION_INFO_LIST_INT)Marshal.PtrToStructure(ptr, typeof(WUPP_SESSION_INFO_LIST_INT));
         // deep copy.
         IntPtr tmp = pp1.pGameMode;
         IntPtr tmp1 = pp1.pSessionId;

@@ -11,8 +11,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
   /// before.
   /// </summary>
   static public void DataStore_ExchangeMetaInfo( ref WUNP_DATASTOREMETAINFO pDst, IntPtr pSrc ) {
-    WUNP_DATASTOREMETAINFO_INT meta = new WUNP_DATASTOREMETAINFO_INT();
-    meta = (WUNP_DATASTOREMETAINFO_INT)Marshal.PtrToStructure( pSrc, typeof( WUNP_DATASTOREMETAINFO_INT ) );
+    WUNP_DATASTOREMETAINFO_INT meta = (WUNP_DATASTOREMETAINFO_INT)Marshal.PtrToStructure( pSrc, typeof( WUNP_DATASTOREMETAINFO_INT ) );
     pDst.dataId = meta.dataId;
     pDst.ownerId = meta.ownerId;
     pDst.size = meta.size;
@@ -20,8 +19,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.name = Marshal.PtrToStringUni( meta.pName, 64 );
     pDst.dataType = meta.dataType;
     pDst.period = meta.period;
-    WUNP_DATASTOREPERMISSION_INT accessPermission = new WUNP_DATASTOREPERMISSION_INT();
-    accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pAccessPermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
+    WUNP_DATASTOREPERMISSION_INT accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pAccessPermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
     pDst.accessPermission = new WUNP_DATASTOREPERMISSION();
     pDst.accessPermission.permission = accessPermission.permission;
     pDst.accessPermission.recipientIdCount = accessPermission.recipientIdCount;
@@ -34,8 +32,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
-    WUNP_DATASTOREPERMISSION_INT updatePermission = new WUNP_DATASTOREPERMISSION_INT();
-    updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pUpdatePermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
+    WUNP_DATASTOREPERMISSION_INT updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pUpdatePermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
     pDst.updatePermission = new WUNP_DATASTOREPERMISSION();
     pDst.updatePermission.permission = updatePermission.permission;
     pDst.updatePermission.recipientIdCount = updatePermission.recipientIdCount;
@@ -47,17 +44,13 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
-    pDst.createTime = new WUNP_DATETIME();
     pDst.createTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pCreateTime, typeof( WUNP_DATETIME ) );
-    pDst.updateTime = new WUNP_DATETIME();
     pDst.updateTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pUpdateTime, typeof( WUNP_DATETIME ) );
     pDst.dataStatus = meta.dataStatus;
     pDst.referredCount = meta.referredCount;
     pDst.referDataId = meta.referDataId;
     pDst.dataFlag = meta.dataFlag;
-    pDst.referredTime = new WUNP_DATETIME();
     pDst.referredTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pReferredTime, typeof( WUNP_DATETIME ) );
-    pDst.expireTime = new WUNP_DATETIME();
     pDst.expireTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pExpireTime, typeof( WUNP_DATETIME ) );
     pDst.tagsCount = meta.tagsCount;
     if( meta.tagsCount > 0 ) {
@@ -103,8 +96,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.name = Marshal.PtrToStringUni( meta.pName, 64 );
     pDst.dataType = meta.dataType;
     pDst.period = meta.period;
-    WUNP_DATASTOREPERMISSION_INT accessPermission = new WUNP_DATASTOREPERMISSION_INT();
-    accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pAccessPermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
+    WUNP_DATASTOREPERMISSION_INT accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pAccessPermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
     pDst.accessPermission = new WUNP_DATASTOREPERMISSION();
     pDst.accessPermission.permission = accessPermission.permission;
     pDst.accessPermission.recipientIdCount = accessPermission.recipientIdCount;
@@ -116,8 +108,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
-    WUNP_DATASTOREPERMISSION_INT updatePermission = new WUNP_DATASTOREPERMISSION_INT();
-    updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pUpdatePermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
+    WUNP_DATASTOREPERMISSION_INT updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pUpdatePermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
     pDst.updatePermission = new WUNP_DATASTOREPERMISSION();
     pDst.updatePermission.permission = updatePermission.permission;
     pDst.updatePermission.recipientIdCount = updatePermission.recipientIdCount;
@@ -129,17 +120,13 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
-    pDst.createTime = new WUNP_DATETIME();
     pDst.createTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pCreateTime, typeof( WUNP_DATETIME ) );
-    pDst.updateTime = new WUNP_DATETIME();
     pDst.updateTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pUpdateTime, typeof( WUNP_DATETIME ) );
     pDst.dataStatus = meta.dataStatus;
     pDst.referredCount = meta.referredCount;
     pDst.referDataId = meta.referDataId;
     pDst.dataFlag = meta.dataFlag;
-    pDst.referredTime = new WUNP_DATETIME();
     pDst.referredTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pReferredTime, typeof( WUNP_DATETIME ) );
-    pDst.expireTime = new WUNP_DATETIME();
     pDst.expireTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pExpireTime, typeof( WUNP_DATETIME ) );
     pDst.tagsCount = meta.tagsCount;
     if( meta.tagsCount > 0 ) {
@@ -171,8 +158,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
   /// sizeof(WUNP_DATASTOREMETAINFO_INT).
   /// </summary>
   static public void DataStore_ExchangeSearchResult( ref WUNP_DATASTORERESULTPARAM pDst, IntPtr pSrc ) {
-    WUNP_DATASTORERESULTPARAM_INT result = new WUNP_DATASTORERESULTPARAM_INT();
-    result = (WUNP_DATASTORERESULTPARAM_INT)Marshal.PtrToStructure( pSrc, typeof( WUNP_DATASTORERESULTPARAM_INT ) );
+    WUNP_DATASTORERESULTPARAM_INT result = (WUNP_DATASTORERESULTPARAM_INT)Marshal.PtrToStructure( pSrc, typeof( WUNP_DATASTORERESULTPARAM_INT ) );
     pDst.totalCount = result.totalCount;
     pDst.totalCountType = result.totalCountType;
     pDst.resultCount = result.resultCount;

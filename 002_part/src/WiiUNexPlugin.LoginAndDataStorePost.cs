@@ -84,8 +84,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// </summary>
     public static void DataStore_ExchangeResults(ref WUNP_DATASTORERESULTS pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTORERESULTS_INT res = new WUNP_DATASTORERESULTS_INT();
-        res = (WUNP_DATASTORERESULTS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTORERESULTS_INT));
+        WUNP_DATASTORERESULTS_INT res = (WUNP_DATASTORERESULTS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTORERESULTS_INT));
         pDst.countResult = res.countResult;
         pDst.netErrCodes = new uint[res.countResult];
         pDst.returnErrCodes = new int[res.countResult];
@@ -107,8 +106,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// </summary>
     public static void DataStore_ExchangeMetaInfoList(ref WUNP_DATASTOREMETAINFOLIST pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTOREMETAINFOLIST_INT infoList = new WUNP_DATASTOREMETAINFOLIST_INT();
-        infoList = (WUNP_DATASTOREMETAINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREMETAINFOLIST_INT));
+        WUNP_DATASTOREMETAINFOLIST_INT infoList = (WUNP_DATASTOREMETAINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREMETAINFOLIST_INT));
         pDst.countDataStoreMetaInfo = (uint)infoList.countDataStoreMetaInfo;
 
         int sizeMetaInfo = Marshal.SizeOf(typeof(WUNP_DATASTOREMETAINFO_INT));
@@ -124,8 +122,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     
     public static void DataStore_ExchangeRatingInfoList(ref WUNP_DATASTORERATINGINFOLIST pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTORERATINGINFOLIST_INT infoList = new WUNP_DATASTORERATINGINFOLIST_INT();
-        infoList = (WUNP_DATASTORERATINGINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTORERATINGINFOLIST_INT));
+        WUNP_DATASTORERATINGINFOLIST_INT infoList = (WUNP_DATASTORERATINGINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTORERATINGINFOLIST_INT));
         pDst.countDataStoreRatingInfo = (uint)infoList.countDataStoreRatingInfo;
 
         System.IntPtr pRatingInfo = infoList.pDataStoreRatingInfo;
@@ -145,8 +142,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     public static void DataStore_ExchangePersistenceInfoList(ref WUNP_DATASTOREPERSISTENCEINFOLIST pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTOREPERSISTENCEINFOLIST_INT infoList = new WUNP_DATASTOREPERSISTENCEINFOLIST_INT();
-        infoList = (WUNP_DATASTOREPERSISTENCEINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREPERSISTENCEINFOLIST_INT));
+        WUNP_DATASTOREPERSISTENCEINFOLIST_INT infoList = (WUNP_DATASTOREPERSISTENCEINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREPERSISTENCEINFOLIST_INT));
         pDst.countDataStorePersistenceInfo = (uint)infoList.countDataStorePersistenceInfo;
         WUNP_LOG("pDst.countDataStorePersistenceInfo " + pDst.countDataStorePersistenceInfo);
         WUNP_LOG("res.countDataStorePersistenceInfo " + infoList.countDataStorePersistenceInfo);
@@ -169,8 +165,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     
     public static void DataStore_ExchangePasswordInfoList(ref WUNP_DATASTOREPASSWORDINFOLIST pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTOREPASSWORDINFOLIST_INT infoList = new WUNP_DATASTOREPASSWORDINFOLIST_INT();
-        infoList = (WUNP_DATASTOREPASSWORDINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREPASSWORDINFOLIST_INT));
+        WUNP_DATASTOREPASSWORDINFOLIST_INT infoList = (WUNP_DATASTOREPASSWORDINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREPASSWORDINFOLIST_INT));
         pDst.countDataStorePasswordInfo = infoList.countDataStorePasswordInfo;
 
         System.IntPtr pPasswordInfo = infoList.pDataStorePasswordInfo;

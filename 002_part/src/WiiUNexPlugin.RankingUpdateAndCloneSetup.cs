@@ -97,8 +97,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     public static void Ranking_ExchangeCommonData(ref WUNP_RANKINGCOMMON pDst, IntPtr pSrc)
     {
-        WUNP_RANKINGCOMMON_INT commonData_int = new WUNP_RANKINGCOMMON_INT();
-        commonData_int = (WUNP_RANKINGCOMMON_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGCOMMON_INT));
+        WUNP_RANKINGCOMMON_INT commonData_int = (WUNP_RANKINGCOMMON_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGCOMMON_INT));
         pDst.size = commonData_int.size;
         // When the size is 0 or negative, pDst.data is left as it was and only size is reset.
         if (pDst.size > 0)
@@ -170,8 +169,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     public static void Ranking_ExchangeRankingResult(ref WUNP_RANKINGRESULT pDst, IntPtr pSrc)
     {
-        WUNP_RANKINGRESULT_INT rankingResult_int = new WUNP_RANKINGRESULT_INT();
-        rankingResult_int = (WUNP_RANKINGRESULT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGRESULT_INT));
+        WUNP_RANKINGRESULT_INT rankingResult_int = (WUNP_RANKINGRESULT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGRESULT_INT));
         pDst.totalCount = rankingResult_int.totalCount;
         pDst.rankDataCount = rankingResult_int.rankDataCount;
         if (pDst.rankDataCount > 0)
@@ -472,8 +470,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
         int sizeRankingCachedResult = Marshal.SizeOf(typeof(WUNP_RANKINGCACHEDRESULT_INT));
 
-        WUNP_RANKINGCACHEDRESULTS_INT results = new WUNP_RANKINGCACHEDRESULTS_INT();
-        results = (WUNP_RANKINGCACHEDRESULTS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGCACHEDRESULTS_INT));
+        WUNP_RANKINGCACHEDRESULTS_INT results = (WUNP_RANKINGCACHEDRESULTS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGCACHEDRESULTS_INT));
 
         pDst.countResults = results.countResults;
         if (pDst.countResults > 0)
