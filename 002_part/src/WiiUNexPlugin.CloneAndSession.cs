@@ -22,14 +22,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
         // The native integer is cast straight to the enum without a range check, so values outside
         // CloneState pass through unchanged.
-        CloneState state = (CloneState)Clone_GetCloneStateInt();
-        return state;
+        return (CloneState)Clone_GetCloneStateInt();
     }
 
     public static CloneProtocolError Clone_GetCloneProtocolError()
     {
-        CloneProtocolError error = (CloneProtocolError)Clone_GetCloneProtocolErrorInt();
-        return error;
+        return (CloneProtocolError)Clone_GetCloneProtocolErrorInt();
     }
 
     public static bool Clone_SearchSendClone(ref uint asyncId, uint cid)
@@ -229,8 +227,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             int iSize = Marshal.SizeOf(typeof(T));
             IntPtr ptr = Util_UnmanagedManager.AllocHGlobal(iSize, isUnicode: false);
-            IntPtr ptr1 = new IntPtr(ptr.ToInt64());
-            Marshal.StructureToPtr(data[i], ptr1, fDeleteOld: false);
+            Marshal.StructureToPtr(data[i], ptr, fDeleteOld: false);
             res = res & Clone_PushElementValueInt(ptr, elementId[i], cid[i], sid[i], cloneType[i]);
             Util_UnmanagedManager.FreeHGlobal(ptr, isUnicode: false);
         }
@@ -821,8 +818,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     public static bool Session_LeaveSessionAsync(ref uint asyncId)
     {
         asyncId = PublishAsyncId();
-        bool res = Session_LeaveSessionAsyncInt(asyncId);
-        return res;
+        return Session_LeaveSessionAsyncInt(asyncId);
     }
 
     /// <summary>

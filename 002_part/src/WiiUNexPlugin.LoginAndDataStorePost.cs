@@ -37,22 +37,19 @@ public partial class WiiUNexPlugin : MonoBehaviour
     public static bool	NGSLoginAsync( WUNP_NGSINFO info, ref uint asyncId )
     {
 		asyncId = PublishAsyncId();
-        bool ret = NGSLoginAsyncInt( info, asyncId );
-        return ret;
+        return NGSLoginAsyncInt( info, asyncId );
     }
 
     public static bool	GetNexUniqueIDAsync( ref uint asyncId )
     {
 		asyncId = PublishAsyncId();
-        bool ret = GetNexUniqueIDAsyncInt( asyncId );
-        return ret;
+        return GetNexUniqueIDAsyncInt( asyncId );
     }
 
     public static bool	NGSLogoutAsync( ref uint asyncId )
     {
 		asyncId = PublishAsyncId();
-        bool ret = NGSLogoutAsyncInt( asyncId );
-        return ret;
+        return NGSLogoutAsyncInt( asyncId );
     }
 
     public static void WUNP_LOG(string str)

@@ -138,8 +138,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
         // AsyncIdを発行
         asyncId = PublishAsyncId();
-        Boolean result = Ranking_DeleteCommonDataAsyncInt(nexUniqueId, asyncId);
-        return result;
+        return Ranking_DeleteCommonDataAsyncInt(nexUniqueId, asyncId);
     }
 
 
@@ -147,24 +146,21 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
         // AsyncIdを発行
         asyncId = PublishAsyncId();
-        Boolean result = Ranking_GetCommonDataAsyncInt(nexUniqueId, asyncId);
-        return result;
+        return Ranking_GetCommonDataAsyncInt(nexUniqueId, asyncId);
     }
 
     public static bool Ranking_UploadScoreAsync(ref WUNP_RANKINGSCORE pScoreParam, ulong nexUniqueId, ref UInt32 asyncId)
     {
         // AsyncIdを発行
         asyncId = PublishAsyncId();
-        Boolean result = Ranking_UploadScoreAsyncInt(ref pScoreParam, nexUniqueId, asyncId);
-        return result;
+        return Ranking_UploadScoreAsyncInt(ref pScoreParam, nexUniqueId, asyncId);
     }
 
     public static bool Ranking_DeleteScoreAsync(ulong nexUniqueId, ref UInt32 asyncId)
     {
         // AsyncIdを発行
         asyncId = PublishAsyncId();
-        Boolean result = Ranking_DeleteScoreAsyncInt(nexUniqueId, asyncId);
-        return result;
+        return Ranking_DeleteScoreAsyncInt(nexUniqueId, asyncId);
     }
 
     public static void Ranking_ExchangeRankingResult(ref WUNP_RANKINGRESULT pDst, IntPtr pSrc)
