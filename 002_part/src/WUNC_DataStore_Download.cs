@@ -1215,9 +1215,8 @@ public class WUNC_DataStore_Download : WUNC_Core
 		int  asyncNum  = 0 ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataStoreDeleteParams > 100 )
+		if ( arg.param.countDataStoreDeleteParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
-			// The log text names the capacity constant, but the limit applied is the literal 100.
 			WUNC_LOG( string.Format( "WUNC::DeleteDataByList: Error! arg.param.countDataStoreDeleteParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
 		}
@@ -1358,7 +1357,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		WiiUNexPlugin.WUNP_DATASTOREMETAINFOLIST resultMetaInfoList = new WiiUNexPlugin.WUNP_DATASTOREMETAINFOLIST() ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataStoreGetMetaParams > 100 )
+		if ( arg.param.countDataStoreGetMetaParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::GetMetaByDataList: Error! arg.param.countDataStoreGetMetaParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -1500,7 +1499,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		WiiUNexPlugin.WUNP_DATASTOREPERSISTENCEINFOLIST resultPersistenceInfoList = new WiiUNexPlugin.WUNP_DATASTOREPERSISTENCEINFOLIST() ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countPersistenceSlotIds > 100 )
+		if ( arg.param.countPersistenceSlotIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::GetPersistenceByDataList: Error! arg.param.countPersistenceSlotIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -1704,7 +1703,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		int  asyncNum  = 0 ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataIds > 100 )
+		if ( arg.param.countDataIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::ResetRatingByDataList: Error! arg.param.countDataIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -1845,7 +1844,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		WiiUNexPlugin.WUNP_DATASTORERATINGINFOLIST resultRatingInfoList = new WiiUNexPlugin.WUNP_DATASTORERATINGINFOLIST() ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataStoreRatingTargets > 100 )
+		if ( arg.param.countDataStoreRatingTargets > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::RatingByDataList: Error! arg.param.countDataStoreRatingTargets > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -1979,7 +1978,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		WiiUNexPlugin.WUNP_DATASTOREPASSWORDINFOLIST resultPasswordInfoList = new WiiUNexPlugin.WUNP_DATASTOREPASSWORDINFOLIST() ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataIds > 100 )
+		if ( arg.param.countDataIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::GetPassByDataList: Error! arg.param.countDataIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -3788,7 +3787,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		}
 
 		//指定した引数が100よりも大きくないかをチェック
-		if(num > 100)
+		if(num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)
 		{
 			WUNC_LOG( string.Format( "WUNC:: num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return false;
@@ -3855,10 +3854,10 @@ public class WUNC_DataStore_Download : WUNC_Core
 		uint param = end-begin;
 
 		//引数に設定する数が100よりも大きい場合100で抑える
-		if(param > 100)
+		if(param > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)
 		{
-			param = 100;
-			end = begin+100;
+			param = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
+			end = begin+WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
 		}
 		pGetMetaListParam.countDataStoreGetMetaParams = param;
 
@@ -3915,9 +3914,9 @@ public class WUNC_DataStore_Download : WUNC_Core
 		param = num;
 
 		// A num above 100 is cut to 100, keeping the start at index.
-		if(param > 100)
+		if(param > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)
 		{
-			param = 100;
+			param = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
 		}
 
 		//メタ情報リストに設定する数をセット

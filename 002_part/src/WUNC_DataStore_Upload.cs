@@ -503,7 +503,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
         // 16 is the batch limit for posting meta by list. An oversized batch returns before the
         // callback check, so the caller is never called back.
-        if (arg.param.countdataStorePostParam > 16)
+        if (arg.param.countdataStorePostParam > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT)
         {
             WUNC_LOG("WUNC::PostMetaByDataList: Error! arg.param.countdataStorePostParam > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT");
             return;
@@ -782,7 +782,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
 		// 100 is the batch limit for changing meta by list. An oversized batch returns without a
 		// callback.
-		if(arg.param.countDataStoreChangeMetaParams>100)
+		if(arg.param.countDataStoreChangeMetaParams>WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)
 		{
 			WUNC_LOG("WUNC::ChangeMetaByList: Error! arg.param.countDataStoreChangeMetaParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY");
 			return;
@@ -2008,7 +2008,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
             return false;
         }
 
-        if( num > 16 )
+        if( num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT )
         {
             WUNC_LOG("WUNC:: num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT");
             return false;
@@ -2075,10 +2075,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
         metaCount = end - begin;
 
         // 16件以上の場合は16件に切る
-        if( metaCount > 16 )
+        if( metaCount > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT )
         {
-            metaCount = 16;
-            end = begin + 16;
+            metaCount = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT;
+            end = begin + WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT;
         }
 
         pPostMetaDataListParam.countdataStorePostParam	= metaCount;
@@ -2137,9 +2137,9 @@ public class WUNC_DataStore_Upload : WUNC_Core
         metaCount = num;
 
         // 16件以上の場合は16件に切る
-        if( metaCount > 16 )
+        if( metaCount > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT )
         {
-            metaCount = 16;
+            metaCount = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT;
         }
 
         pPostMetaDataListParam.countdataStorePostParam	= metaCount;
@@ -2529,7 +2529,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
             return false;
         }
 
-        if( num > 100 )
+        if( num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
         {
             WUNC_LOG("WUNC:: num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY");
             return false;
@@ -2594,10 +2594,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
         metaCount = end - begin;
 
         // 100件以上の場合は100件に切る
-        if( metaCount > 100 )
+        if( metaCount > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
         {
-            metaCount = 100;
-            end = begin + 100;
+            metaCount = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
+            end = begin + WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
         }
 
         pChangeMetaListParam.countDataStoreChangeMetaParams	= metaCount;
@@ -2654,9 +2654,9 @@ public class WUNC_DataStore_Upload : WUNC_Core
         metaCount = num;
         
         // 100件以上の場合は100件に切る
-        if( metaCount > 100 )
+        if( metaCount > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
         {
-            metaCount = 100;
+            metaCount = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
         }
 
         pChangeMetaListParam.countDataStoreChangeMetaParams	= metaCount;
