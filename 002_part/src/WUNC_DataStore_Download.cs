@@ -3685,7 +3685,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		pParam.persistenceTarget.ownerId           = 0 ;		// オーナーID
 		// 65535 as the slot ID, with owner 0, is the default put into an unused persistence
 		// target.
-		pParam.persistenceTarget.persistenceSlotId = 65535 ;		// 永続化スロットID
+		pParam.persistenceTarget.persistenceSlotId = WiiUNexPlugin.INVALID_PERSISTENCE_SLOT_ID ;		// 永続化スロットID
 		pParam.accessPassword                 = 0 ;		// アクセスパスワード
 	}
 
@@ -3702,7 +3702,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		pGetMetaParam.dataId             = 0;		// 所望のデータのコンテンツID
 		pGetMetaParam.persistenceTarget  = new WiiUNexPlugin.WUNP_DATASTOREPERSISTENCETARGET();
 		pGetMetaParam.persistenceTarget.ownerId = 0 ;		// オーナーID
-		pGetMetaParam.persistenceTarget.persistenceSlotId = 65535 ;		// 永続化スロットID
+		pGetMetaParam.persistenceTarget.persistenceSlotId = WiiUNexPlugin.INVALID_PERSISTENCE_SLOT_ID ;		// 永続化スロットID
 		uint ResultOption = 0;
 		if ( ( m_ResultOption & RESULT_FLAG.TAGS            ) == RESULT_FLAG.TAGS            ) 
 		{ 
@@ -3941,7 +3941,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		pResult.name            = "";
 		pResult.dataType        = 0;
 		// The reset state uses 90 for the period rather than 0.
-		pResult.period          = 90;
+		pResult.period          = WiiUNexPlugin.DEFAULT_PERIOD;
 		
 		pResult.accessPermission                    = new WiiUNexPlugin.WUNP_DATASTOREPERMISSION();
 		pResult.accessPermission.permission         = 0 ;

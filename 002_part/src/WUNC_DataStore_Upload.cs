@@ -1933,7 +1933,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 		{
 			// 65535 is the slot id sent when persistence is off. Enabled slot ids are cast to
 			// ushort, so ids above 65535 wrap.
-			pPostParam.persistence.slotId = 65535;
+			pPostParam.persistence.slotId = WiiUNexPlugin.INVALID_PERSISTENCE_SLOT_ID;
 		}
 		else
 		{
@@ -2284,7 +2284,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 		pChangeMetaParam.compareParam.updatePermission = new WiiUNexPlugin.WUNP_DATASTOREPERMISSION();
 		pChangeMetaParam.compareParam.updatePermission.permission = 0;
 		pChangeMetaParam.compareParam.updatePermission.recipientIdCount = 0;
-		pChangeMetaParam.compareParam.period = 90;
+		pChangeMetaParam.compareParam.period = WiiUNexPlugin.DEFAULT_PERIOD;
 		pChangeMetaParam.compareParam.dataType = 0;
 		pChangeMetaParam.compareParam.tagsCount = 0;
 		pChangeMetaParam.compareParam.metaCount = 0;
@@ -2675,7 +2675,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 	private WiiUNexPlugin.WUNP_DATASTORERESULTS m_Results = new WiiUNexPlugin.WUNP_DATASTORERESULTS();
     public string m_PostName = "";
     public bool m_PostPeriodDefault = true;
-	public int m_PostPeriod = 90;
+	public int m_PostPeriod = WiiUNexPlugin.DEFAULT_PERIOD;
     public PERMISSION m_PostAccessPermission = PERMISSION.PRIVATE;
     [SerializeField] public List<string> m_PostAccessPermissionTextList = new List<string>();
     public PERMISSION m_PostUpdatePermission = PERMISSION.PRIVATE;
@@ -2704,7 +2704,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 	public bool m_ChangeMetaCompareEnable = false;
 	[SerializeField] public COMPARISON_FLAG m_ChangeMetaComparisonFlag;
 	public string m_ChangeMetaCompareName;
-    public int m_ChangeMetaComparePeriod = 90;
+    public int m_ChangeMetaComparePeriod = WiiUNexPlugin.DEFAULT_PERIOD;
 	public PERMISSION m_ChangeMetaCompareAccessPermission = PERMISSION.PRIVATE;
     [SerializeField] public List<string> m_ChangeMetaCompareAccessPermissionTextList = new List<string>();
 	public PERMISSION m_ChangeMetaCompareUpdatePermission = PERMISSION.PRIVATE;
