@@ -70,21 +70,21 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
         // Station ids must be below 32. The check runs before an id is published, so a rejected
         // call leaves asyncId as it was.
-        if (sid >= 32u) return false;
+        if (sid >= MAX_STATION_NUM) return false;
         asyncId = PublishAsyncId();
         // The native entry point takes sid before cid, the reverse of this method's parameter
         // order.
         return Clone_SearchReceiveCloneInt(asyncId, sid, cid);
     }
 
-    public static bool Clone_RegisterClone(ref uint asyncId, int cloneType, uint cid, uint sid = 32u)
+    public static bool Clone_RegisterClone(ref uint asyncId, int cloneType, uint cid, uint sid = MAX_STATION_NUM)
     {
         // Only receive clones need a real station id. The default of 32 is out of range, so a
         // receive clone must always be given sid explicitly, while other types may keep the
         // default.
         if ((int)SEND_RECV_CLONE_TYPE.SEND_RECV_CLONE_TYPE_RECV == cloneType)
         {
-            if (sid >= 32u) return false;
+            if (sid >= MAX_STATION_NUM) return false;
         }
         // Registration has two phases: the clone is staged first, then the register call consumes
         // what was staged. An id is published only when staging succeeds.
@@ -119,10 +119,10 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// This mirrors the register overload: sid is checked for receive clones, an unregister entry
     /// is staged, then the request is sent.
     /// </summary>
-    public static bool Clone_UnregisterClone(ref uint asyncId, int cloneType, uint cid, uint sid = 32u) {
+    public static bool Clone_UnregisterClone(ref uint asyncId, int cloneType, uint cid, uint sid = MAX_STATION_NUM) {
         if ((int)SEND_RECV_CLONE_TYPE.SEND_RECV_CLONE_TYPE_RECV == cloneType)
         {
-            if (sid >= 32u) return false;
+            if (sid >= MAX_STATION_NUM) return false;
         }
         if (Clone_SetUnregisterCloneInt(cloneType, cid, sid))
         {
@@ -156,18 +156,18 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// Creation is synchronous, so it needs no async id. The same sid rule applies to receive
     /// clones.
     /// </summary>
-    public static bool Clone_CreateClone(int cloneType,uint cid, uint sid = 32u) {
+    public static bool Clone_CreateClone(int cloneType,uint cid, uint sid = MAX_STATION_NUM) {
         if ((int)SEND_RECV_CLONE_TYPE.SEND_RECV_CLONE_TYPE_RECV == cloneType)
         {
-            if (sid >= 32u) return false;
+            if (sid >= MAX_STATION_NUM) return false;
         }
         return Clone_CreateCloneInt(cloneType, cid, sid);
     }
 
-    public static bool Clone_DeleteClone(ref uint asyncId, int cloneType, uint cid, uint sid = 32u) {
+    public static bool Clone_DeleteClone(ref uint asyncId, int cloneType, uint cid, uint sid = MAX_STATION_NUM) {
         if ((int)SEND_RECV_CLONE_TYPE.SEND_RECV_CLONE_TYPE_RECV == cloneType)
         {
-            if (sid >= 32u) return false;
+            if (sid >= MAX_STATION_NUM) return false;
         }
 
         // Deletes are queued first, and the following call sends everything queued so far.

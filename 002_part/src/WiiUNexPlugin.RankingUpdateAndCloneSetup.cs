@@ -221,7 +221,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             // Every rank entry gets its own zeroed 255-byte common-data buffer for the native side
             // to fill. Each entry also gets a separately allocated common-data header.
-            rankingCommon_int.size = 255;
+            rankingCommon_int.size = MAX_COMMON_DATA_SIZE;
             rankingCommon_int.pData = Util_UnmanagedManager.AllocHGlobal(rankingCommon_int.size, true);
 
             rankingRankData_int.pCommonData = Util_UnmanagedManager.AllocHGlobal(sizeOfcommon, true);
@@ -541,7 +541,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             WUNP_LOG("UpdateNexPiaPlugin reliable " + transporyData.reliable);
             if (transportData_int.Count > 0)
             {
-                if (pTransportData.pDataList == (System.IntPtr)0)
+                if (pTransportData.pDataList == System.IntPtr.Zero)
                 {
                     // The entry list is allocated only while pDataList is still zero. It is sized
                     // for count entries, each of the marshalled entry size.
@@ -562,7 +562,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (IsInitializedPiaSync())
         {
             // 受け取ったデータを返却用変数に追加
-            for (int countStation = 0; countStation < 32; countStation++)
+            for (int countStation = 0; countStation < MAX_STATION_NUM; countStation++)
             {
                 for (uint countDataFormat = 0; countDataFormat < s_Sync_Setting.pDataUnitSize.Length; countDataFormat++)
                 {
@@ -621,7 +621,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     //=============================================================
 
     // クローンの登録
-    public static bool Clone_RegisterElement(ref UInt32 asyncId, Int32 cloneType, Int32 elementType, UInt32 elementTypeNum, UInt32 cid, UInt32 elementId, UInt32 sid = 32u)
+    public static bool Clone_RegisterElement(ref UInt32 asyncId, Int32 cloneType, Int32 elementType, UInt32 elementTypeNum, UInt32 cid, UInt32 elementId, UInt32 sid = MAX_STATION_NUM)
     {
         // 本体側の引数チェック
         const int CLONE_TYPE_CHARACTER        = 1;
@@ -629,7 +629,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             // Character clones need a station index from 0 to 31. The default of 32 is rejected
             // for them, so callers must pass a valid sid explicitly.
-            if( sid >= 32u)
+            if( sid >= MAX_STATION_NUM)
             {
                 return false;
             }
@@ -676,7 +676,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     }
 
     // クローンの登録解除
-    public static bool Clone_UnregisterElement(ref UInt32 asyncId, UInt32 cid, UInt32 elementId, Int32 cloneType, UInt32 sid = 32u)
+    public static bool Clone_UnregisterElement(ref UInt32 asyncId, UInt32 cid, UInt32 elementId, Int32 cloneType, UInt32 sid = MAX_STATION_NUM)
     {
         // 本体側の引数チェック
         const int CLONE_TYPE_CHARACTER        = 1;
@@ -684,7 +684,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             // Character clones need a station index from 0 to 31. The default of 32 is rejected
             // for them.
-            if( sid >= 32u)
+            if( sid >= MAX_STATION_NUM)
             {
                 return false;
             }

@@ -25,7 +25,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     // 以降、ライブラリで使用される定数定義
     // ライブラリのバージョンは Ver.2.0.0
     // uint の最大値 0xFFFFFFFF
-    private const uint CONVERT_UINT_MAX = 0xFFFFFFFF;
+    private const uint CONVERT_UINT_MAX = uint.MaxValue;
 
     // DataStore_TouchObject() で使用される値。セットされている期限情報を更新する
     public const ushort MAX_PERIOD	= 365;
@@ -212,7 +212,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     public const uint SEARCH_RESULT_TOTAL_ESTIMATE = 0x00000002;
 
     // 列挙型相当の定義値
-    public const ulong RESULTRANGE_ANY_OFFSET = 4294967295;
+    public const ulong RESULTRANGE_ANY_OFFSET = uint.MaxValue;
     /// <summary>
     /// The default result page size is 20, which equals MAX_SEARCH_ANY_RESULT_SIZE. The any-offset
     /// value just above it is 4294967295, the largest uint, held in a ulong.
