@@ -292,7 +292,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (dataStoreTagSize > 0) changeMetaParamCInt.pTags = Util_UnmanagedManager.AllocHGlobal(dataStoreTagSize, true);
         else changeMetaParamCInt.pTags = IntPtr.Zero;
         
-        var dst_t = new IntPtr(changeMetaParamCInt.pTags.ToInt64());
+        var tagDst = new IntPtr(changeMetaParamCInt.pTags.ToInt64());
         for (int i = 0; i < changeMetaParamCInt.tagsCount; i++) {
             // 終端文字(\0)を追加する
             var tagWord = pChangeMetaParam.tags[i] + Convert.ToChar(0);
@@ -303,12 +303,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
                 tagWord = tagWord.Remove(24);
             }
             
-            char[] charchange = tagWord.ToCharArray();
-            Marshal.Copy(charchange, 0, dst_t, charchange.Length);
+            char[] tagChars = tagWord.ToCharArray();
+            Marshal.Copy(tagChars, 0, tagDst, tagChars.Length);
             
             // Slots are a fixed 48 bytes apart no matter how long the tag is, so tag i starts at
             // pTags + 48 × i.
-            dst_t = new IntPtr(dst_t.ToInt64() + dataStoreTagUnit);
+            tagDst = new IntPtr(tagDst.ToInt64() + dataStoreTagUnit);
         }
 
         changeMetaParamCInt.metaCount = pChangeMetaParam.metaCount;
@@ -327,37 +327,37 @@ public partial class WiiUNexPlugin : MonoBehaviour
         #region pCompareParam
 
         var tmpCompareParam = new WUNP_DATASTORECHANGEMETACOMPAREPARAM_INT();
-        int nToTagSrcSize = 0;
-        int metaCountSrcSize = 0;
-        var TmpAccessPermission = new WUNP_DATASTOREPERMISSION_INT();
-        var tmpUpdatePermission2 = new WUNP_DATASTOREPERMISSION_INT();
+        int compareTagsSize = 0;
+        int compareMetaCount = 0;
+        var compareAccessPermission = new WUNP_DATASTOREPERMISSION_INT();
+        var compareUpdatePermission = new WUNP_DATASTOREPERMISSION_INT();
 
         tmpCompareParam.comparisonFlag = pChangeMetaParam.compareParam.comparisonFlag;
 
         // name
         // C#の場合文字数指定できないので、終端文字('\0')の位置を指定して文字サイズを抑制する
-        string targetName2 = pChangeMetaParam.compareParam.name + '\0';
-        var maxIndex2 = 64;
-        if (targetName2.Length > maxIndex2)
+        string compareName = pChangeMetaParam.compareParam.name + '\0';
+        var compareMaxIndex = 64;
+        if (compareName.Length > compareMaxIndex)
         {
-            targetName2 = targetName2.Remove(maxIndex2);
+            compareName = compareName.Remove(compareMaxIndex);
         }
 
-        var nameLength2 = targetName2.Length * 2; // char型は2バイトで管理してるらしい
-        tmpCompareParam.pName = Util_UnmanagedManager.AllocHGlobal(nameLength2, true);
-        Marshal.Copy(targetName2.ToCharArray(), 0, tmpCompareParam.pName, targetName2.Length);
+        var compareNameLength = compareName.Length * 2; // char型は2バイトで管理してるらしい
+        tmpCompareParam.pName = Util_UnmanagedManager.AllocHGlobal(compareNameLength, true);
+        Marshal.Copy(compareName.ToCharArray(), 0, tmpCompareParam.pName, compareName.Length);
 
         #region tmpCompareParam.pAccessPermission
 
-        TmpAccessPermission.permission = pChangeMetaParam.compareParam.accessPermission.permission;
-        TmpAccessPermission.recipientIdCount = pChangeMetaParam.compareParam.accessPermission.recipientIdCount;
+        compareAccessPermission.permission = pChangeMetaParam.compareParam.accessPermission.permission;
+        compareAccessPermission.recipientIdCount = pChangeMetaParam.compareParam.accessPermission.recipientIdCount;
 
-        if (TmpAccessPermission.recipientIdCount > 0)
+        if (compareAccessPermission.recipientIdCount > 0)
         {
-            TmpAccessPermission.pRecipientIds =
-                Util_UnmanagedManager.AllocHGlobal((int)TmpAccessPermission.recipientIdCount * 4, true);
-            var dst = new IntPtr(TmpAccessPermission.pRecipientIds.ToInt64());
-            for (int i = 0; i < TmpAccessPermission.recipientIdCount; i++)
+            compareAccessPermission.pRecipientIds =
+                Util_UnmanagedManager.AllocHGlobal((int)compareAccessPermission.recipientIdCount * 4, true);
+            var dst = new IntPtr(compareAccessPermission.pRecipientIds.ToInt64());
+            for (int i = 0; i < compareAccessPermission.recipientIdCount; i++)
             {
                 Marshal.StructureToPtr(pChangeMetaParam.compareParam.accessPermission.recipientIds[i], dst,
                     false);
@@ -366,26 +366,26 @@ public partial class WiiUNexPlugin : MonoBehaviour
         }
         else
         {
-            TmpAccessPermission.pRecipientIds = IntPtr.Zero;
+            compareAccessPermission.pRecipientIds = IntPtr.Zero;
         }
 
         #endregion
         
-        var TmpAccessPermissionUnitSize = Marshal.SizeOf(typeof(WUNP_DATASTOREPERMISSION_INT));
-        tmpCompareParam.pAccessPermission = Util_UnmanagedManager.AllocHGlobal(TmpAccessPermissionUnitSize, true);
-        Marshal.StructureToPtr(TmpAccessPermission, tmpCompareParam.pAccessPermission, false);
+        var compareAccessPermissionSize = Marshal.SizeOf(typeof(WUNP_DATASTOREPERMISSION_INT));
+        tmpCompareParam.pAccessPermission = Util_UnmanagedManager.AllocHGlobal(compareAccessPermissionSize, true);
+        Marshal.StructureToPtr(compareAccessPermission, tmpCompareParam.pAccessPermission, false);
 
         #region tmpCompareParam.pUpdatePermission;
 
-        tmpUpdatePermission2.permission = pChangeMetaParam.compareParam.updatePermission.permission;
-        tmpUpdatePermission2.recipientIdCount = pChangeMetaParam.compareParam.updatePermission.recipientIdCount;
+        compareUpdatePermission.permission = pChangeMetaParam.compareParam.updatePermission.permission;
+        compareUpdatePermission.recipientIdCount = pChangeMetaParam.compareParam.updatePermission.recipientIdCount;
 
-        if (tmpUpdatePermission2.recipientIdCount > 0)
+        if (compareUpdatePermission.recipientIdCount > 0)
         {
-            tmpUpdatePermission2.pRecipientIds =
-                Util_UnmanagedManager.AllocHGlobal((int)tmpUpdatePermission2.recipientIdCount * 4, true);
-            var dst = new IntPtr(tmpUpdatePermission2.pRecipientIds.ToInt64());
-            for (int i = 0; i < tmpUpdatePermission2.recipientIdCount; i++)
+            compareUpdatePermission.pRecipientIds =
+                Util_UnmanagedManager.AllocHGlobal((int)compareUpdatePermission.recipientIdCount * 4, true);
+            var dst = new IntPtr(compareUpdatePermission.pRecipientIds.ToInt64());
+            for (int i = 0; i < compareUpdatePermission.recipientIdCount; i++)
             {
                 Marshal.StructureToPtr(pChangeMetaParam.compareParam.updatePermission.recipientIds[i], dst,
                     false);
@@ -394,14 +394,14 @@ public partial class WiiUNexPlugin : MonoBehaviour
         }
         else
         {
-            tmpUpdatePermission2.pRecipientIds = IntPtr.Zero;
+            compareUpdatePermission.pRecipientIds = IntPtr.Zero;
         }
 
         #endregion
         
-        var tmpUpdatePermissionSize = Marshal.SizeOf(typeof(WUNP_DATASTOREPERMISSION_INT));
-        tmpCompareParam.pUpdatePermission = Util_UnmanagedManager.AllocHGlobal(tmpUpdatePermissionSize, true);
-        Marshal.StructureToPtr(tmpUpdatePermission2, tmpCompareParam.pUpdatePermission, false);
+        var compareUpdatePermissionSize = Marshal.SizeOf(typeof(WUNP_DATASTOREPERMISSION_INT));
+        tmpCompareParam.pUpdatePermission = Util_UnmanagedManager.AllocHGlobal(compareUpdatePermissionSize, true);
+        Marshal.StructureToPtr(compareUpdatePermission, tmpCompareParam.pUpdatePermission, false);
 
         tmpCompareParam.period = pChangeMetaParam.compareParam.period;
 
@@ -410,12 +410,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
         // The compare tags use the same 48-byte slot layout as the change tags.
         dataStoreTagUnit = 48;
         tmpCompareParam.tagsCount = pChangeMetaParam.compareParam.tagsCount;
-        nToTagSrcSize = dataStoreTagUnit * (int)tmpCompareParam.tagsCount;
+        compareTagsSize = dataStoreTagUnit * (int)tmpCompareParam.tagsCount;
         int tagsCount = (int)tmpCompareParam.tagsCount;
-        if (nToTagSrcSize > 0) tmpCompareParam.pTags = Util_UnmanagedManager.AllocHGlobal(nToTagSrcSize, true);
+        if (compareTagsSize > 0) tmpCompareParam.pTags = Util_UnmanagedManager.AllocHGlobal(compareTagsSize, true);
         else tmpCompareParam.pTags = IntPtr.Zero;
         
-        var dst2 = new IntPtr(tmpCompareParam.pTags.ToInt64());
+        var compareTagDst = new IntPtr(tmpCompareParam.pTags.ToInt64());
         for (int i = 0; i < tagsCount; i++) {
             // 終端文字(\0)を追加する
             var tagWord = pChangeMetaParam.compareParam.tags[i] + Convert.ToChar(0);
@@ -423,17 +423,17 @@ public partial class WiiUNexPlugin : MonoBehaviour
                 tagWord = tagWord.Remove(24);
             }
             
-            char[] charchange = tagWord.ToCharArray();
-            Marshal.Copy(charchange, 0, dst2, charchange.Length);
+            char[] tagChars = tagWord.ToCharArray();
+            Marshal.Copy(tagChars, 0, compareTagDst, tagChars.Length);
             
-            dst2 = new IntPtr(dst2.ToInt64() + dataStoreTagUnit);
+            compareTagDst = new IntPtr(compareTagDst.ToInt64() + dataStoreTagUnit);
         }
 
         tmpCompareParam.metaCount = pChangeMetaParam.compareParam.metaCount;
-        metaCountSrcSize = (int)tmpCompareParam.metaCount;
-        if (metaCountSrcSize > 0)
+        compareMetaCount = (int)tmpCompareParam.metaCount;
+        if (compareMetaCount > 0)
         {
-            tmpCompareParam.pMeta = Util_UnmanagedManager.AllocHGlobal(metaCountSrcSize, true);
+            tmpCompareParam.pMeta = Util_UnmanagedManager.AllocHGlobal(compareMetaCount, true);
             Marshal.Copy(pChangeMetaParam.compareParam.meta, 0, tmpCompareParam.pMeta,
                 (int)tmpCompareParam.metaCount);
         }
@@ -441,16 +441,16 @@ public partial class WiiUNexPlugin : MonoBehaviour
         tmpCompareParam.dataStatus = pChangeMetaParam.compareParam.dataStatus;
         tmpCompareParam.referredCount = pChangeMetaParam.compareParam.referredCount;
 
-        var _tmpCompareParam = Marshal.SizeOf(typeof(WUNP_DATASTORECHANGEMETACOMPAREPARAM_INT));
-        changeMetaParamCInt.pCompareParam = Util_UnmanagedManager.AllocHGlobal(_tmpCompareParam, true);
+        var compareParamSize = Marshal.SizeOf(typeof(WUNP_DATASTORECHANGEMETACOMPAREPARAM_INT));
+        changeMetaParamCInt.pCompareParam = Util_UnmanagedManager.AllocHGlobal(compareParamSize, true);
         Marshal.StructureToPtr(tmpCompareParam, changeMetaParamCInt.pCompareParam, false);
 
         #endregion
 
         // The size is taken from the instance here; it equals the size of the
         // WUNP_DATASTORECHANGEMETAPARAM_INT struct.
-        var _changeMetaParamCInt = Marshal.SizeOf(changeMetaParamCInt);
-        var changeMetaParamCIntPointer = Util_UnmanagedManager.AllocHGlobal(_changeMetaParamCInt, true);
+        var changeMetaParamSize = Marshal.SizeOf(changeMetaParamCInt);
+        var changeMetaParamCIntPointer = Util_UnmanagedManager.AllocHGlobal(changeMetaParamSize, true);
         Marshal.StructureToPtr(changeMetaParamCInt, changeMetaParamCIntPointer, false);
 
         asyncId = PublishAsyncId();
@@ -465,14 +465,14 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
             // Buffers are freed only when their count was positive, mirroring the allocation
             // conditions; a zero count left the pointer as IntPtr.Zero or never allocated it.
-            if ( metaCountSrcSize > 0 ) Util_UnmanagedManager.FreeHGlobal(tmpCompareParam.pMeta, true);
-            if ( nToTagSrcSize > 0 ) Util_UnmanagedManager.FreeHGlobal(tmpCompareParam.pTags, true);
+            if ( compareMetaCount > 0 ) Util_UnmanagedManager.FreeHGlobal(tmpCompareParam.pMeta, true);
+            if ( compareTagsSize > 0 ) Util_UnmanagedManager.FreeHGlobal(tmpCompareParam.pTags, true);
             Util_UnmanagedManager.FreeHGlobal(tmpCompareParam.pUpdatePermission, true);
-            if (tmpUpdatePermission2.recipientIdCount > 0)
-                Util_UnmanagedManager.FreeHGlobal(tmpUpdatePermission2.pRecipientIds, true);
+            if (compareUpdatePermission.recipientIdCount > 0)
+                Util_UnmanagedManager.FreeHGlobal(compareUpdatePermission.pRecipientIds, true);
             Util_UnmanagedManager.FreeHGlobal(tmpCompareParam.pAccessPermission, true);
-            if (TmpAccessPermission.recipientIdCount > 0)
-                Util_UnmanagedManager.FreeHGlobal(TmpAccessPermission.pRecipientIds, true);
+            if (compareAccessPermission.recipientIdCount > 0)
+                Util_UnmanagedManager.FreeHGlobal(compareAccessPermission.pRecipientIds, true);
 
             Util_UnmanagedManager.FreeHGlobal(tmpCompareParam.pName, true);
         }
@@ -503,18 +503,18 @@ public partial class WiiUNexPlugin : MonoBehaviour
         
         Util_UnmanagedManager.FreeHGlobal(changemetaparam.pName, true);
 
-        var dataStorePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure(changemetaparam.pAccessPermission,
+        var accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure(changemetaparam.pAccessPermission,
             typeof(WUNP_DATASTOREPERMISSION_INT));
         // The recipient-id array exists only when the count is positive; otherwise pRecipientIds
         // was set to IntPtr.Zero.
-        if (dataStorePermission.recipientIdCount > 0)
-            Util_UnmanagedManager.FreeHGlobal(dataStorePermission.pRecipientIds, true);
+        if (accessPermission.recipientIdCount > 0)
+            Util_UnmanagedManager.FreeHGlobal(accessPermission.pRecipientIds, true);
         Util_UnmanagedManager.FreeHGlobal(changemetaparam.pAccessPermission, true);
 
-        var dataStorePermission2 = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure(changemetaparam.pUpdatePermission,
+        var updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure(changemetaparam.pUpdatePermission,
             typeof(WUNP_DATASTOREPERMISSION_INT));
-        if (dataStorePermission2.recipientIdCount > 0)
-            Util_UnmanagedManager.FreeHGlobal(dataStorePermission2.pRecipientIds, true);
+        if (updatePermission.recipientIdCount > 0)
+            Util_UnmanagedManager.FreeHGlobal(updatePermission.pRecipientIds, true);
         Util_UnmanagedManager.FreeHGlobal(changemetaparam.pUpdatePermission, true);
 
         if ( changemetaparam.tagsCount > 0 ) Util_UnmanagedManager.FreeHGlobal(changemetaparam.pTags, true);
@@ -528,15 +528,15 @@ public partial class WiiUNexPlugin : MonoBehaviour
         
         Util_UnmanagedManager.FreeHGlobal(dataCompareParam.pName, true);
 
-        var dataChangeMetaPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure(dataCompareParam.pAccessPermission,
+        var compareAccessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure(dataCompareParam.pAccessPermission,
             typeof(WUNP_DATASTOREPERMISSION_INT));
-        var dataChangeMetaPermission2 = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure(dataCompareParam.pUpdatePermission,
+        var compareUpdatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure(dataCompareParam.pUpdatePermission,
             typeof(WUNP_DATASTOREPERMISSION_INT));
 
-        if (dataChangeMetaPermission.recipientIdCount > 0)
-            Util_UnmanagedManager.FreeHGlobal(dataChangeMetaPermission.pRecipientIds, true);
-        if (dataChangeMetaPermission2.recipientIdCount > 0)
-            Util_UnmanagedManager.FreeHGlobal(dataChangeMetaPermission2.pRecipientIds, true);
+        if (compareAccessPermission.recipientIdCount > 0)
+            Util_UnmanagedManager.FreeHGlobal(compareAccessPermission.pRecipientIds, true);
+        if (compareUpdatePermission.recipientIdCount > 0)
+            Util_UnmanagedManager.FreeHGlobal(compareUpdatePermission.pRecipientIds, true);
 
         Util_UnmanagedManager.FreeHGlobal(dataCompareParam.pAccessPermission, true);
         Util_UnmanagedManager.FreeHGlobal(dataCompareParam.pUpdatePermission, true);

@@ -233,21 +233,21 @@ public partial class WiiUNexPlugin : MonoBehaviour {
       // With no tags the pointer is zero and the loop below does not run.
       SearchParam.pTags = IntPtr.Zero;
     }
-    IntPtr pTmp3 = new IntPtr( SearchParam.pTags.ToInt64() );
+    IntPtr pTagOffset = new IntPtr( SearchParam.pTags.ToInt64() );
     for( int i = 0; i < SearchParam.tagsCount; i++ ) {
       // A null is appended and the string is then cut to 24 chars. A tag of 23 chars or fewer
       // therefore ends in a null terminator. A tag of 24 chars or more fills the slot with no
       // terminator, and any chars past 24 are dropped. For example, "abc" becomes 4 chars, which
       // is 8 bytes of the 48-byte slot.
-      String tmp = pSearchParam.tags[ i ] + '\0';
-      if( tmp.Length > 24 ) {
-        tmp = tmp.Remove( 24 );
+      String tag = pSearchParam.tags[ i ] + '\0';
+      if( tag.Length > 24 ) {
+        tag = tag.Remove( 24 );
       }
-      char[] chTmp = tmp.ToCharArray();
+      char[] tagChars = tag.ToCharArray();
       // Only the chars of this tag are written. The rest of the slot stays as the allocation left
       // it.
-      Marshal.Copy( chTmp, 0, pTmp3, chTmp.Length );
-      pTmp3 = new IntPtr( pTmp3.ToInt64() + tagLength );
+      Marshal.Copy( tagChars, 0, pTagOffset, tagChars.Length );
+      pTagOffset = new IntPtr( pTagOffset.ToInt64() + tagLength );
     }
     SearchParam.minimalRatingFrequency =pSearchParam.minimalRatingFrequency;
     size = Marshal.SizeOf( SearchParam );
@@ -314,10 +314,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
       paramCount = param.countDataStoreDeleteParams = pDelParam.countDataStoreDeleteParams;
       int size = Marshal.SizeOf( typeof( WUNP_DATASTOREDELETEPARAM ) );
       // Delete parameters are packed back to back, each one the marshalled size of the struct.
-      var func = param.pDataStoreDeleteParams = Util_UnmanagedManager.AllocHGlobal( size * (int)pDelParam.countDataStoreDeleteParams, true );
+      var pDeleteParamOffset = param.pDataStoreDeleteParams = Util_UnmanagedManager.AllocHGlobal( size * (int)pDelParam.countDataStoreDeleteParams, true );
       for( UInt64 i = 0; i < paramCount; i++ ) {
-        Marshal.StructureToPtr( pDelParam.dataStoreDeleteParams[ i ], func, false );
-        func = new IntPtr( func.ToInt64() + size );
+        Marshal.StructureToPtr( pDelParam.dataStoreDeleteParams[ i ], pDeleteParamOffset, false );
+        pDeleteParamOffset = new IntPtr( pDeleteParamOffset.ToInt64() + size );
       }
     }
     return param;
@@ -351,20 +351,20 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     int size = Marshal.SizeOf( pUpdateParam );
     var pUpdateOption = Util_UnmanagedManager.AllocHGlobal( size, true );
     Marshal.StructureToPtr( pUpdateParam, pUpdateOption, false );
-    var update = Util_UnmanagedManager.AllocHGlobal( (int)pUpdateParam.size, true );
+    var pUpdateData = Util_UnmanagedManager.AllocHGlobal( (int)pUpdateParam.size, true );
     size = Marshal.SizeOf( typeof( T ) );
     // Only whole elements are written. For example, a size of 10 with 4-byte elements gives 2
     // elements: 8 bytes are written and the last 2 bytes are left as allocated. The array must
     // hold at least this many elements.
     int length = (int)( pUpdateParam.size / size );
-    IntPtr pSrc = new IntPtr( update.ToInt64() );
+    IntPtr pOffset = new IntPtr( pUpdateData.ToInt64() );
     for( int i = 0; i < length; i++ ) {
-      Marshal.StructureToPtr( array[ i ], pSrc, false );
-      pSrc = new IntPtr( pSrc.ToInt64() + size );
+      Marshal.StructureToPtr( array[ i ], pOffset, false );
+      pOffset = new IntPtr( pOffset.ToInt64() + size );
     }
     asyncId = PublishAsyncId();
-    ret = DataStore_UpdateObjectAsyncInt( pUpdateOption, update, asyncId );
-    Util_UnmanagedManager.FreeHGlobal( update, true );
+    ret = DataStore_UpdateObjectAsyncInt( pUpdateOption, pUpdateData, asyncId );
+    Util_UnmanagedManager.FreeHGlobal( pUpdateData, true );
     Util_UnmanagedManager.FreeHGlobal( pUpdateOption, true );
     return ret;
   }
@@ -375,12 +375,12 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     // The persistence target is sent by pointer, so a separate native block is allocated for it.
     // That block is freed after the call.
     GetParam.accessPassword = pGetParam.accessPassword;
-    WUNP_DATASTOREPERSISTENCETARGET TmpAccess = new WUNP_DATASTOREPERSISTENCETARGET();
-    TmpAccess.ownerId = pGetParam.persistenceTarget.ownerId;
-    TmpAccess.persistenceSlotId = pGetParam.persistenceTarget.persistenceSlotId;
+    WUNP_DATASTOREPERSISTENCETARGET persistenceTarget = new WUNP_DATASTOREPERSISTENCETARGET();
+    persistenceTarget.ownerId = pGetParam.persistenceTarget.ownerId;
+    persistenceTarget.persistenceSlotId = pGetParam.persistenceTarget.persistenceSlotId;
     int size = Marshal.SizeOf( typeof( WUNP_DATASTOREPERSISTENCETARGET ) );
     GetParam.pPersistenceTarget = Util_UnmanagedManager.AllocHGlobal( size, true );
-    Marshal.StructureToPtr( TmpAccess, GetParam.pPersistenceTarget, false );
+    Marshal.StructureToPtr( persistenceTarget, GetParam.pPersistenceTarget, false );
     size = Marshal.SizeOf( GetParam );
     var pGetOption = Util_UnmanagedManager.AllocHGlobal( size, true );
     Marshal.StructureToPtr( GetParam, pGetOption, false );
@@ -413,12 +413,12 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     GetMetaParam.dataId = pGetMetaParam.dataId;
     GetMetaParam.resultOption = pGetMetaParam.resultOption;
     GetMetaParam.accessPassword = pGetMetaParam.accessPassword;
-    WUNP_DATASTOREPERSISTENCETARGET TmpAccess = new WUNP_DATASTOREPERSISTENCETARGET();
-    TmpAccess.ownerId = pGetMetaParam.persistenceTarget.ownerId;
-    TmpAccess.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
+    WUNP_DATASTOREPERSISTENCETARGET persistenceTarget = new WUNP_DATASTOREPERSISTENCETARGET();
+    persistenceTarget.ownerId = pGetMetaParam.persistenceTarget.ownerId;
+    persistenceTarget.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
     int size = Marshal.SizeOf( typeof( WUNP_DATASTOREPERSISTENCETARGET ) );
     GetMetaParam.pPersistenceTarget = Util_UnmanagedManager.AllocHGlobal( size, true );
-    Marshal.StructureToPtr( TmpAccess, GetMetaParam.pPersistenceTarget, false );
+    Marshal.StructureToPtr( persistenceTarget, GetMetaParam.pPersistenceTarget, false );
     size = Marshal.SizeOf( GetMetaParam );
     var pGetMeta = Util_UnmanagedManager.AllocHGlobal( size, true );
     Marshal.StructureToPtr( GetMetaParam, pGetMeta, false );
@@ -437,12 +437,12 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     param.dataId = pGetMetaParam.dataId;
     param.resultOption = pGetMetaParam.resultOption;
     param.accessPassword = pGetMetaParam.accessPassword;
-    WUNP_DATASTOREPERSISTENCETARGET TmpAccess = new WUNP_DATASTOREPERSISTENCETARGET();
-    TmpAccess.ownerId = pGetMetaParam.persistenceTarget.ownerId;
-    TmpAccess.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
+    WUNP_DATASTOREPERSISTENCETARGET persistenceTarget = new WUNP_DATASTOREPERSISTENCETARGET();
+    persistenceTarget.ownerId = pGetMetaParam.persistenceTarget.ownerId;
+    persistenceTarget.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
     int size = Marshal.SizeOf( typeof( WUNP_DATASTOREPERSISTENCETARGET ) );
     param.pPersistenceTarget = Util_UnmanagedManager.AllocHGlobal( size, true );
-    Marshal.StructureToPtr( TmpAccess, param.pPersistenceTarget, false );
+    Marshal.StructureToPtr( persistenceTarget, param.pPersistenceTarget, false );
     return param;
   }
 }

@@ -278,7 +278,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pTags         = System.IntPtr.Zero;
 		}
 		
-		System.IntPtr pOffset3 = new System.IntPtr(pUpParamInt.pTags.ToInt64());
+		System.IntPtr pTagOffset = new System.IntPtr(pUpParamInt.pTags.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.tagsCount ; ++i)
 		{
 			// A tag of 23 chars or fewer keeps its terminator inside the slot. A longer one is cut
@@ -291,8 +291,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			}
 
 			char[] tagCharArray = buff.ToCharArray();
-			Marshal.Copy(tagCharArray, 0, pOffset3, tagCharArray.Length);
-			pOffset3 = new System.IntPtr(pOffset3.ToInt64() + convertTagCharArraySize);
+			Marshal.Copy(tagCharArray, 0, pTagOffset, tagCharArray.Length);
+			pTagOffset = new System.IntPtr(pTagOffset.ToInt64() + convertTagCharArraySize);
 		}
 
 		//--- pUpParam.ratingInit
@@ -307,11 +307,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pRatingInit   = System.IntPtr.Zero;
 		}
 
-		System.IntPtr pOffset4 = new System.IntPtr(pUpParamInt.pRatingInit.ToInt64());
+		System.IntPtr pRatingInitOffset = new System.IntPtr(pUpParamInt.pRatingInit.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.ratingInitCount ; ++i)
 		{
-			Marshal.StructureToPtr(pUpParam.ratingInit[i], pOffset4, false);
-			pOffset4 = new System.IntPtr(pOffset4.ToInt64() + sizeRatingInit);
+			Marshal.StructureToPtr(pUpParam.ratingInit[i], pRatingInitOffset, false);
+			pRatingInitOffset = new System.IntPtr(pRatingInitOffset.ToInt64() + sizeRatingInit);
 		}
 
 		//--- pUpParam.meta
@@ -447,7 +447,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pTags         = System.IntPtr.Zero;
 		}
 		
-		System.IntPtr pOffset3 = new System.IntPtr(pUpParamInt.pTags.ToInt64());
+		System.IntPtr pTagOffset = new System.IntPtr(pUpParamInt.pTags.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.tagsCount ; ++i)
 		{
 			string buffOrigin = pUpParam.tags[i] + '\0';
@@ -458,8 +458,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			}
 
 			char[] tagCharArray = buff.ToCharArray();
-			Marshal.Copy(tagCharArray, 0, pOffset3, tagCharArray.Length);
-			pOffset3 = new System.IntPtr(pOffset3.ToInt64() + convertTagCharArraySize);
+			Marshal.Copy(tagCharArray, 0, pTagOffset, tagCharArray.Length);
+			pTagOffset = new System.IntPtr(pTagOffset.ToInt64() + convertTagCharArraySize);
 		}
 
 		int sizeRatingInit = Marshal.SizeOf(typeof(WUNP_DATASTORERATINGINIT));
@@ -471,11 +471,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pRatingInit   = System.IntPtr.Zero;
 		}
 
-		System.IntPtr pOffset4 = new System.IntPtr(pUpParamInt.pRatingInit.ToInt64());
+		System.IntPtr pRatingInitOffset = new System.IntPtr(pUpParamInt.pRatingInit.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.ratingInitCount ; ++i)
 		{
-			Marshal.StructureToPtr(pUpParam.ratingInit[i], pOffset4, false);
-			pOffset4 = new System.IntPtr(pOffset4.ToInt64() + sizeRatingInit);
+			Marshal.StructureToPtr(pUpParam.ratingInit[i], pRatingInitOffset, false);
+			pRatingInitOffset = new System.IntPtr(pRatingInitOffset.ToInt64() + sizeRatingInit);
 		}
 
 		pUpParamInt.metaCount     = pUpParam.metaCount;
@@ -499,11 +499,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		sizeParam = Marshal.SizeOf(typeof(T));
 		int count = (int)pUpParam.size / sizeParam;//pDataStorePostObjectParam->size
 		
-		System.IntPtr pOffset2 = new System.IntPtr(pBuf.ToInt64());
+		System.IntPtr pBufOffset = new System.IntPtr(pBuf.ToInt64());
 		for (int i = 0 ; i < count ; ++i)
 		{
-			Marshal.StructureToPtr(array[i], pOffset2, false);
-			pOffset2 = new System.IntPtr(pOffset2.ToInt64() + sizeParam);
+			Marshal.StructureToPtr(array[i], pBufOffset, false);
+			pBufOffset = new System.IntPtr(pBufOffset.ToInt64() + sizeParam);
 		}
 
 		asyncId = PublishAsyncId();
