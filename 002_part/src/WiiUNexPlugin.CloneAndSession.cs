@@ -301,48 +301,48 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// This builds the unmanaged form of the create settings. Every buffer allocated here must be
     /// released with the matching Free overload after the native call.
     /// </summary>
-    private static WUPP_CREATE_SESSION_SETTING_INT MakeWUPP_CREATE_SESSION_SETTING_INT(WUPP_CREATE_SESSION_SETTING res)
+    private static WUPP_CREATE_SESSION_SETTING_INT MakeWUPP_CREATE_SESSION_SETTING_INT(WUPP_CREATE_SESSION_SETTING setting)
     {
         WUPP_CREATE_SESSION_SETTING_INT result = new WUPP_CREATE_SESSION_SETTING_INT();
 
-        result.maxParticipants = res.maxParticipants;
-        result.minParticipants = res.minParticipants;
-        result.gameMode = res.gameMode;
-        result.sessionType = res.sessionType;
-        result.userPasswordLength = res.userPasswordLength;
-        result.applicationDataSize = res.applicationDataSize;
-        result.applicationDataInternalOffset = res.applicationDataInternalOffset;
+        result.maxParticipants = setting.maxParticipants;
+        result.minParticipants = setting.minParticipants;
+        result.gameMode = setting.gameMode;
+        result.sessionType = setting.sessionType;
+        result.userPasswordLength = setting.userPasswordLength;
+        result.applicationDataSize = setting.applicationDataSize;
+        result.applicationDataInternalOffset = setting.applicationDataInternalOffset;
         // Bools cross the boundary as ints, 1 for true and 0 for false.
-        result.openParticipation = res.openParticipation == true ? 1 : 0;
+        result.openParticipation = setting.openParticipation == true ? 1 : 0;
         // Strings are passed as null-terminated UTF-16. For example, "ab" becomes 3 chars and 6
         // bytes. A null string concatenated with '\0' gives just the terminator, which is 2 bytes.
-        var des = res.pDescription + '\0';
-        int length = sizeof(char) * des.Length;
-        result.pDescription = Util_UnmanagedManager.AllocHGlobal(length, isUnicode: true);
+        var description = setting.pDescription + '\0';
+        int descriptionSize = sizeof(char) * description.Length;
+        result.pDescription = Util_UnmanagedManager.AllocHGlobal(descriptionSize, isUnicode: true);
 
-        var des1 = des.ToCharArray();
-        Marshal.Copy(des1, 0, result.pDescription, des1.Length);
+        var descriptionChars = description.ToCharArray();
+        Marshal.Copy(descriptionChars, 0, result.pDescription, descriptionChars.Length);
 
-        var res1 = res.pUserPassword + '\0';
-        int length1 = sizeof(char) * res1.Length;
-        result.pUserPassword = Util_UnmanagedManager.AllocHGlobal(length1, isUnicode: true);
+        var userPassword = setting.pUserPassword + '\0';
+        int userPasswordSize = sizeof(char) * userPassword.Length;
+        result.pUserPassword = Util_UnmanagedManager.AllocHGlobal(userPasswordSize, isUnicode: true);
 
-        var res2 = res1.ToCharArray();
-        Marshal.Copy(res2, 0, result.pUserPassword, res2.Length);
+        var userPasswordChars = userPassword.ToCharArray();
+        Marshal.Copy(userPasswordChars, 0, result.pUserPassword, userPasswordChars.Length);
 
         // Pointers default to zero so that Free can tell which optional arrays were allocated.
         result.pAttribute = System.IntPtr.Zero;
-        if (res.pAttribute != null)
+        if (setting.pAttribute != null)
         {
-            result.pAttribute = ConvertUintArrayIntoCUintArray(res.pAttribute,res.pAttribute.Length);
+            result.pAttribute = ConvertUintArrayIntoCUintArray(setting.pAttribute,setting.pAttribute.Length);
         }
         result.pApplicationDataBuffer = System.IntPtr.Zero;
         // A null or empty application data buffer is sent as a zero pointer rather than a
         // zero-length allocation.
-        if (res.pApplicationDataBuffer != null && res.pApplicationDataBuffer.Length > 0)
+        if (setting.pApplicationDataBuffer != null && setting.pApplicationDataBuffer.Length > 0)
         {
-            result.pApplicationDataBuffer = Util_UnmanagedManager.AllocHGlobal(res.pApplicationDataBuffer.Length, isUnicode: true);
-            Marshal.Copy(res.pApplicationDataBuffer, 0, result.pApplicationDataBuffer, res.pApplicationDataBuffer.Length);
+            result.pApplicationDataBuffer = Util_UnmanagedManager.AllocHGlobal(setting.pApplicationDataBuffer.Length, isUnicode: true);
+            Marshal.Copy(setting.pApplicationDataBuffer, 0, result.pApplicationDataBuffer, setting.pApplicationDataBuffer.Length);
         }
         return result;
     }
@@ -366,26 +366,26 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// Both passwords are always allocated, even when null, which then gives a lone terminator. The
     /// length fields are copied as given and are not derived from the strings.
     /// </summary>
-    private static WUPP_JOIN_SESSION_SETTING_INT MakeWUPP_JOIN_SESSION_SETTING_INT(WUPP_JOIN_SESSION_SETTING res)
+    private static WUPP_JOIN_SESSION_SETTING_INT MakeWUPP_JOIN_SESSION_SETTING_INT(WUPP_JOIN_SESSION_SETTING setting)
     {
         WUPP_JOIN_SESSION_SETTING_INT result = new WUPP_JOIN_SESSION_SETTING_INT();
 
-        result.sessionId = res.sessionId;
-        result.userPasswordLength = res.userPasswordLength;
-        result.systemPasswordLength = res.systemPasswordLength;
+        result.sessionId = setting.sessionId;
+        result.userPasswordLength = setting.userPasswordLength;
+        result.systemPasswordLength = setting.systemPasswordLength;
 
-        var res1 = res.pSystemPassword + '\0';
-        int length1 = sizeof(char) * res1.Length;
-        result.pSystemPassword = Util_UnmanagedManager.AllocHGlobal(length1, isUnicode: true);
-        var res2 = res1.ToCharArray();
-        Marshal.Copy(res2, 0, result.pSystemPassword, res2.Length);
+        var systemPassword = setting.pSystemPassword + '\0';
+        int systemPasswordSize = sizeof(char) * systemPassword.Length;
+        result.pSystemPassword = Util_UnmanagedManager.AllocHGlobal(systemPasswordSize, isUnicode: true);
+        var systemPasswordChars = systemPassword.ToCharArray();
+        Marshal.Copy(systemPasswordChars, 0, result.pSystemPassword, systemPasswordChars.Length);
 
-        var res3 = res.pUserPassword + '\0';
-        int length3 = sizeof(char) * res3.Length;
-        result.pUserPassword = Util_UnmanagedManager.AllocHGlobal(length3, isUnicode: true);
+        var userPassword = setting.pUserPassword + '\0';
+        int userPasswordSize = sizeof(char) * userPassword.Length;
+        result.pUserPassword = Util_UnmanagedManager.AllocHGlobal(userPasswordSize, isUnicode: true);
 
-        var res4 = res3.ToCharArray();
-        Marshal.Copy(res4, 0, result.pUserPassword, res4.Length);
+        var userPasswordChars = userPassword.ToCharArray();
+        Marshal.Copy(userPasswordChars, 0, result.pUserPassword, userPasswordChars.Length);
 
 
         return result;
@@ -397,7 +397,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         Util_UnmanagedManager.FreeHGlobal(result.pSystemPassword, isUnicode: true);
     }
 
-    private static WUPP_SESSION_SEARCH_CRITERIA_INT MakeWUPP_SESSION_SEARCH_CRITERIA_INT(WUPP_SESSION_SEARCH_CRITERIA res)
+    private static WUPP_SESSION_SEARCH_CRITERIA_INT MakeWUPP_SESSION_SEARCH_CRITERIA_INT(WUPP_SESSION_SEARCH_CRITERIA criteria)
     {
 
         // All pointers are zeroed before the null check, so a null criteria yields a struct that
@@ -414,82 +414,82 @@ public partial class WiiUNexPlugin : MonoBehaviour
         result.pAttributeRangeMax = System.IntPtr.Zero;
 
         // With null criteria, every scalar field stays at its default.
-        if (res == null) return result;
+        if (criteria == null) return result;
 
-        result.gameMode = res.gameMode;
-        result.sessionType = res.sessionType;
-        result.selectionMethod = res.selectionMethod;
-        result.maxParticipantsRangeMax = res.maxParticipantsRangeMax;
-        result.maxParticipantsRangeMin = res.maxParticipantsRangeMin;
-        result.maxParticipants = res.maxParticipants;
-        result.minParticipantsRangeMax = res.minParticipantsRangeMax;
-        result.minParticipantsRangeMin = res.minParticipantsRangeMin;
-        result.resultRangeOffset = res.resultRangeOffset;
-        result.resultRangeSize = res.resultRangeSize;
-        result.minParticipants = res.minParticipants;
-        result.excludeNonHostPid = res.excludeNonHostPid == true ? 1 : 0;
-        result.excludeUserPasswordSet = res.excludeUserPasswordSet == true ? 1 : 0;
-        result.setGameMode = res.setGameMode == true ? 1 : 0;
-        result.jointSession = res.jointSession == true ? 1 : 0;
-        result.openedOnly = res.openedOnly == true ? 1 : 0;
-        result.vacantOnly = res.vacantOnly == true ? 1 : 0;
-        result.minParticipantsMode = res.minParticipantsMode;
-        result.maxParticipantsMode = res.maxParticipantsMode;
+        result.gameMode = criteria.gameMode;
+        result.sessionType = criteria.sessionType;
+        result.selectionMethod = criteria.selectionMethod;
+        result.maxParticipantsRangeMax = criteria.maxParticipantsRangeMax;
+        result.maxParticipantsRangeMin = criteria.maxParticipantsRangeMin;
+        result.maxParticipants = criteria.maxParticipants;
+        result.minParticipantsRangeMax = criteria.minParticipantsRangeMax;
+        result.minParticipantsRangeMin = criteria.minParticipantsRangeMin;
+        result.resultRangeOffset = criteria.resultRangeOffset;
+        result.resultRangeSize = criteria.resultRangeSize;
+        result.minParticipants = criteria.minParticipants;
+        result.excludeNonHostPid = criteria.excludeNonHostPid == true ? 1 : 0;
+        result.excludeUserPasswordSet = criteria.excludeUserPasswordSet == true ? 1 : 0;
+        result.setGameMode = criteria.setGameMode == true ? 1 : 0;
+        result.jointSession = criteria.jointSession == true ? 1 : 0;
+        result.openedOnly = criteria.openedOnly == true ? 1 : 0;
+        result.vacantOnly = criteria.vacantOnly == true ? 1 : 0;
+        result.minParticipantsMode = criteria.minParticipantsMode;
+        result.maxParticipantsMode = criteria.maxParticipantsMode;
         WUNP_LOG("result.excludeNonHostPid  " + result.excludeNonHostPid);
         WUNP_LOG("result.excludeUserPasswordSet  " + result.excludeUserPasswordSet);
 
         // Each attribute list that is present is copied to unmanaged memory. An absent list is
         // sent as a zero pointer and skipped by Free.
-        if (res.pAttributeList1!=null)
+        if (criteria.pAttributeList1!=null)
         {
-            result.pAttributeList1 = ConvertUintArrayIntoCUintArray(res.pAttributeList1, res.pAttributeList1.Length);
+            result.pAttributeList1 = ConvertUintArrayIntoCUintArray(criteria.pAttributeList1, criteria.pAttributeList1.Length);
         } else {
             result.pAttributeList1 = System.IntPtr.Zero;
         }
-        if (res.pAttributeList2!=null) {
-            result.pAttributeList2 = ConvertUintArrayIntoCUintArray(res.pAttributeList2, res.pAttributeList2.Length);
+        if (criteria.pAttributeList2!=null) {
+            result.pAttributeList2 = ConvertUintArrayIntoCUintArray(criteria.pAttributeList2, criteria.pAttributeList2.Length);
         }else{
             result.pAttributeList2 = System.IntPtr.Zero;
         }
-        if (res.pAttributeList3!=null) {
-            result.pAttributeList3 = ConvertUintArrayIntoCUintArray(res.pAttributeList3,res.pAttributeList3.Length);
+        if (criteria.pAttributeList3!=null) {
+            result.pAttributeList3 = ConvertUintArrayIntoCUintArray(criteria.pAttributeList3,criteria.pAttributeList3.Length);
         } else {
             result.pAttributeList3 = System.IntPtr.Zero;
         }
-        if (res.pAttributeList4!=null) {
-            result.pAttributeList4 = ConvertUintArrayIntoCUintArray(res.pAttributeList4, res.pAttributeList4.Length);
+        if (criteria.pAttributeList4!=null) {
+            result.pAttributeList4 = ConvertUintArrayIntoCUintArray(criteria.pAttributeList4, criteria.pAttributeList4.Length);
         } else {
             result.pAttributeList4 = System.IntPtr.Zero;
         }
-        if (res.pAttributeList5!=null) {
-            result.pAttributeList5 = ConvertUintArrayIntoCUintArray(res.pAttributeList5, res.pAttributeList5.Length);
+        if (criteria.pAttributeList5!=null) {
+            result.pAttributeList5 = ConvertUintArrayIntoCUintArray(criteria.pAttributeList5, criteria.pAttributeList5.Length);
         } else {
             result.pAttributeList5 = System.IntPtr.Zero;
         }
-        if (res.pAttributeList6 != null)
+        if (criteria.pAttributeList6 != null)
         {
-            result.pAttributeList6 = ConvertUintArrayIntoCUintArray(res.pAttributeList6, res.pAttributeList6.Length);
+            result.pAttributeList6 = ConvertUintArrayIntoCUintArray(criteria.pAttributeList6, criteria.pAttributeList6.Length);
         }
         else
         {
             result.pAttributeList6 = System.IntPtr.Zero;
         }
-        if (res.pAttributeSizeList!=null) {
-            result.pAttributeSizeList = ConvertUintArrayIntoCUintArray(res.pAttributeSizeList,res.pAttributeSizeList.Length);
+        if (criteria.pAttributeSizeList!=null) {
+            result.pAttributeSizeList = ConvertUintArrayIntoCUintArray(criteria.pAttributeSizeList,criteria.pAttributeSizeList.Length);
         } else {
             result.pAttributeSizeList = System.IntPtr.Zero;
         }
-        if (res.pAttributeRangeMin != null)
+        if (criteria.pAttributeRangeMin != null)
         {
-            result.pAttributeRangeMin = ConvertUintArrayIntoCUintArray(res.pAttributeRangeMin,res.pAttributeRangeMin.Length);
+            result.pAttributeRangeMin = ConvertUintArrayIntoCUintArray(criteria.pAttributeRangeMin,criteria.pAttributeRangeMin.Length);
         }
         else
         {
             result.pAttributeRangeMin = System.IntPtr.Zero;
         }
-        if (res.pAttributeRangeMax != null)
+        if (criteria.pAttributeRangeMax != null)
         {
-            result.pAttributeRangeMax = ConvertUintArrayIntoCUintArray(res.pAttributeRangeMax, res.pAttributeRangeMax.Length);
+            result.pAttributeRangeMax = ConvertUintArrayIntoCUintArray(criteria.pAttributeRangeMax, criteria.pAttributeRangeMax.Length);
         }
         else
         {
@@ -550,56 +550,56 @@ public partial class WiiUNexPlugin : MonoBehaviour
         list.pCurrentParticipants = new uint[s_BrowsedSessionInfoListNum];
         list.pMaxParticipants = new uint[s_BrowsedSessionInfoListNum];
         var res = true;
-        WUPP_SESSION_INFO_LIST_INT pp = new WUPP_SESSION_INFO_LIST_INT();
-        pp.pGameMode = System.IntPtr.Zero;
+        WUPP_SESSION_INFO_LIST_INT listInt = new WUPP_SESSION_INFO_LIST_INT();
+        listInt.pGameMode = System.IntPtr.Zero;
         if (list.pGameMode != null)
         {
-            pp.pGameMode = ConvertUintArrayIntoCUintArray(list.pGameMode,list.pGameMode.Length);
+            listInt.pGameMode = ConvertUintArrayIntoCUintArray(list.pGameMode,list.pGameMode.Length);
         }
-        pp.pSessionId = System.IntPtr.Zero;
+        listInt.pSessionId = System.IntPtr.Zero;
         if (list.pSessionId != null)
         {
-            pp.pSessionId = ConvertUintArrayIntoCUintArray( list.pSessionId, list.pSessionId.Length);
+            listInt.pSessionId = ConvertUintArrayIntoCUintArray( list.pSessionId, list.pSessionId.Length);
         }
-        pp.pCurrentParticipants = System.IntPtr.Zero;
+        listInt.pCurrentParticipants = System.IntPtr.Zero;
         if (list.pCurrentParticipants != null)
         {
-            pp.pCurrentParticipants = ConvertUintArrayIntoCUintArray(list.pCurrentParticipants,list.pCurrentParticipants.Length);
+            listInt.pCurrentParticipants = ConvertUintArrayIntoCUintArray(list.pCurrentParticipants,list.pCurrentParticipants.Length);
         }
-        pp.pMaxParticipants = System.IntPtr.Zero;
+        listInt.pMaxParticipants = System.IntPtr.Zero;
         if (list.pMaxParticipants != null)
         {
-            pp.pMaxParticipants = ConvertUintArrayIntoCUintArray(list.pMaxParticipants, list.pMaxParticipants.Length);
+            listInt.pMaxParticipants = ConvertUintArrayIntoCUintArray(list.pMaxParticipants, list.pMaxParticipants.Length);
         }
 
-        int iSize = Marshal.SizeOf(pp);
+        int iSize = Marshal.SizeOf(listInt);
         IntPtr ptr = Util_UnmanagedManager.AllocHGlobal(iSize, isUnicode: true);
         // The struct of pointers is copied into its own buffer so the native call can fill the
         // arrays it points to.
-        Marshal.StructureToPtr(pp, ptr, fDeleteOld: false);
+        Marshal.StructureToPtr(listInt, ptr, fDeleteOld: false);
         res = GetSessionInfoListInt(ptr);
         // The struct is read back after the call, and the values are taken from the pointers found
         // there, one uint per entry for s_BrowsedSessionInfoListNum entries.
-        WUPP_SESSION_INFO_LIST_INT pp1 = (WUPP_SESSION_INFO_LIST_INT)Marshal.PtrToStructure(ptr, typeof(WUPP_SESSION_INFO_LIST_INT));
+        WUPP_SESSION_INFO_LIST_INT listReadBack = (WUPP_SESSION_INFO_LIST_INT)Marshal.PtrToStructure(ptr, typeof(WUPP_SESSION_INFO_LIST_INT));
         // deep copy.
-        IntPtr tmp = pp1.pGameMode;
-        IntPtr tmp1 = pp1.pSessionId;
-        IntPtr tmp2 = pp1.pCurrentParticipants;
-        IntPtr tmp3 = pp1.pMaxParticipants;
+        IntPtr pGameMode = listReadBack.pGameMode;
+        IntPtr pSessionId = listReadBack.pSessionId;
+        IntPtr pCurrentParticipants = listReadBack.pCurrentParticipants;
+        IntPtr pMaxParticipants = listReadBack.pMaxParticipants;
         for (var i = 0; i < s_BrowsedSessionInfoListNum; i++)
         {
-            list.pGameMode[i] = (uint)Marshal.PtrToStructure(tmp, typeof(uint));
-            list.pSessionId[i] = (uint)Marshal.PtrToStructure(tmp1, typeof(uint));
-            list.pCurrentParticipants[i] = (uint)Marshal.PtrToStructure(tmp2, typeof(uint));
-            list.pMaxParticipants[i] = (uint)Marshal.PtrToStructure(tmp3, typeof(uint));
+            list.pGameMode[i] = (uint)Marshal.PtrToStructure(pGameMode, typeof(uint));
+            list.pSessionId[i] = (uint)Marshal.PtrToStructure(pSessionId, typeof(uint));
+            list.pCurrentParticipants[i] = (uint)Marshal.PtrToStructure(pCurrentParticipants, typeof(uint));
+            list.pMaxParticipants[i] = (uint)Marshal.PtrToStructure(pMaxParticipants, typeof(uint));
 
 
             // Each pointer advances by the size of a uint, which is 4 bytes. Entry 3, for example,
             // is read at offset 12.
-            tmp = new IntPtr(tmp.ToInt64() + Marshal.SizeOf(typeof(uint)));
-            tmp1 = new IntPtr(tmp1.ToInt64() + Marshal.SizeOf(typeof(uint)));
-            tmp2 = new IntPtr(tmp2.ToInt64() + Marshal.SizeOf(typeof(uint)));
-            tmp3 = new IntPtr(tmp3.ToInt64() + Marshal.SizeOf(typeof(uint)));
+            pGameMode = new IntPtr(pGameMode.ToInt64() + Marshal.SizeOf(typeof(uint)));
+            pSessionId = new IntPtr(pSessionId.ToInt64() + Marshal.SizeOf(typeof(uint)));
+            pCurrentParticipants = new IntPtr(pCurrentParticipants.ToInt64() + Marshal.SizeOf(typeof(uint)));
+            pMaxParticipants = new IntPtr(pMaxParticipants.ToInt64() + Marshal.SizeOf(typeof(uint)));
         }
         // Everything is released only after the copy: the struct buffer and the four arrays built
         // for the call.
@@ -607,19 +607,19 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
         if (list.pMaxParticipants != null)
         {
-            Util_UnmanagedManager.FreeHGlobal(pp.pMaxParticipants, isUnicode: true);
+            Util_UnmanagedManager.FreeHGlobal(listInt.pMaxParticipants, isUnicode: true);
         }
         if (list.pCurrentParticipants != null)
         {
-            Util_UnmanagedManager.FreeHGlobal(pp.pCurrentParticipants, isUnicode: true);
+            Util_UnmanagedManager.FreeHGlobal(listInt.pCurrentParticipants, isUnicode: true);
         }
         if (list.pSessionId != null)
         {
-            Util_UnmanagedManager.FreeHGlobal(pp.pSessionId, isUnicode: true);
+            Util_UnmanagedManager.FreeHGlobal(listInt.pSessionId, isUnicode: true);
         }
         if (list.pGameMode != null)
         {
-            Util_UnmanagedManager.FreeHGlobal(pp.pGameMode, isUnicode: true);
+            Util_UnmanagedManager.FreeHGlobal(listInt.pGameMode, isUnicode: true);
         }
 
 
