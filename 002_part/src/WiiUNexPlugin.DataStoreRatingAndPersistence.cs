@@ -11,7 +11,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// pointer from the returned struct. The caller owns those blocks and releases them through
     /// FreeWUNP_DATASTORECHANGEMETAPARAM_INT once the native call has returned.
     /// </summary>
-    private static WUNP_DATASTORECHANGEMETAPARAM_INT CovertIntoWUNP_DATASTORECHANGEMETAPARAM_INT(WUNP_DATASTORECHANGEMETAPARAM pChangeMetaParam)
+    private static WUNP_DATASTORECHANGEMETAPARAM_INT ConvertIntoWUNP_DATASTORECHANGEMETAPARAM_INT(WUNP_DATASTORECHANGEMETAPARAM pChangeMetaParam)
     {
         WUNP_DATASTORECHANGEMETAPARAM_INT changeMetaParam = new WUNP_DATASTORECHANGEMETAPARAM_INT();
 
@@ -274,7 +274,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             pDataList_INT.pDataStoreChangeMetaParams = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(Wunp_datastorechangemetaparam_Int_Size,true);
             // The converted param is copied into unmanaged memory by value. Its nested pointers
             // are read back from this block on the free path.
-            System.Runtime.InteropServices.Marshal.StructureToPtr(CovertIntoWUNP_DATASTORECHANGEMETAPARAM_INT(pDataList.pDataStoreChangeMetaParams[0]), pDataList_INT.pDataStoreChangeMetaParams, false);
+            System.Runtime.InteropServices.Marshal.StructureToPtr(ConvertIntoWUNP_DATASTORECHANGEMETAPARAM_INT(pDataList.pDataStoreChangeMetaParams[0]), pDataList_INT.pDataStoreChangeMetaParams, false);
         }
         else
         {
@@ -287,7 +287,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             currentPtr = pDataList_INT.pDataStoreChangeMetaParams = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(Wunp_datastorechangemetaparam_Int_Size * (int)pDataList.countDataStoreChangeMetaParams,true);
             for (i = 0; i < pDataList.countDataStoreChangeMetaParams; i++)
             {
-                System.Runtime.InteropServices.Marshal.StructureToPtr(CovertIntoWUNP_DATASTORECHANGEMETAPARAM_INT(pDataList.pDataStoreChangeMetaParams[i]), currentPtr, false);
+                System.Runtime.InteropServices.Marshal.StructureToPtr(ConvertIntoWUNP_DATASTORECHANGEMETAPARAM_INT(pDataList.pDataStoreChangeMetaParams[i]), currentPtr, false);
                 currentPtr = new System.IntPtr(currentPtr.ToInt64() + Wunp_datastorechangemetaparam_Int_Size);
 
             }
@@ -697,14 +697,14 @@ public partial class WiiUNexPlugin : MonoBehaviour
             currentPtr = new System.IntPtr(currentPtr.ToInt64() + TAG_NAME_SIZE_MAX);
         }
 
-        // Despite its name, this holds the marshalled size of one rating init entry, which serves
-        // as the stride between entries.
-        int DataStoreRatingInit_TAG_NAME_SIZE_MAX = System.Runtime.InteropServices.Marshal.SizeOf(typeof(WUNP_DATASTORERATINGINIT));
+        // This holds the marshalled size of one rating init entry, which serves as the stride
+        // between entries.
+        int structSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(WUNP_DATASTORERATINGINIT));
         upParam.ratingInitCount = pUpParam.ratingInitCount;
         // With no rating init entries, the pointer stays zero and the loop below is skipped.
         if (upParam.ratingInitCount > 0)
         {
-            upParam.pRatingInit = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(DataStoreRatingInit_TAG_NAME_SIZE_MAX * ((int)upParam.ratingInitCount),true);
+            upParam.pRatingInit = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(structSize * ((int)upParam.ratingInitCount),true);
         }
         else
         {
@@ -714,7 +714,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         for (i = 0; i < upParam.ratingInitCount; i++)
         {
             System.Runtime.InteropServices.Marshal.StructureToPtr(pUpParam.ratingInit[i], currentPtr, false);
-            currentPtr = new System.IntPtr(currentPtr.ToInt64() + DataStoreRatingInit_TAG_NAME_SIZE_MAX);
+            currentPtr = new System.IntPtr(currentPtr.ToInt64() + structSize);
         }
 
 
@@ -730,8 +730,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
         // The variable is reused for the persistence struct size. A persistence block is always
         // allocated, even when none of its fields are set.
-        DataStoreRatingInit_TAG_NAME_SIZE_MAX = System.Runtime.InteropServices.Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCE));
-        upParam.pPersistence = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(DataStoreRatingInit_TAG_NAME_SIZE_MAX,true);
+        structSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCE));
+        upParam.pPersistence = WiiUNexPlugin.Util_UnmanagedManager.AllocHGlobal(structSize,true);
         System.Runtime.InteropServices.Marshal.StructureToPtr(pUpParam.persistence, upParam.pPersistence, false);
 
         return upParam;
