@@ -3910,8 +3910,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 			return false;
 		}
 
-		uint param = new uint();
-		param = num;
+		uint param = num;
 
 		// A num above 100 is cut to 100, keeping the start at index.
 		if(param > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)

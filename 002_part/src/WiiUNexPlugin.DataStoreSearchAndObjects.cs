@@ -283,9 +283,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
   /// </summary>
   static public bool DataStore_DeleteObjectAsync( ref WUNP_DATASTOREDELETEPARAM pDelParam, ref uint asyncId ) {
     Boolean ret;
-    WUNP_DATASTOREDELETEPARAM DelParam = new WUNP_DATASTOREDELETEPARAM();
-    // DelParam serves only to measure the size. It has the same type as pDelParam.
-    var size = Marshal.SizeOf( DelParam );
+    var size = Marshal.SizeOf( typeof( WUNP_DATASTOREDELETEPARAM ) );
     var pDeleteOption = Util_UnmanagedManager.AllocHGlobal( size, true );
     Marshal.StructureToPtr( pDelParam, pDeleteOption, false );
     asyncId = PublishAsyncId();
