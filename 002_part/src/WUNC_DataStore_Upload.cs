@@ -1851,23 +1851,23 @@ public class WUNC_DataStore_Upload : WUNC_Core
 		uint dataFlag = 0;
 		if((m_PostDataFlag & DATA_FLAG.NEED_REVIEW) == DATA_FLAG.NEED_REVIEW)
 		{
-			dataFlag = dataFlag | 0x1u;
+			dataFlag = dataFlag | WiiUNexPlugin.DATA_FLAG_NEED_REVIEW;
 		}
 		if((m_PostDataFlag & DATA_FLAG.PERIOD_FROM_LAST_REFERRED) == DATA_FLAG.PERIOD_FROM_LAST_REFERRED)
 		{
-			dataFlag = dataFlag | 0x2u;
+			dataFlag = dataFlag | WiiUNexPlugin.DATA_FLAG_PERIOD_FROM_LAST_REFERRED;
 		}
 		if((m_PostDataFlag & DATA_FLAG.USE_NOTIFICATION_ON_POST) == DATA_FLAG.USE_NOTIFICATION_ON_POST)
 		{
 			// The wire value for USE_NOTIFICATION_ON_POST is 0x8, not the enum's 0x4, so this flag
 			// cannot be cast straight across. Each bit is mapped on its own.
-			dataFlag = dataFlag | 0x8u;
+			dataFlag = dataFlag | WiiUNexPlugin.DATA_FLAG_USE_NOTIFICATION_ON_POST;
 		}
 		if((m_PostDataFlag & DATA_FLAG.NEED_COMPLETION) == DATA_FLAG.NEED_COMPLETION)
 		{
 			// NEED_COMPLETION is 0x8 in DATA_FLAG but goes out as 0x40. With all four flags set,
 			// the result is 0x1|0x2|0x8|0x40 = 0x4B.
-			dataFlag = dataFlag | 0x40u;
+			dataFlag = dataFlag | WiiUNexPlugin.DATA_FLAG_NEED_COMPLETION;
 		}
 		pPostParam.dataFlag = dataFlag;
 
@@ -1912,15 +1912,15 @@ public class WUNC_DataStore_Upload : WUNC_Core
 					// Rating flag bits are shifted on the wire. MODIFIABLE 0x1 becomes 0x4,
 					// ROUND_MINUS 0x2 becomes 0x8, and DISABLE_SELF_RATING 0x4 becomes 0x10. With
 					// all three set, the result is 0x1C.
-					ratingFlag = ratingFlag | 0x4u;
+					ratingFlag = ratingFlag | WiiUNexPlugin.RATING_FLAG_MODIFIABLE;
 				}
 				if((m_RateFlagList[i] & RATING_FLAG.ROUND_MINUS) == RATING_FLAG.ROUND_MINUS)
 				{
-					ratingFlag = ratingFlag | 0x8u;
+					ratingFlag = ratingFlag | WiiUNexPlugin.RATING_FLAG_ROUND_MINUS;
 				}
 				if((m_RateFlagList[i] & RATING_FLAG.DISABLE_SELF_RATING) == RATING_FLAG.DISABLE_SELF_RATING)
 				{
-					ratingFlag = ratingFlag | 0x10u;
+					ratingFlag = ratingFlag | WiiUNexPlugin.RATING_FLAG_DISABLE_SELF_RATING;
 				}
 				pPostParam.ratingInit[i].flag = ratingFlag;
 			}
@@ -2177,41 +2177,41 @@ public class WUNC_DataStore_Upload : WUNC_Core
 		uint modificationFlag = 0;
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.NAME) == MODIFICATION_FLAG.NAME)
 		{
-			modificationFlag = modificationFlag | 0x1u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_NAME;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.ACCESS_PERMISSION) == MODIFICATION_FLAG.ACCESS_PERMISSION)
 		{
-			modificationFlag = modificationFlag | 0x2u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_ACCESS_PERMISSION;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.UPDATE_PERMISSION) == MODIFICATION_FLAG.UPDATE_PERMISSION)
 		{
-			modificationFlag = modificationFlag | 0x4u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_UPDATE_PERMISSION;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.PERIOD) == MODIFICATION_FLAG.PERIOD)
 		{
-			modificationFlag = modificationFlag | 0x8u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_PERIOD;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.METABINARY) == MODIFICATION_FLAG.METABINARY)
 		{
-			modificationFlag = modificationFlag | 0x10u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_METABINARY;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.TAGS) == MODIFICATION_FLAG.TAGS)
 		{
-			modificationFlag = modificationFlag | 0x20u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_TAGS;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.UPDATED_TIME) == MODIFICATION_FLAG.UPDATED_TIME)
 		{
-			modificationFlag = modificationFlag | 0x40u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_UPDATED_TIME;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.DATA_TYPE) == MODIFICATION_FLAG.DATA_TYPE)
 		{
-			modificationFlag = modificationFlag | 0x80u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_DATA_TYPE;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.STATUS) == MODIFICATION_FLAG.STATUS)
 		{
 			// STATUS is 0x100 in MODIFICATION_FLAG but goes out as 0x200. The other eight bits
 			// keep their values, so MODIFICATION_FLAG_ALL (511) becomes 0x2FF.
-			modificationFlag = modificationFlag | 0x200u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_STATUS;
 		}
 		pChangeMetaParam.modificationFlag = modificationFlag;
 
@@ -2296,44 +2296,44 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			uint comparisonFlag = 0;
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.NAME) == COMPARISON_FLAG.NAME)
 			{
-				comparisonFlag = comparisonFlag | 0x1u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_NAME;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.ACCESS_PERMISSION) == COMPARISON_FLAG.ACCESS_PERMISSION)
 			{
-				comparisonFlag = comparisonFlag | 0x2u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_ACCESS_PERMISSION;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.UPDATE_PERMISSION) == COMPARISON_FLAG.UPDATE_PERMISSION)
 			{
-				comparisonFlag = comparisonFlag | 0x4u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_UPDATE_PERMISSION;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.PERIOD) == COMPARISON_FLAG.PERIOD)
 			{
-				comparisonFlag = comparisonFlag | 0x8u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_PERIOD;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.METABINARY) == COMPARISON_FLAG.METABINARY)
 			{
-				comparisonFlag = comparisonFlag | 0x10u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_METABINARY;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.TAGS) == COMPARISON_FLAG.TAGS)
 			{
-				comparisonFlag = comparisonFlag | 0x20u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_TAGS;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.DATA_TYPE) == COMPARISON_FLAG.DATA_TYPE)
 			{
-				comparisonFlag = comparisonFlag | 0x40u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_DATA_TYPE;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.STATUS) == COMPARISON_FLAG.STATUS)
 			{
 				// STATUS is 0x80 in COMPARISON_FLAG but goes out as 0x100. The checks further down
 				// test wire bits, so they look for 0x100, not 0x80.
-				comparisonFlag = comparisonFlag | 0x100u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_STATUS;
 			}
 			pChangeMetaParam.compareParam.comparisonFlag = comparisonFlag;
 
 			// From here on, the tests read the wire flag built above rather than
 			// m_ChangeMetaComparisonFlag. Each compared field is copied only when its wire bit is
 			// set.
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x1u) == 0x1u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_NAME) == WiiUNexPlugin.COMPARISON_FLAG_NAME)
 			{
 				pChangeMetaParam.compareParam.name = m_ChangeMetaCompareName;
 			}
@@ -2343,7 +2343,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			}
 
 			pChangeMetaParam.compareParam.accessPermission = new WiiUNexPlugin.WUNP_DATASTOREPERMISSION();
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x2u) == 0x2u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_ACCESS_PERMISSION) == WiiUNexPlugin.COMPARISON_FLAG_ACCESS_PERMISSION)
 			{
 				pChangeMetaParam.compareParam.accessPermission.permission = (uint)(int)m_ChangeMetaCompareAccessPermission;
 				// As in the post builder, compare recipients are counted only for SPECIFIED and
@@ -2378,7 +2378,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			}
 
 			pChangeMetaParam.compareParam.updatePermission = new WiiUNexPlugin.WUNP_DATASTOREPERMISSION();
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x4u) == 0x4u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_UPDATE_PERMISSION) == WiiUNexPlugin.COMPARISON_FLAG_UPDATE_PERMISSION)
 			{
 				pChangeMetaParam.compareParam.updatePermission.permission = (uint)(int)m_ChangeMetaCompareUpdatePermission;
 				if(pChangeMetaParam.compareParam.updatePermission.permission == (uint)PERMISSION.SPECIFIED || pChangeMetaParam.compareParam.updatePermission.permission == (uint)PERMISSION.SPECIFIED_FRIEND)
@@ -2410,7 +2410,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				pChangeMetaParam.compareParam.updatePermission.recipientIdCount = 0;
 			}
 
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x8u) == 0x8u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_PERIOD) == WiiUNexPlugin.COMPARISON_FLAG_PERIOD)
 			{
 				pChangeMetaParam.compareParam.period = (ushort)m_ChangeMetaComparePeriod;
 			}
@@ -2421,7 +2421,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
 			pChangeMetaParam.compareParam.metaCount = 0;
 
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x20u) == 0x20u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_TAGS) == WiiUNexPlugin.COMPARISON_FLAG_TAGS)
 			{
 				pChangeMetaParam.compareParam.tagsCount = (uint)m_ChangeMetaCompareTagTextList.Count;
 			}
@@ -2445,7 +2445,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				}
 			}
 
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x40u) == 0x40u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_DATA_TYPE) == WiiUNexPlugin.COMPARISON_FLAG_DATA_TYPE)
 			{
 				pChangeMetaParam.compareParam.dataType = (ushort)m_ChangeMetaCompareDataType;
 			}
@@ -2456,7 +2456,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
 			// This tests the wire bit 0x100 set just above, not the enum value 0x80. The two must
 			// change together.
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x100u) == 0x100u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_STATUS) == WiiUNexPlugin.COMPARISON_FLAG_STATUS)
 			{
 				pChangeMetaParam.compareParam.dataStatus = (uint)m_ChangeMetaCompareDataStatus;
 			}
