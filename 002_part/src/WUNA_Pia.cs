@@ -3270,7 +3270,7 @@ public class WUNA_Pia
         int pReturnCode = 0;
 
         // 部屋に参加しているのであれば
-        if ( GetStationID() != 0xFFFFFFFFFFFFFFFDul )
+        if ( GetStationID() != WiiUNexPlugin.STATION_ID_INVALID )
         {
             WUNC_Core.WUNC_LOG( "U::Pia PiaSessionLeaveAndCleanAsync. Leave." );
             LEAVE_SESSION_ARG leaveArg = new LEAVE_SESSION_ARG();
@@ -4098,7 +4098,7 @@ public class WUNA_Pia
     {
         // Stays at this value if the plugin writes nothing. PiaSessionLeaveAndCleanAsync compares
         // against it.
-        ulong sId = 0xFFFFFFFFFFFFFFFDul;
+        ulong sId = WiiUNexPlugin.STATION_ID_INVALID;
         WiiUNexPlugin.Session_GetLocalStationId( ref sId );
         return sId;
     }
@@ -4110,7 +4110,7 @@ public class WUNA_Pia
     //==============================================================================
     public ulong GetHostStationID()
     {
-        ulong sId = 0xFFFFFFFFFFFFFFFDul;
+        ulong sId = WiiUNexPlugin.STATION_ID_INVALID;
         WiiUNexPlugin.Session_GetHostStationId( ref sId );
         return sId;
     }
@@ -4122,7 +4122,7 @@ public class WUNA_Pia
     //==============================================================================
     public WiiUNexPlugin.WUPP_STATION_DATA GetStationData()
     {
-        ulong sId = 0xFFFFFFFFFFFFFFFDul;
+        ulong sId = WiiUNexPlugin.STATION_ID_INVALID;
         WiiUNexPlugin.Session_GetLocalStationId( ref sId );
         WiiUNexPlugin.WUPP_STATION_DATA ret = new WiiUNexPlugin.WUPP_STATION_DATA();
         ret.sId = sId;
@@ -4137,7 +4137,7 @@ public class WUNA_Pia
     //==============================================================================
     public WiiUNexPlugin.WUPP_STATION_DATA GetHostStationData()
     {
-        ulong sId = 0xFFFFFFFFFFFFFFFDul;
+        ulong sId = WiiUNexPlugin.STATION_ID_INVALID;
         WiiUNexPlugin.Session_GetHostStationId( ref sId );
         WiiUNexPlugin.WUPP_STATION_DATA ret = new WiiUNexPlugin.WUPP_STATION_DATA();
         ret.sId = sId;

@@ -3474,7 +3474,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		
 		// 0xffff is the default meaning no data type filter; the enabled value is cast to ushort,
 		// so for example 65536 wraps to 0.
-		pSearchParam.dataType = 0xffff ;
+		pSearchParam.dataType = WiiUNexPlugin.INVALID_DATA_TYPE ;
 		if ( m_DataTypeEnable )
 		{
 			pSearchParam.dataType = ( ushort )m_DataType ;				// 所望のデータのデータタイプ（デフォルト値：0xffff、任意指定値：0x0000～0xffff）
