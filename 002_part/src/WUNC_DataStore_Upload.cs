@@ -938,7 +938,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 	/// </summary>
 	private int InitializeNexs( int async_num, ref uint async_id )
 	{
-		bool ImI;
+		bool stepStarted;
 
 		// Piaが必要で、まだPia初期化が完了していない場合
 		if( m_PiaLib && !WiiUNexPlugin.IsCommonInitialized() )
@@ -947,10 +947,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			common_arg.async_num	= async_num;
 			common_arg.callback		= new PiaCommonInitCB( PiaInitCallBack );
 
-			ImI = InitPiaCommonAsync( ref common_arg );
+			stepStarted = InitPiaCommonAsync( ref common_arg );
 
 			// Piaの初期化に成功した場合
-			if( ImI )
+			if( stepStarted )
 			{
 				async_id = common_arg.async_id;
 				return 1;
@@ -985,10 +985,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				inet_arg.async_num	= async_num;
 				inet_arg.callback	= new PiaInetInitCB( PiaInitCallBack );
 
-				ImI = InitPiaInetAsync( ref inet_arg );
+				stepStarted = InitPiaInetAsync( ref inet_arg );
 
 				// Iaの初期化に成功した場合
-				if( ImI )
+				if( stepStarted )
 				{
 					async_id = inet_arg.async_id;
 					return 1;
@@ -1004,10 +1004,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				trans_arg.async_num	= async_num;
 				trans_arg.callback	= new PiaTransportInitCB( PiaInitCallBack );
 
-				ImI = InitPiaTransportAsync( ref trans_arg );
+				stepStarted = InitPiaTransportAsync( ref trans_arg );
 
 				// Iaの初期化に成功した場合
-				if( ImI )
+				if( stepStarted )
 				{
 					async_id = trans_arg.async_id;
 					return 1;
@@ -1023,10 +1023,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				session_arg.async_num	= async_num;
 				session_arg.callback	= new PiaSessionInitCB( PiaInitCallBack );
 
-				ImI = InitPiaSessionAsync( ref session_arg );
+				stepStarted = InitPiaSessionAsync( ref session_arg );
 
 				// Iaの初期化に成功した場合
-				if( ImI )
+				if( stepStarted )
 				{
 					async_id = session_arg.async_id;
 					return 1;
@@ -1045,9 +1045,9 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			log_arg.async_num	= async_num;
 			log_arg.callback = new NGSLoginCB( DataStoreUploadLoginCB );
 
-			ImI = LoginAsync( ref log_arg );
+			stepStarted = LoginAsync( ref log_arg );
 
-			if( ImI )
+			if( stepStarted )
 			{
 				async_id = log_arg.async_id;
 				return 1;
@@ -1813,14 +1813,14 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			pPostParam.accessPermission.recipientIds = new uint[m_PostAccessPermissionTextList.Count];
 			for(int i = 0; i < m_PostAccessPermissionTextList.Count; ++i)
 			{
-				uint uintTest = 0;
+				uint recipientId = 0;
 				// A recipient entry that does not parse as uint is sent as 0 rather than dropped.
 				// The array length always equals the list length.
-				if(!uint.TryParse(m_PostAccessPermissionTextList[i], out uintTest))
+				if(!uint.TryParse(m_PostAccessPermissionTextList[i], out recipientId))
 				{
-					uintTest = 0;
+					recipientId = 0;
 				}
-				pPostParam.accessPermission.recipientIds[i] = uintTest;
+				pPostParam.accessPermission.recipientIds[i] = recipientId;
 			}
 		}
 
@@ -1839,12 +1839,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			pPostParam.updatePermission.recipientIds = new uint[m_PostUpdatePermissionTextList.Count];
 			for(int i = 0; i < m_PostUpdatePermissionTextList.Count; ++i)
 			{
-				uint uintTest = 0;
-				if(!uint.TryParse(m_PostUpdatePermissionTextList[i], out uintTest))
+				uint recipientId = 0;
+				if(!uint.TryParse(m_PostUpdatePermissionTextList[i], out recipientId))
 				{
-					uintTest = 0;
+					recipientId = 0;
 				}
-				pPostParam.updatePermission.recipientIds[i] = uintTest;
+				pPostParam.updatePermission.recipientIds[i] = recipientId;
 			}
 		}
 
@@ -2229,12 +2229,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			pChangeMetaParam.accessPermission.recipientIds = new uint[m_PostAccessPermissionTextList.Count];
 			for(int i = 0; i < m_PostAccessPermissionTextList.Count; ++i)
 			{
-				uint uintTest = 0;
-				if(!uint.TryParse(m_PostAccessPermissionTextList[i], out uintTest))
+				uint recipientId = 0;
+				if(!uint.TryParse(m_PostAccessPermissionTextList[i], out recipientId))
 				{
-					uintTest = 0;
+					recipientId = 0;
 				}
-				pChangeMetaParam.accessPermission.recipientIds[i] = uintTest;
+				pChangeMetaParam.accessPermission.recipientIds[i] = recipientId;
 			}
 		}
 
@@ -2246,12 +2246,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			pChangeMetaParam.updatePermission.recipientIds = new uint[m_PostUpdatePermissionTextList.Count];
 			for(int i = 0; i < m_PostUpdatePermissionTextList.Count; ++i)
 			{
-				uint uintTest = 0;
-				if(!uint.TryParse(m_PostUpdatePermissionTextList[i], out uintTest))
+				uint recipientId = 0;
+				if(!uint.TryParse(m_PostUpdatePermissionTextList[i], out recipientId))
 				{
-					uintTest = 0;
+					recipientId = 0;
 				}
-				pChangeMetaParam.updatePermission.recipientIds[i] = uintTest;
+				pChangeMetaParam.updatePermission.recipientIds[i] = recipientId;
 			}
 		}
 
@@ -2362,12 +2362,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 					pChangeMetaParam.compareParam.accessPermission.recipientIds = new uint[m_ChangeMetaCompareAccessPermissionTextList.Count];
 					for(int i = 0; i < m_ChangeMetaCompareAccessPermissionTextList.Count; ++i)
 					{
-						uint uintTest = 0;
-						if(!uint.TryParse(m_ChangeMetaCompareAccessPermissionTextList[i], out uintTest))
+						uint recipientId = 0;
+						if(!uint.TryParse(m_ChangeMetaCompareAccessPermissionTextList[i], out recipientId))
 						{
-							uintTest = 0;
+							recipientId = 0;
 						}
-						pChangeMetaParam.compareParam.accessPermission.recipientIds[i] = uintTest;
+						pChangeMetaParam.compareParam.accessPermission.recipientIds[i] = recipientId;
 					}
 				}
 			}
@@ -2395,12 +2395,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 					pChangeMetaParam.compareParam.updatePermission.recipientIds = new uint[m_ChangeMetaCompareUpdatePermissionTextList.Count];
 					for(int i = 0; i < m_ChangeMetaCompareUpdatePermissionTextList.Count; ++i)
 					{
-						uint uintTest = 0;
-						if(!uint.TryParse(m_ChangeMetaCompareUpdatePermissionTextList[i], out uintTest))
+						uint recipientId = 0;
+						if(!uint.TryParse(m_ChangeMetaCompareUpdatePermissionTextList[i], out recipientId))
 						{
-							uintTest = 0;
+							recipientId = 0;
 						}
-						pChangeMetaParam.compareParam.updatePermission.recipientIds[i] = uintTest;
+						pChangeMetaParam.compareParam.updatePermission.recipientIds[i] = recipientId;
 					}
 				}
 			}
