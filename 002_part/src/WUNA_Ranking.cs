@@ -450,12 +450,12 @@ public class WUNA_Ranking : WUNC_Core
     {
         pRnkOrder.mode = (uint)m_GetMode;
 
-        uint u_param = 0;
-        if (!UInt32.TryParse(m_GetCategory, out u_param))
+        uint category = 0;
+        if (!UInt32.TryParse(m_GetCategory, out category))
         {
-            u_param = 0;
+            category = 0;
         }
-        pRnkOrder.category = u_param;
+        pRnkOrder.category = category;
 
         // The score is not taken from the inspector and is always sent as 0.
         pRnkOrder.score = 0;
@@ -478,12 +478,12 @@ public class WUNA_Ranking : WUNC_Core
     /// </summary>
     public uint GetInspectorPID()
     {
-        uint u_limit = 0;
-        if (!UInt32.TryParse(m_StrGetRankPid, out u_limit))
+        uint pid = 0;
+        if (!UInt32.TryParse(m_StrGetRankPid, out pid))
         {
-            u_limit = 0;
+            pid = 0;
         }
-        m_GetRankPid = u_limit;
+        m_GetRankPid = pid;
         return m_GetRankPid;
     }
 
@@ -493,12 +493,12 @@ public class WUNA_Ranking : WUNC_Core
     /// </summary>
     public void GetScoreParam(ref WiiUNexPlugin.WUNP_RANKINGSCORE pRnkScore)
     {
-        uint u_param = 0;
-        if (!UInt32.TryParse(m_UpCategory, out u_param))
+        uint category = 0;
+        if (!UInt32.TryParse(m_UpCategory, out category))
         {
-            u_param = 0;
+            category = 0;
         }
-        pRnkScore.category = u_param;
+        pRnkScore.category = category;
 
         pRnkScore.score = 0;
         pRnkScore.orderBy = (byte)m_UpOrderby;
@@ -506,12 +506,12 @@ public class WUNA_Ranking : WUNC_Core
         pRnkScore.group0 = (byte)m_UpGroup0;
         pRnkScore.group1 = (byte)m_UpGroup1;
 
-        ulong u_with = 0;
-        if (!UInt64.TryParse(m_UpParam, out u_with))
+        ulong param = 0;
+        if (!UInt64.TryParse(m_UpParam, out param))
         {
-            u_with = 0;
+            param = 0;
         }
-        pRnkScore.param = u_with;
+        pRnkScore.param = param;
     }
 
     /*-------------
