@@ -1121,7 +1121,7 @@ public class WUNA_Ranking : WUNC_Core
         if (ret == true)
         {
             // A started request is counted against the 15-per-5-minutes rule.
-            GuidelineSafeRanking(1);
+            GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             m_GetRnkAsyncStructList.Add(getrnkarg);
             WUNC_LOG(string.Format("WUNA:: m_GetRnkAsyncStructList Add Count:{0}", m_GetRnkAsyncStructList.Count));
 
@@ -1134,7 +1134,7 @@ public class WUNA_Ranking : WUNC_Core
             // toward the access limit even though it failed.
             if(neterrcode != 0)         // 通信を行ったので消費する
             {
-                GuidelineSafeRanking(1);
+                GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             }
             if (getrnkarg.callback != null)
             {
@@ -1205,7 +1205,7 @@ public class WUNA_Ranking : WUNC_Core
         if (ret == true)
         {
             m_UploadRnkAsyncStructList.Add(uploadarg);
-            GuidelineSafeRanking(1);
+            GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             WUNC_LOG(string.Format("WUNA:: m_UploadRnkAsyncStructList Add Count:{0}", m_UploadRnkAsyncStructList.Count));
         }
         else
@@ -1214,7 +1214,7 @@ public class WUNA_Ranking : WUNC_Core
             returncode = GetReturnCode();
             if (neterrcode != 0)         // 通信を行ったので消費する
             {
-                GuidelineSafeRanking(1);
+                GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             }
             if (uploadarg.callback != null)
             {
@@ -1284,7 +1284,7 @@ public class WUNA_Ranking : WUNC_Core
         if (ret == true)
         {
             m_DeleteRnkAsyncStructList.Add(deletearg);
-            GuidelineSafeRanking(1);
+            GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             WUNC_LOG(string.Format("WUNA:: m_DeleteRnkAsyncStructList Add Count:{0}", m_DeleteRnkAsyncStructList.Count));
         }
         else
@@ -1293,7 +1293,7 @@ public class WUNA_Ranking : WUNC_Core
             returncode = GetReturnCode();
             if (neterrcode != 0)         // 通信を行ったので消費する
             {
-                GuidelineSafeRanking(1);
+                GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             }
             if(deletearg.callback != null)
             {
@@ -1363,7 +1363,7 @@ public class WUNA_Ranking : WUNC_Core
         if (ret == true)
         {
             m_UploadCommonAsyncStructList.Add(commonarg);
-            GuidelineSafeRanking(1);
+            GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             WUNC_LOG(string.Format("WUNA:: m_UploadCommonAsyncStructList Add Count:{0}", m_UploadCommonAsyncStructList.Count));
         }
         else
@@ -1372,7 +1372,7 @@ public class WUNA_Ranking : WUNC_Core
             returncode = GetReturnCode();
             if (neterrcode != 0)         // 通信を行ったので消費する
             {
-                GuidelineSafeRanking(1);
+                GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             }
             if(commonarg.callback != null)
             {
@@ -1443,7 +1443,7 @@ public class WUNA_Ranking : WUNC_Core
         if (ret == true)
         {
             m_GetCommonAsyncStructList.Add(getCommonarg);
-            GuidelineSafeRanking(1);
+            GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             WUNC_LOG(string.Format("WUNA:: m_GetCommonAsyncStructList Add Count:{0}", m_GetCommonAsyncStructList.Count));
 
         }
@@ -1453,7 +1453,7 @@ public class WUNA_Ranking : WUNC_Core
             returncode = GetReturnCode();
             if (neterrcode != 0)         // 通信を行ったので消費する
             {
-                GuidelineSafeRanking(1);
+                GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             }
             if(getCommonarg.callback != null)
             {
@@ -1523,7 +1523,7 @@ public class WUNA_Ranking : WUNC_Core
         if (ret == true)
         {
             m_DeleteCommonAsyncStructList.Add(delCommonarg);
-            GuidelineSafeRanking(1);
+            GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             WUNC_LOG(string.Format("WUNA:: m_DeleteCommonAsyncStructList Add Count:{0}", m_DeleteCommonAsyncStructList.Count));
         }
         else
@@ -1532,7 +1532,7 @@ public class WUNA_Ranking : WUNC_Core
             returncode = GetReturnCode();
             if (neterrcode != 0)         // 通信を行ったので消費する
             {
-                GuidelineSafeRanking(1);
+                GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             }
             if (delCommonarg.callback != null)
             {
@@ -1597,7 +1597,7 @@ public class WUNA_Ranking : WUNC_Core
         if (ret == true)
         {
             m_GetStatsAsyncStructList.Add(statsArg);
-            GuidelineSafeRanking(1);
+            GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             WUNC_LOG(string.Format("WUNA:: m_GetStatsAsyncStructList Add Count:{0}", m_GetStatsAsyncStructList.Count));
         }
         else
@@ -1606,7 +1606,7 @@ public class WUNA_Ranking : WUNC_Core
             returncode = GetReturnCode();
             if (neterrcode != 0)         // 通信を行ったので消費する
             {
-                GuidelineSafeRanking(1);
+                GuidelineSafeRanking((int)GUIDELINE_RANKING.RANKING_CLIENT);
             }
             if (statsArg.callback != null)
             {
@@ -2458,7 +2458,7 @@ public class WUNA_Ranking : WUNC_Core
         if (count > 15)
         {
             over = true;
-            if (type == 1)
+            if (type == (int)GUIDELINE_RANKING.RANKING_CLIENT)
             {
                 WUNC_LOG(string.Format("The ranking server was accessed more than 15 times in five minutes."));
             }

@@ -1044,7 +1044,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Each issued search is logged against the frequency rules as kind 14.
-			GuidelineSafeDataStoreDownload( 14 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Search ) ;
 
 			// 引数情報を保持
 			m_SearchDataAsyncArgList.Add( arg ) ;
@@ -1060,7 +1060,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// network error is not counted.
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 14 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Search ) ;
 		} 
 
 		// 失敗したら
@@ -1119,7 +1119,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Data downloads are counted as kind 6.
-			GuidelineSafeDataStoreDownload( 6 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Get ) ;
 
 			// 引数情報を保持
 			m_GetDataAsyncArgList.Add( arg ) ;
@@ -1133,7 +1133,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 )
 		{
-			GuidelineSafeDataStoreDownload( 6 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Get ) ;
 		}
 
 		// 失敗したら
@@ -1183,7 +1183,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Single and list deletes are both counted as kind 3.
-			GuidelineSafeDataStoreDownload( 3 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Delete ) ;
 
 			// 引数情報を保持
 			m_DeleteDataAsyncArgList.Add( arg ) ;
@@ -1197,7 +1197,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 3 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Delete ) ;
 		}
 
 		// 失敗したら
@@ -1257,7 +1257,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 3 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Delete ) ;
 
 			// 引数情報を保持
 			m_DeleteDataByDataListAsyncArgList.Add( arg ) ;
@@ -1271,7 +1271,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 3 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Delete ) ;
 		}
 
 		// 失敗したら
@@ -1324,7 +1324,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Single and list metadata reads are both counted as kind 4.
-			GuidelineSafeDataStoreDownload( 4 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.MetaGet ) ;
 
 			// 引数情報を保持
 			m_GetMetaAsyncArgList.Add( arg ) ;
@@ -1338,7 +1338,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 4 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.MetaGet ) ;
 		}
 
 		// 失敗したら
@@ -1399,7 +1399,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 4 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.MetaGet ) ;
 
 			// 引数情報を保持
 			m_GetMetaByListAsyncArgList.Add( arg ) ;
@@ -1413,7 +1413,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 4 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.MetaGet ) ;
 		}
 
 		// 失敗したら
@@ -1466,7 +1466,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Persistence lookups, single or by list, are counted as kind 13.
-			GuidelineSafeDataStoreDownload( 13 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.GetPersistenceInfo ) ;
 
 			// 引数情報を保持
 			m_GetPersistenceAsyncArgList.Add( arg ) ;
@@ -1480,7 +1480,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 13 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.GetPersistenceInfo ) ;
 		}
 
 		// 失敗したら
@@ -1541,7 +1541,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 13 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.GetPersistenceInfo ) ;
 
 			// 引数情報を保持
 			m_GetPersistenceByListAsyncArgList.Add( arg ) ;
@@ -1555,7 +1555,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 13 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.GetPersistenceInfo ) ;
 		}
 
 		// 失敗したら
@@ -1608,7 +1608,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Rating reads are counted as kind 1.
-			GuidelineSafeDataStoreDownload( 1 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingGet ) ;
 
 			// 引数情報を保持
 			m_GetRatingAsyncArgList.Add( arg ) ;
@@ -1622,7 +1622,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 1 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingGet ) ;
 		}
 
 		// 失敗したら
@@ -1672,7 +1672,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Rating resets, single or by list, are counted as kind 2.
-			GuidelineSafeDataStoreDownload( 2 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingInit ) ;
 
 			// 引数情報を保持
 			m_ResetRatingAsyncArgList.Add( arg ) ;
@@ -1686,7 +1686,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 2 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingInit ) ;
 		}
 
 		// 失敗したら
@@ -1745,7 +1745,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 2 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingInit ) ;
 
 			// 引数情報を保持
 			m_ResetRatingByListAsyncArgList.Add( arg ) ;
@@ -1759,7 +1759,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 2 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingInit ) ;
 		}
 
 		// 失敗したら
@@ -1812,7 +1812,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Rating updates, single or by list, are counted as kind 9.
-			GuidelineSafeDataStoreDownload( 9 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Rate ) ;
 
 			// 引数情報を保持
 			m_RatingAsyncArgList.Add( arg ) ;
@@ -1826,7 +1826,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 9 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Rate ) ;
 		}
 
 		// 失敗したら
@@ -1886,7 +1886,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 9 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Rate ) ;
 
 			// 引数情報を保持
 			m_RatingByListAsyncArgList.Add( arg ) ;
@@ -1900,7 +1900,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 9 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Rate ) ;
 		}
 
 		// 失敗したら
@@ -4154,7 +4154,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		}
 		
 		//オブジェクト検索ラインのチェック
-		if ( type == 14 ) 
+		if ( type == (int)AccessToDataStore.Search ) 
 		{
 			// Searches allow 5 per minute, so the sixth within 60 seconds logs a warning.
 			if( countDataStoreGetMetaParams > 5 )
@@ -4174,55 +4174,55 @@ public class WUNC_DataStore_Download : WUNC_Core
 
 				switch ( type )
 				{
-				case 1 :
+				case (int)AccessToDataStore.RatingGet :
 					//レーティング取得ライン
 					WUNC_LOG( string.Format( "Rating retrieval frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 2 :
+				case (int)AccessToDataStore.RatingInit :
 					//レーティング初期化ライン
 					WUNC_LOG( string.Format( "Rating initialization frequency exceeds 10 times in a one-minute span." ) ) ;
 					break ;
-				case 3 :
+				case (int)AccessToDataStore.Delete :
 					//データ削除ライン
 					WUNC_LOG( string.Format( "Data deletion frequency exceeds 10 times in a one-minute span." ) ) ;
 					break ;
-				case 4 :
+				case (int)AccessToDataStore.MetaGet :
 					//メタデータ取得ライン
 					WUNC_LOG( string.Format( "Metadata retrieval frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 5 :
+				case (int)AccessToDataStore.ChangeMeta :
 					//メタデータ変更ライン
 					WUNC_LOG( string.Format( "Metadata modification frequency exceeds 10 times in a one-minute span." ) ) ;
 					break ;
-				case 6 :
+				case (int)AccessToDataStore.Get :
 					//データ取得ライン
 					WUNC_LOG( string.Format( "Data retrieval frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 7 :
+				case (int)AccessToDataStore.PostMeta :
 					//データポストライン
 					WUNC_LOG( string.Format( "Data posting frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 8 :
+				case (int)AccessToDataStore.Update :
 					//データ更新ライン
 					WUNC_LOG( string.Format( "Data update frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 9 :
+				case (int)AccessToDataStore.Rate :
 					//レーティングライン
 					WUNC_LOG( string.Format( "Rating frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 10 :
+				case (int)AccessToDataStore.UpdateObjectInfo :
 					//有効期限更新ライン
 					WUNC_LOG( string.Format( "Expiration update frequency exceeds 10 times in a one-minute span." ) ) ;
 					break ;
-				case 11 :
+				case (int)AccessToDataStore.PerpetuatePersistence :
 					//データ永続ライン
 					WUNC_LOG( string.Format( "Data perpetuation frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 12 :
+				case (int)AccessToDataStore.UnperpetuatePersistence :
 					//データ非永続ライン
 					WUNC_LOG( string.Format( "Data unperpetuation frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 13 :
+				case (int)AccessToDataStore.GetPersistenceInfo :
 					//永続化情報取得ライン
 					WUNC_LOG( string.Format( "Persistence information retrieval frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
