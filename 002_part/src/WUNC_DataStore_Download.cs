@@ -4143,13 +4143,13 @@ public class WUNC_DataStore_Download : WUNC_Core
 			}
 		}
 
-		Int32 countDataStoreGetMetaParams = 0;
+		Int32 sameTypeCount = 0;
 		// The count includes the entry just added.
 		for( int i = 0; i < s_SafeGuidelineDataStoreList.Count; i++ )
 		{
 			if( s_SafeGuidelineDataStoreList[i].type == type )
 			{
-				countDataStoreGetMetaParams++;
+				sameTypeCount++;
 			}
 		}
 		
@@ -4157,7 +4157,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( type == (int)AccessToDataStore.Search ) 
 		{
 			// Searches allow 5 per minute, so the sixth within 60 seconds logs a warning.
-			if( countDataStoreGetMetaParams > 5 )
+			if( sameTypeCount > 5 )
 			{
 		  		rc = true;
 		   		WUNC_LOG( string.Format( "Object search frequency exceeds 5 times in a one-minute span." ) ) ;
@@ -4168,7 +4168,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			// Every other kind allows 10 per minute, so the eleventh within 60 seconds logs a
 			// warning.
-			if( countDataStoreGetMetaParams > 10 )
+			if( sameTypeCount > 10 )
 			{
 		   		rc = true;
 
