@@ -1044,7 +1044,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Each issued search is logged against the frequency rules as kind 14.
-			GuidelineSafeDataStoreDownload( 14 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Search ) ;
 
 			// 引数情報を保持
 			m_SearchDataAsyncArgList.Add( arg ) ;
@@ -1060,7 +1060,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// network error is not counted.
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 14 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Search ) ;
 		} 
 
 		// 失敗したら
@@ -1119,7 +1119,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Data downloads are counted as kind 6.
-			GuidelineSafeDataStoreDownload( 6 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Get ) ;
 
 			// 引数情報を保持
 			m_GetDataAsyncArgList.Add( arg ) ;
@@ -1133,7 +1133,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 )
 		{
-			GuidelineSafeDataStoreDownload( 6 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Get ) ;
 		}
 
 		// 失敗したら
@@ -1183,7 +1183,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Single and list deletes are both counted as kind 3.
-			GuidelineSafeDataStoreDownload( 3 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Delete ) ;
 
 			// 引数情報を保持
 			m_DeleteDataAsyncArgList.Add( arg ) ;
@@ -1197,7 +1197,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 3 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Delete ) ;
 		}
 
 		// 失敗したら
@@ -1215,9 +1215,8 @@ public class WUNC_DataStore_Download : WUNC_Core
 		int  asyncNum  = 0 ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataStoreDeleteParams > 100 )
+		if ( arg.param.countDataStoreDeleteParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
-			// The log text names the capacity constant, but the limit applied is the literal 100.
 			WUNC_LOG( string.Format( "WUNC::DeleteDataByList: Error! arg.param.countDataStoreDeleteParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
 		}
@@ -1258,7 +1257,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 3 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Delete ) ;
 
 			// 引数情報を保持
 			m_DeleteDataByDataListAsyncArgList.Add( arg ) ;
@@ -1272,7 +1271,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 3 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Delete ) ;
 		}
 
 		// 失敗したら
@@ -1325,7 +1324,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Single and list metadata reads are both counted as kind 4.
-			GuidelineSafeDataStoreDownload( 4 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.MetaGet ) ;
 
 			// 引数情報を保持
 			m_GetMetaAsyncArgList.Add( arg ) ;
@@ -1339,7 +1338,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 4 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.MetaGet ) ;
 		}
 
 		// 失敗したら
@@ -1358,7 +1357,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		WiiUNexPlugin.WUNP_DATASTOREMETAINFOLIST resultMetaInfoList = new WiiUNexPlugin.WUNP_DATASTOREMETAINFOLIST() ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataStoreGetMetaParams > 100 )
+		if ( arg.param.countDataStoreGetMetaParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::GetMetaByDataList: Error! arg.param.countDataStoreGetMetaParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -1400,7 +1399,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 4 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.MetaGet ) ;
 
 			// 引数情報を保持
 			m_GetMetaByListAsyncArgList.Add( arg ) ;
@@ -1414,7 +1413,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 4 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.MetaGet ) ;
 		}
 
 		// 失敗したら
@@ -1467,7 +1466,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Persistence lookups, single or by list, are counted as kind 13.
-			GuidelineSafeDataStoreDownload( 13 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.GetPersistenceInfo ) ;
 
 			// 引数情報を保持
 			m_GetPersistenceAsyncArgList.Add( arg ) ;
@@ -1481,7 +1480,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 13 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.GetPersistenceInfo ) ;
 		}
 
 		// 失敗したら
@@ -1500,7 +1499,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		WiiUNexPlugin.WUNP_DATASTOREPERSISTENCEINFOLIST resultPersistenceInfoList = new WiiUNexPlugin.WUNP_DATASTOREPERSISTENCEINFOLIST() ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countPersistenceSlotIds > 100 )
+		if ( arg.param.countPersistenceSlotIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::GetPersistenceByDataList: Error! arg.param.countPersistenceSlotIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -1542,7 +1541,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 13 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.GetPersistenceInfo ) ;
 
 			// 引数情報を保持
 			m_GetPersistenceByListAsyncArgList.Add( arg ) ;
@@ -1556,7 +1555,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 13 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.GetPersistenceInfo ) ;
 		}
 
 		// 失敗したら
@@ -1609,7 +1608,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Rating reads are counted as kind 1.
-			GuidelineSafeDataStoreDownload( 1 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingGet ) ;
 
 			// 引数情報を保持
 			m_GetRatingAsyncArgList.Add( arg ) ;
@@ -1623,7 +1622,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 1 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingGet ) ;
 		}
 
 		// 失敗したら
@@ -1673,7 +1672,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Rating resets, single or by list, are counted as kind 2.
-			GuidelineSafeDataStoreDownload( 2 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingInit ) ;
 
 			// 引数情報を保持
 			m_ResetRatingAsyncArgList.Add( arg ) ;
@@ -1687,7 +1686,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 2 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingInit ) ;
 		}
 
 		// 失敗したら
@@ -1704,7 +1703,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		int  asyncNum  = 0 ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataIds > 100 )
+		if ( arg.param.countDataIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::ResetRatingByDataList: Error! arg.param.countDataIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -1746,7 +1745,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 2 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingInit ) ;
 
 			// 引数情報を保持
 			m_ResetRatingByListAsyncArgList.Add( arg ) ;
@@ -1760,7 +1759,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 2 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.RatingInit ) ;
 		}
 
 		// 失敗したら
@@ -1813,7 +1812,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		if ( ret )
 		{
 			// Rating updates, single or by list, are counted as kind 9.
-			GuidelineSafeDataStoreDownload( 9 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Rate ) ;
 
 			// 引数情報を保持
 			m_RatingAsyncArgList.Add( arg ) ;
@@ -1827,7 +1826,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 9 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Rate ) ;
 		}
 
 		// 失敗したら
@@ -1845,7 +1844,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		WiiUNexPlugin.WUNP_DATASTORERATINGINFOLIST resultRatingInfoList = new WiiUNexPlugin.WUNP_DATASTORERATINGINFOLIST() ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataStoreRatingTargets > 100 )
+		if ( arg.param.countDataStoreRatingTargets > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::RatingByDataList: Error! arg.param.countDataStoreRatingTargets > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -1887,7 +1886,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// 成功したら
 		if ( ret )
 		{
-			GuidelineSafeDataStoreDownload( 9 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Rate ) ;
 
 			// 引数情報を保持
 			m_RatingByListAsyncArgList.Add( arg ) ;
@@ -1901,7 +1900,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		retVal = m_ReturnCode;
 		if ( netErr != 0 ) 
 		{
-			GuidelineSafeDataStoreDownload( 9 ) ;
+			GuidelineSafeDataStoreDownload( (int)AccessToDataStore.Rate ) ;
 		}
 
 		// 失敗したら
@@ -1979,7 +1978,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		WiiUNexPlugin.WUNP_DATASTOREPASSWORDINFOLIST resultPasswordInfoList = new WiiUNexPlugin.WUNP_DATASTOREPASSWORDINFOLIST() ;
 
 		// 0以上、100以下であるか
-		if ( arg.param.countDataIds > 100 )
+		if ( arg.param.countDataIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
 		{
 			WUNC_LOG( string.Format( "WUNC::GetPassByDataList: Error! arg.param.countDataIds > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return ;
@@ -3475,7 +3474,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		
 		// 0xffff is the default meaning no data type filter; the enabled value is cast to ushort,
 		// so for example 65536 wraps to 0.
-		pSearchParam.dataType = 0xffff ;
+		pSearchParam.dataType = WiiUNexPlugin.INVALID_DATA_TYPE ;
 		if ( m_DataTypeEnable )
 		{
 			pSearchParam.dataType = ( ushort )m_DataType ;				// 所望のデータのデータタイプ（デフォルト値：0xffff、任意指定値：0x0000～0xffff）
@@ -3686,7 +3685,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		pParam.persistenceTarget.ownerId           = 0 ;		// オーナーID
 		// 65535 as the slot ID, with owner 0, is the default put into an unused persistence
 		// target.
-		pParam.persistenceTarget.persistenceSlotId = 65535 ;		// 永続化スロットID
+		pParam.persistenceTarget.persistenceSlotId = WiiUNexPlugin.INVALID_PERSISTENCE_SLOT_ID ;		// 永続化スロットID
 		pParam.accessPassword                 = 0 ;		// アクセスパスワード
 	}
 
@@ -3703,7 +3702,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		pGetMetaParam.dataId             = 0;		// 所望のデータのコンテンツID
 		pGetMetaParam.persistenceTarget  = new WiiUNexPlugin.WUNP_DATASTOREPERSISTENCETARGET();
 		pGetMetaParam.persistenceTarget.ownerId = 0 ;		// オーナーID
-		pGetMetaParam.persistenceTarget.persistenceSlotId = 65535 ;		// 永続化スロットID
+		pGetMetaParam.persistenceTarget.persistenceSlotId = WiiUNexPlugin.INVALID_PERSISTENCE_SLOT_ID ;		// 永続化スロットID
 		uint ResultOption = 0;
 		if ( ( m_ResultOption & RESULT_FLAG.TAGS            ) == RESULT_FLAG.TAGS            ) 
 		{ 
@@ -3756,7 +3755,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			// At most the first 100 children are used, matching the batch limit checked when the
 			// request is sent.
-			dlParameterList.RemoveRange (100,(Int32)dlParameterList.Count-100);
+			dlParameterList.RemoveRange (100,dlParameterList.Count-100);
 		}
 
 		uint param = (UInt32)dlParameterList.Count;
@@ -3788,7 +3787,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		}
 
 		//指定した引数が100よりも大きくないかをチェック
-		if(num > 100)
+		if(num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)
 		{
 			WUNC_LOG( string.Format( "WUNC:: num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY" ) ) ;
 			return false;
@@ -3852,13 +3851,13 @@ public class WUNC_DataStore_Download : WUNC_Core
 		}
 
 		//メタ情報をセットする数を計算
-		uint param = (uint)end-(uint)begin;
+		uint param = end-begin;
 
 		//引数に設定する数が100よりも大きい場合100で抑える
-		if(param > 100)
+		if(param > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)
 		{
-			param = 100;
-			end = begin+100;
+			param = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
+			end = begin+WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
 		}
 		pGetMetaListParam.countDataStoreGetMetaParams = param;
 
@@ -3911,13 +3910,12 @@ public class WUNC_DataStore_Download : WUNC_Core
 			return false;
 		}
 
-		uint param = new uint();
-		param = num;
+		uint param = num;
 
 		// A num above 100 is cut to 100, keeping the start at index.
-		if(param > 100)
+		if(param > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)
 		{
-			param = 100;
+			param = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
 		}
 
 		//メタ情報リストに設定する数をセット
@@ -3936,13 +3934,13 @@ public class WUNC_DataStore_Download : WUNC_Core
 	// 取得したメタ情報の結果のリセット
 	public void ResetGetMetaResult( ref WiiUNexPlugin.WUNP_DATASTOREMETAINFO pResult )
 	{
-		pResult.dataId          = (UInt64)0 ;
+		pResult.dataId          = 0 ;
 		pResult.ownerId         = 0 ;
 		pResult.size            = 0;
 		pResult.name            = "";
 		pResult.dataType        = 0;
 		// The reset state uses 90 for the period rather than 0.
-		pResult.period          = 90;
+		pResult.period          = WiiUNexPlugin.DEFAULT_PERIOD;
 		
 		pResult.accessPermission                    = new WiiUNexPlugin.WUNP_DATASTOREPERMISSION();
 		pResult.accessPermission.permission         = 0 ;
@@ -4145,21 +4143,21 @@ public class WUNC_DataStore_Download : WUNC_Core
 			}
 		}
 
-		Int32 countDataStoreGetMetaParams = 0;
+		Int32 sameTypeCount = 0;
 		// The count includes the entry just added.
 		for( int i = 0; i < s_SafeGuidelineDataStoreList.Count; i++ )
 		{
 			if( s_SafeGuidelineDataStoreList[i].type == type )
 			{
-				countDataStoreGetMetaParams++;
+				sameTypeCount++;
 			}
 		}
 		
 		//オブジェクト検索ラインのチェック
-		if ( type == 14 ) 
+		if ( type == (int)AccessToDataStore.Search ) 
 		{
 			// Searches allow 5 per minute, so the sixth within 60 seconds logs a warning.
-			if( countDataStoreGetMetaParams > 5 )
+			if( sameTypeCount > 5 )
 			{
 		  		rc = true;
 		   		WUNC_LOG( string.Format( "Object search frequency exceeds 5 times in a one-minute span." ) ) ;
@@ -4170,61 +4168,61 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			// Every other kind allows 10 per minute, so the eleventh within 60 seconds logs a
 			// warning.
-			if( countDataStoreGetMetaParams > 10 )
+			if( sameTypeCount > 10 )
 			{
 		   		rc = true;
 
 				switch ( type )
 				{
-				case 1 :
+				case (int)AccessToDataStore.RatingGet :
 					//レーティング取得ライン
 					WUNC_LOG( string.Format( "Rating retrieval frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 2 :
+				case (int)AccessToDataStore.RatingInit :
 					//レーティング初期化ライン
 					WUNC_LOG( string.Format( "Rating initialization frequency exceeds 10 times in a one-minute span." ) ) ;
 					break ;
-				case 3 :
+				case (int)AccessToDataStore.Delete :
 					//データ削除ライン
 					WUNC_LOG( string.Format( "Data deletion frequency exceeds 10 times in a one-minute span." ) ) ;
 					break ;
-				case 4 :
+				case (int)AccessToDataStore.MetaGet :
 					//メタデータ取得ライン
 					WUNC_LOG( string.Format( "Metadata retrieval frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 5 :
+				case (int)AccessToDataStore.ChangeMeta :
 					//メタデータ変更ライン
 					WUNC_LOG( string.Format( "Metadata modification frequency exceeds 10 times in a one-minute span." ) ) ;
 					break ;
-				case 6 :
+				case (int)AccessToDataStore.Get :
 					//データ取得ライン
 					WUNC_LOG( string.Format( "Data retrieval frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 7 :
+				case (int)AccessToDataStore.PostMeta :
 					//データポストライン
 					WUNC_LOG( string.Format( "Data posting frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 8 :
+				case (int)AccessToDataStore.Update :
 					//データ更新ライン
 					WUNC_LOG( string.Format( "Data update frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 9 :
+				case (int)AccessToDataStore.Rate :
 					//レーティングライン
 					WUNC_LOG( string.Format( "Rating frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 10 :
+				case (int)AccessToDataStore.UpdateObjectInfo :
 					//有効期限更新ライン
 					WUNC_LOG( string.Format( "Expiration update frequency exceeds 10 times in a one-minute span." ) ) ;
 					break ;
-				case 11 :
+				case (int)AccessToDataStore.PerpetuatePersistence :
 					//データ永続ライン
 					WUNC_LOG( string.Format( "Data perpetuation frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 12 :
+				case (int)AccessToDataStore.UnperpetuatePersistence :
 					//データ非永続ライン
 					WUNC_LOG( string.Format( "Data unperpetuation frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;
-				case 13 :
+				case (int)AccessToDataStore.GetPersistenceInfo :
 					//永続化情報取得ライン
 					WUNC_LOG( string.Format( "Persistence information retrieval frequency exceeds 10 times in a one-minute span." ) ) ;
 					break;

@@ -503,7 +503,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
         // 16 is the batch limit for posting meta by list. An oversized batch returns before the
         // callback check, so the caller is never called back.
-        if (arg.param.countdataStorePostParam > 16)
+        if (arg.param.countdataStorePostParam > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT)
         {
             WUNC_LOG("WUNC::PostMetaByDataList: Error! arg.param.countdataStorePostParam > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT");
             return;
@@ -782,7 +782,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
 		// 100 is the batch limit for changing meta by list. An oversized batch returns without a
 		// callback.
-		if(arg.param.countDataStoreChangeMetaParams>100)
+		if(arg.param.countDataStoreChangeMetaParams>WiiUNexPlugin.BATCH_PROCESSING_CAPACITY)
 		{
 			WUNC_LOG("WUNC::ChangeMetaByList: Error! arg.param.countDataStoreChangeMetaParams > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY");
 			return;
@@ -938,7 +938,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 	/// </summary>
 	private int InitializeNexs( int async_num, ref uint async_id )
 	{
-		bool ImI;
+		bool stepStarted;
 
 		// Piaが必要で、まだPia初期化が完了していない場合
 		if( m_PiaLib && !WiiUNexPlugin.IsCommonInitialized() )
@@ -947,10 +947,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			common_arg.async_num	= async_num;
 			common_arg.callback		= new PiaCommonInitCB( PiaInitCallBack );
 
-			ImI = InitPiaCommonAsync( ref common_arg );
+			stepStarted = InitPiaCommonAsync( ref common_arg );
 
 			// Piaの初期化に成功した場合
-			if( ImI )
+			if( stepStarted )
 			{
 				async_id = common_arg.async_id;
 				return 1;
@@ -985,10 +985,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				inet_arg.async_num	= async_num;
 				inet_arg.callback	= new PiaInetInitCB( PiaInitCallBack );
 
-				ImI = InitPiaInetAsync( ref inet_arg );
+				stepStarted = InitPiaInetAsync( ref inet_arg );
 
 				// Iaの初期化に成功した場合
-				if( ImI )
+				if( stepStarted )
 				{
 					async_id = inet_arg.async_id;
 					return 1;
@@ -1004,10 +1004,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				trans_arg.async_num	= async_num;
 				trans_arg.callback	= new PiaTransportInitCB( PiaInitCallBack );
 
-				ImI = InitPiaTransportAsync( ref trans_arg );
+				stepStarted = InitPiaTransportAsync( ref trans_arg );
 
 				// Iaの初期化に成功した場合
-				if( ImI )
+				if( stepStarted )
 				{
 					async_id = trans_arg.async_id;
 					return 1;
@@ -1023,10 +1023,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				session_arg.async_num	= async_num;
 				session_arg.callback	= new PiaSessionInitCB( PiaInitCallBack );
 
-				ImI = InitPiaSessionAsync( ref session_arg );
+				stepStarted = InitPiaSessionAsync( ref session_arg );
 
 				// Iaの初期化に成功した場合
-				if( ImI )
+				if( stepStarted )
 				{
 					async_id = session_arg.async_id;
 					return 1;
@@ -1045,9 +1045,9 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			log_arg.async_num	= async_num;
 			log_arg.callback = new NGSLoginCB( DataStoreUploadLoginCB );
 
-			ImI = LoginAsync( ref log_arg );
+			stepStarted = LoginAsync( ref log_arg );
 
-			if( ImI )
+			if( stepStarted )
 			{
 				async_id = log_arg.async_id;
 				return 1;
@@ -1813,14 +1813,14 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			pPostParam.accessPermission.recipientIds = new uint[m_PostAccessPermissionTextList.Count];
 			for(int i = 0; i < m_PostAccessPermissionTextList.Count; ++i)
 			{
-				uint uintTest = 0;
+				uint recipientId = 0;
 				// A recipient entry that does not parse as uint is sent as 0 rather than dropped.
 				// The array length always equals the list length.
-				if(!uint.TryParse(m_PostAccessPermissionTextList[i], out uintTest))
+				if(!uint.TryParse(m_PostAccessPermissionTextList[i], out recipientId))
 				{
-					uintTest = 0;
+					recipientId = 0;
 				}
-				pPostParam.accessPermission.recipientIds[i] = uintTest;
+				pPostParam.accessPermission.recipientIds[i] = recipientId;
 			}
 		}
 
@@ -1839,35 +1839,35 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			pPostParam.updatePermission.recipientIds = new uint[m_PostUpdatePermissionTextList.Count];
 			for(int i = 0; i < m_PostUpdatePermissionTextList.Count; ++i)
 			{
-				uint uintTest = 0;
-				if(!uint.TryParse(m_PostUpdatePermissionTextList[i], out uintTest))
+				uint recipientId = 0;
+				if(!uint.TryParse(m_PostUpdatePermissionTextList[i], out recipientId))
 				{
-					uintTest = 0;
+					recipientId = 0;
 				}
-				pPostParam.updatePermission.recipientIds[i] = uintTest;
+				pPostParam.updatePermission.recipientIds[i] = recipientId;
 			}
 		}
 
 		uint dataFlag = 0;
 		if((m_PostDataFlag & DATA_FLAG.NEED_REVIEW) == DATA_FLAG.NEED_REVIEW)
 		{
-			dataFlag = dataFlag | 0x1u;
+			dataFlag = dataFlag | WiiUNexPlugin.DATA_FLAG_NEED_REVIEW;
 		}
 		if((m_PostDataFlag & DATA_FLAG.PERIOD_FROM_LAST_REFERRED) == DATA_FLAG.PERIOD_FROM_LAST_REFERRED)
 		{
-			dataFlag = dataFlag | 0x2u;
+			dataFlag = dataFlag | WiiUNexPlugin.DATA_FLAG_PERIOD_FROM_LAST_REFERRED;
 		}
 		if((m_PostDataFlag & DATA_FLAG.USE_NOTIFICATION_ON_POST) == DATA_FLAG.USE_NOTIFICATION_ON_POST)
 		{
 			// The wire value for USE_NOTIFICATION_ON_POST is 0x8, not the enum's 0x4, so this flag
 			// cannot be cast straight across. Each bit is mapped on its own.
-			dataFlag = dataFlag | 0x8u;
+			dataFlag = dataFlag | WiiUNexPlugin.DATA_FLAG_USE_NOTIFICATION_ON_POST;
 		}
 		if((m_PostDataFlag & DATA_FLAG.NEED_COMPLETION) == DATA_FLAG.NEED_COMPLETION)
 		{
 			// NEED_COMPLETION is 0x8 in DATA_FLAG but goes out as 0x40. With all four flags set,
 			// the result is 0x1|0x2|0x8|0x40 = 0x4B.
-			dataFlag = dataFlag | 0x40u;
+			dataFlag = dataFlag | WiiUNexPlugin.DATA_FLAG_NEED_COMPLETION;
 		}
 		pPostParam.dataFlag = dataFlag;
 
@@ -1912,15 +1912,15 @@ public class WUNC_DataStore_Upload : WUNC_Core
 					// Rating flag bits are shifted on the wire. MODIFIABLE 0x1 becomes 0x4,
 					// ROUND_MINUS 0x2 becomes 0x8, and DISABLE_SELF_RATING 0x4 becomes 0x10. With
 					// all three set, the result is 0x1C.
-					ratingFlag = ratingFlag | 0x4u;
+					ratingFlag = ratingFlag | WiiUNexPlugin.RATING_FLAG_MODIFIABLE;
 				}
 				if((m_RateFlagList[i] & RATING_FLAG.ROUND_MINUS) == RATING_FLAG.ROUND_MINUS)
 				{
-					ratingFlag = ratingFlag | 0x8u;
+					ratingFlag = ratingFlag | WiiUNexPlugin.RATING_FLAG_ROUND_MINUS;
 				}
 				if((m_RateFlagList[i] & RATING_FLAG.DISABLE_SELF_RATING) == RATING_FLAG.DISABLE_SELF_RATING)
 				{
-					ratingFlag = ratingFlag | 0x10u;
+					ratingFlag = ratingFlag | WiiUNexPlugin.RATING_FLAG_DISABLE_SELF_RATING;
 				}
 				pPostParam.ratingInit[i].flag = ratingFlag;
 			}
@@ -1933,7 +1933,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 		{
 			// 65535 is the slot id sent when persistence is off. Enabled slot ids are cast to
 			// ushort, so ids above 65535 wrap.
-			pPostParam.persistence.slotId = 65535;
+			pPostParam.persistence.slotId = WiiUNexPlugin.INVALID_PERSISTENCE_SLOT_ID;
 		}
 		else
 		{
@@ -2008,7 +2008,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
             return false;
         }
 
-        if( num > 16 )
+        if( num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT )
         {
             WUNC_LOG("WUNC:: num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT");
             return false;
@@ -2075,10 +2075,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
         metaCount = end - begin;
 
         // 16件以上の場合は16件に切る
-        if( metaCount > 16 )
+        if( metaCount > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT )
         {
-            metaCount = 16;
-            end = begin + 16;
+            metaCount = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT;
+            end = begin + WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT;
         }
 
         pPostMetaDataListParam.countdataStorePostParam	= metaCount;
@@ -2137,9 +2137,9 @@ public class WUNC_DataStore_Upload : WUNC_Core
         metaCount = num;
 
         // 16件以上の場合は16件に切る
-        if( metaCount > 16 )
+        if( metaCount > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT )
         {
-            metaCount = 16;
+            metaCount = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY_POST_OBJECT;
         }
 
         pPostMetaDataListParam.countdataStorePostParam	= metaCount;
@@ -2177,41 +2177,41 @@ public class WUNC_DataStore_Upload : WUNC_Core
 		uint modificationFlag = 0;
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.NAME) == MODIFICATION_FLAG.NAME)
 		{
-			modificationFlag = modificationFlag | 0x1u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_NAME;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.ACCESS_PERMISSION) == MODIFICATION_FLAG.ACCESS_PERMISSION)
 		{
-			modificationFlag = modificationFlag | 0x2u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_ACCESS_PERMISSION;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.UPDATE_PERMISSION) == MODIFICATION_FLAG.UPDATE_PERMISSION)
 		{
-			modificationFlag = modificationFlag | 0x4u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_UPDATE_PERMISSION;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.PERIOD) == MODIFICATION_FLAG.PERIOD)
 		{
-			modificationFlag = modificationFlag | 0x8u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_PERIOD;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.METABINARY) == MODIFICATION_FLAG.METABINARY)
 		{
-			modificationFlag = modificationFlag | 0x10u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_METABINARY;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.TAGS) == MODIFICATION_FLAG.TAGS)
 		{
-			modificationFlag = modificationFlag | 0x20u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_TAGS;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.UPDATED_TIME) == MODIFICATION_FLAG.UPDATED_TIME)
 		{
-			modificationFlag = modificationFlag | 0x40u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_UPDATED_TIME;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.DATA_TYPE) == MODIFICATION_FLAG.DATA_TYPE)
 		{
-			modificationFlag = modificationFlag | 0x80u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_DATA_TYPE;
 		}
 		if((m_ChangeMetaModificationFlag & MODIFICATION_FLAG.STATUS) == MODIFICATION_FLAG.STATUS)
 		{
 			// STATUS is 0x100 in MODIFICATION_FLAG but goes out as 0x200. The other eight bits
 			// keep their values, so MODIFICATION_FLAG_ALL (511) becomes 0x2FF.
-			modificationFlag = modificationFlag | 0x200u;
+			modificationFlag = modificationFlag | WiiUNexPlugin.MODIFICATION_FLAG_STATUS;
 		}
 		pChangeMetaParam.modificationFlag = modificationFlag;
 
@@ -2229,12 +2229,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			pChangeMetaParam.accessPermission.recipientIds = new uint[m_PostAccessPermissionTextList.Count];
 			for(int i = 0; i < m_PostAccessPermissionTextList.Count; ++i)
 			{
-				uint uintTest = 0;
-				if(!uint.TryParse(m_PostAccessPermissionTextList[i], out uintTest))
+				uint recipientId = 0;
+				if(!uint.TryParse(m_PostAccessPermissionTextList[i], out recipientId))
 				{
-					uintTest = 0;
+					recipientId = 0;
 				}
-				pChangeMetaParam.accessPermission.recipientIds[i] = uintTest;
+				pChangeMetaParam.accessPermission.recipientIds[i] = recipientId;
 			}
 		}
 
@@ -2246,12 +2246,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			pChangeMetaParam.updatePermission.recipientIds = new uint[m_PostUpdatePermissionTextList.Count];
 			for(int i = 0; i < m_PostUpdatePermissionTextList.Count; ++i)
 			{
-				uint uintTest = 0;
-				if(!uint.TryParse(m_PostUpdatePermissionTextList[i], out uintTest))
+				uint recipientId = 0;
+				if(!uint.TryParse(m_PostUpdatePermissionTextList[i], out recipientId))
 				{
-					uintTest = 0;
+					recipientId = 0;
 				}
-				pChangeMetaParam.updatePermission.recipientIds[i] = uintTest;
+				pChangeMetaParam.updatePermission.recipientIds[i] = recipientId;
 			}
 		}
 
@@ -2284,7 +2284,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 		pChangeMetaParam.compareParam.updatePermission = new WiiUNexPlugin.WUNP_DATASTOREPERMISSION();
 		pChangeMetaParam.compareParam.updatePermission.permission = 0;
 		pChangeMetaParam.compareParam.updatePermission.recipientIdCount = 0;
-		pChangeMetaParam.compareParam.period = 90;
+		pChangeMetaParam.compareParam.period = WiiUNexPlugin.DEFAULT_PERIOD;
 		pChangeMetaParam.compareParam.dataType = 0;
 		pChangeMetaParam.compareParam.tagsCount = 0;
 		pChangeMetaParam.compareParam.metaCount = 0;
@@ -2296,44 +2296,44 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			uint comparisonFlag = 0;
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.NAME) == COMPARISON_FLAG.NAME)
 			{
-				comparisonFlag = comparisonFlag | 0x1u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_NAME;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.ACCESS_PERMISSION) == COMPARISON_FLAG.ACCESS_PERMISSION)
 			{
-				comparisonFlag = comparisonFlag | 0x2u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_ACCESS_PERMISSION;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.UPDATE_PERMISSION) == COMPARISON_FLAG.UPDATE_PERMISSION)
 			{
-				comparisonFlag = comparisonFlag | 0x4u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_UPDATE_PERMISSION;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.PERIOD) == COMPARISON_FLAG.PERIOD)
 			{
-				comparisonFlag = comparisonFlag | 0x8u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_PERIOD;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.METABINARY) == COMPARISON_FLAG.METABINARY)
 			{
-				comparisonFlag = comparisonFlag | 0x10u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_METABINARY;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.TAGS) == COMPARISON_FLAG.TAGS)
 			{
-				comparisonFlag = comparisonFlag | 0x20u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_TAGS;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.DATA_TYPE) == COMPARISON_FLAG.DATA_TYPE)
 			{
-				comparisonFlag = comparisonFlag | 0x40u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_DATA_TYPE;
 			}
 			if((m_ChangeMetaComparisonFlag & COMPARISON_FLAG.STATUS) == COMPARISON_FLAG.STATUS)
 			{
 				// STATUS is 0x80 in COMPARISON_FLAG but goes out as 0x100. The checks further down
 				// test wire bits, so they look for 0x100, not 0x80.
-				comparisonFlag = comparisonFlag | 0x100u;
+				comparisonFlag = comparisonFlag | WiiUNexPlugin.COMPARISON_FLAG_STATUS;
 			}
 			pChangeMetaParam.compareParam.comparisonFlag = comparisonFlag;
 
 			// From here on, the tests read the wire flag built above rather than
 			// m_ChangeMetaComparisonFlag. Each compared field is copied only when its wire bit is
 			// set.
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x1u) == 0x1u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_NAME) == WiiUNexPlugin.COMPARISON_FLAG_NAME)
 			{
 				pChangeMetaParam.compareParam.name = m_ChangeMetaCompareName;
 			}
@@ -2343,7 +2343,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			}
 
 			pChangeMetaParam.compareParam.accessPermission = new WiiUNexPlugin.WUNP_DATASTOREPERMISSION();
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x2u) == 0x2u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_ACCESS_PERMISSION) == WiiUNexPlugin.COMPARISON_FLAG_ACCESS_PERMISSION)
 			{
 				pChangeMetaParam.compareParam.accessPermission.permission = (uint)(int)m_ChangeMetaCompareAccessPermission;
 				// As in the post builder, compare recipients are counted only for SPECIFIED and
@@ -2362,12 +2362,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 					pChangeMetaParam.compareParam.accessPermission.recipientIds = new uint[m_ChangeMetaCompareAccessPermissionTextList.Count];
 					for(int i = 0; i < m_ChangeMetaCompareAccessPermissionTextList.Count; ++i)
 					{
-						uint uintTest = 0;
-						if(!uint.TryParse(m_ChangeMetaCompareAccessPermissionTextList[i], out uintTest))
+						uint recipientId = 0;
+						if(!uint.TryParse(m_ChangeMetaCompareAccessPermissionTextList[i], out recipientId))
 						{
-							uintTest = 0;
+							recipientId = 0;
 						}
-						pChangeMetaParam.compareParam.accessPermission.recipientIds[i] = uintTest;
+						pChangeMetaParam.compareParam.accessPermission.recipientIds[i] = recipientId;
 					}
 				}
 			}
@@ -2378,7 +2378,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 			}
 
 			pChangeMetaParam.compareParam.updatePermission = new WiiUNexPlugin.WUNP_DATASTOREPERMISSION();
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x4u) == 0x4u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_UPDATE_PERMISSION) == WiiUNexPlugin.COMPARISON_FLAG_UPDATE_PERMISSION)
 			{
 				pChangeMetaParam.compareParam.updatePermission.permission = (uint)(int)m_ChangeMetaCompareUpdatePermission;
 				if(pChangeMetaParam.compareParam.updatePermission.permission == (uint)PERMISSION.SPECIFIED || pChangeMetaParam.compareParam.updatePermission.permission == (uint)PERMISSION.SPECIFIED_FRIEND)
@@ -2395,12 +2395,12 @@ public class WUNC_DataStore_Upload : WUNC_Core
 					pChangeMetaParam.compareParam.updatePermission.recipientIds = new uint[m_ChangeMetaCompareUpdatePermissionTextList.Count];
 					for(int i = 0; i < m_ChangeMetaCompareUpdatePermissionTextList.Count; ++i)
 					{
-						uint uintTest = 0;
-						if(!uint.TryParse(m_ChangeMetaCompareUpdatePermissionTextList[i], out uintTest))
+						uint recipientId = 0;
+						if(!uint.TryParse(m_ChangeMetaCompareUpdatePermissionTextList[i], out recipientId))
 						{
-							uintTest = 0;
+							recipientId = 0;
 						}
-						pChangeMetaParam.compareParam.updatePermission.recipientIds[i] = uintTest;
+						pChangeMetaParam.compareParam.updatePermission.recipientIds[i] = recipientId;
 					}
 				}
 			}
@@ -2410,7 +2410,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				pChangeMetaParam.compareParam.updatePermission.recipientIdCount = 0;
 			}
 
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x8u) == 0x8u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_PERIOD) == WiiUNexPlugin.COMPARISON_FLAG_PERIOD)
 			{
 				pChangeMetaParam.compareParam.period = (ushort)m_ChangeMetaComparePeriod;
 			}
@@ -2421,7 +2421,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
 			pChangeMetaParam.compareParam.metaCount = 0;
 
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x20u) == 0x20u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_TAGS) == WiiUNexPlugin.COMPARISON_FLAG_TAGS)
 			{
 				pChangeMetaParam.compareParam.tagsCount = (uint)m_ChangeMetaCompareTagTextList.Count;
 			}
@@ -2445,7 +2445,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 				}
 			}
 
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x40u) == 0x40u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_DATA_TYPE) == WiiUNexPlugin.COMPARISON_FLAG_DATA_TYPE)
 			{
 				pChangeMetaParam.compareParam.dataType = (ushort)m_ChangeMetaCompareDataType;
 			}
@@ -2456,7 +2456,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
 			// This tests the wire bit 0x100 set just above, not the enum value 0x80. The two must
 			// change together.
-			if((pChangeMetaParam.compareParam.comparisonFlag & 0x100u) == 0x100u)
+			if((pChangeMetaParam.compareParam.comparisonFlag & WiiUNexPlugin.COMPARISON_FLAG_STATUS) == WiiUNexPlugin.COMPARISON_FLAG_STATUS)
 			{
 				pChangeMetaParam.compareParam.dataStatus = (uint)m_ChangeMetaCompareDataStatus;
 			}
@@ -2529,7 +2529,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
             return false;
         }
 
-        if( num > 100 )
+        if( num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
         {
             WUNC_LOG("WUNC:: num > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY");
             return false;
@@ -2594,10 +2594,10 @@ public class WUNC_DataStore_Upload : WUNC_Core
         metaCount = end - begin;
 
         // 100件以上の場合は100件に切る
-        if( metaCount > 100 )
+        if( metaCount > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
         {
-            metaCount = 100;
-            end = begin + 100;
+            metaCount = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
+            end = begin + WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
         }
 
         pChangeMetaListParam.countDataStoreChangeMetaParams	= metaCount;
@@ -2654,9 +2654,9 @@ public class WUNC_DataStore_Upload : WUNC_Core
         metaCount = num;
         
         // 100件以上の場合は100件に切る
-        if( metaCount > 100 )
+        if( metaCount > WiiUNexPlugin.BATCH_PROCESSING_CAPACITY )
         {
-            metaCount = 100;
+            metaCount = WiiUNexPlugin.BATCH_PROCESSING_CAPACITY;
         }
 
         pChangeMetaListParam.countDataStoreChangeMetaParams	= metaCount;
@@ -2675,7 +2675,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 	private WiiUNexPlugin.WUNP_DATASTORERESULTS m_Results = new WiiUNexPlugin.WUNP_DATASTORERESULTS();
     public string m_PostName = "";
     public bool m_PostPeriodDefault = true;
-	public int m_PostPeriod = 90;
+	public int m_PostPeriod = WiiUNexPlugin.DEFAULT_PERIOD;
     public PERMISSION m_PostAccessPermission = PERMISSION.PRIVATE;
     [SerializeField] public List<string> m_PostAccessPermissionTextList = new List<string>();
     public PERMISSION m_PostUpdatePermission = PERMISSION.PRIVATE;
@@ -2704,7 +2704,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 	public bool m_ChangeMetaCompareEnable = false;
 	[SerializeField] public COMPARISON_FLAG m_ChangeMetaComparisonFlag;
 	public string m_ChangeMetaCompareName;
-    public int m_ChangeMetaComparePeriod = 90;
+    public int m_ChangeMetaComparePeriod = WiiUNexPlugin.DEFAULT_PERIOD;
 	public PERMISSION m_ChangeMetaCompareAccessPermission = PERMISSION.PRIVATE;
     [SerializeField] public List<string> m_ChangeMetaCompareAccessPermissionTextList = new List<string>();
 	public PERMISSION m_ChangeMetaCompareUpdatePermission = PERMISSION.PRIVATE;

@@ -97,8 +97,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     public static void Ranking_ExchangeCommonData(ref WUNP_RANKINGCOMMON pDst, IntPtr pSrc)
     {
-        WUNP_RANKINGCOMMON_INT commonData_int = new WUNP_RANKINGCOMMON_INT();
-        commonData_int = (WUNP_RANKINGCOMMON_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGCOMMON_INT));
+        WUNP_RANKINGCOMMON_INT commonData_int = (WUNP_RANKINGCOMMON_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGCOMMON_INT));
         pDst.size = commonData_int.size;
         // When the size is 0 or negative, pDst.data is left as it was and only size is reset.
         if (pDst.size > 0)
@@ -139,8 +138,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
         // AsyncIdを発行
         asyncId = PublishAsyncId();
-        Boolean result = Ranking_DeleteCommonDataAsyncInt(nexUniqueId, asyncId);
-        return result;
+        return Ranking_DeleteCommonDataAsyncInt(nexUniqueId, asyncId);
     }
 
 
@@ -148,30 +146,26 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
         // AsyncIdを発行
         asyncId = PublishAsyncId();
-        Boolean result = Ranking_GetCommonDataAsyncInt(nexUniqueId, asyncId);
-        return result;
+        return Ranking_GetCommonDataAsyncInt(nexUniqueId, asyncId);
     }
 
     public static bool Ranking_UploadScoreAsync(ref WUNP_RANKINGSCORE pScoreParam, ulong nexUniqueId, ref UInt32 asyncId)
     {
         // AsyncIdを発行
         asyncId = PublishAsyncId();
-        Boolean result = Ranking_UploadScoreAsyncInt(ref pScoreParam, nexUniqueId, asyncId);
-        return result;
+        return Ranking_UploadScoreAsyncInt(ref pScoreParam, nexUniqueId, asyncId);
     }
 
     public static bool Ranking_DeleteScoreAsync(ulong nexUniqueId, ref UInt32 asyncId)
     {
         // AsyncIdを発行
         asyncId = PublishAsyncId();
-        Boolean result = Ranking_DeleteScoreAsyncInt(nexUniqueId, asyncId);
-        return result;
+        return Ranking_DeleteScoreAsyncInt(nexUniqueId, asyncId);
     }
 
     public static void Ranking_ExchangeRankingResult(ref WUNP_RANKINGRESULT pDst, IntPtr pSrc)
     {
-        WUNP_RANKINGRESULT_INT rankingResult_int = new WUNP_RANKINGRESULT_INT();
-        rankingResult_int = (WUNP_RANKINGRESULT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGRESULT_INT));
+        WUNP_RANKINGRESULT_INT rankingResult_int = (WUNP_RANKINGRESULT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGRESULT_INT));
         pDst.totalCount = rankingResult_int.totalCount;
         pDst.rankDataCount = rankingResult_int.rankDataCount;
         if (pDst.rankDataCount > 0)
@@ -222,12 +216,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
         int sizeOfRankingRankData_int = Marshal.SizeOf(typeof(WUNP_RANKINGRANKDATA_INT));
         int sizeofDateTime = Marshal.SizeOf(typeof(WUNP_DATETIME));
         rankingResult_int.pRankData = Util_UnmanagedManager.AllocHGlobal(sizeOfRankingRankData_int * count, true);
-        IntPtr ptr = new IntPtr(((IntPtr)rankingResult_int.pRankData).ToInt64());
+        IntPtr ptr = new IntPtr(rankingResult_int.pRankData.ToInt64());
         for (int i = 0; i < count; i++)
         {
             // Every rank entry gets its own zeroed 255-byte common-data buffer for the native side
             // to fill. Each entry also gets a separately allocated common-data header.
-            rankingCommon_int.size = 255;
+            rankingCommon_int.size = MAX_COMMON_DATA_SIZE;
             rankingCommon_int.pData = Util_UnmanagedManager.AllocHGlobal(rankingCommon_int.size, true);
 
             rankingRankData_int.pCommonData = Util_UnmanagedManager.AllocHGlobal(sizeOfcommon, true);
@@ -449,7 +443,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             for (int i = 0; i < rankings.countRankingOrderParams; i++)
             {
                 Marshal.StructureToPtr(pRankings.pRankingOrderParams[i], pRankingOrderParamInt, false);
-                pRankingOrderParamInt = new IntPtr(((IntPtr)pRankingOrderParamInt).ToInt64() + sizeOfRankingOrder);
+                pRankingOrderParamInt = new IntPtr(pRankingOrderParamInt.ToInt64() + sizeOfRankingOrder);
             }
         }
 
@@ -472,8 +466,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
         int sizeRankingCachedResult = Marshal.SizeOf(typeof(WUNP_RANKINGCACHEDRESULT_INT));
 
-        WUNP_RANKINGCACHEDRESULTS_INT results = new WUNP_RANKINGCACHEDRESULTS_INT();
-        results = (WUNP_RANKINGCACHEDRESULTS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGCACHEDRESULTS_INT));
+        WUNP_RANKINGCACHEDRESULTS_INT results = (WUNP_RANKINGCACHEDRESULTS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_RANKINGCACHEDRESULTS_INT));
 
         pDst.countResults = results.countResults;
         if (pDst.countResults > 0)
@@ -548,7 +541,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             WUNP_LOG("UpdateNexPiaPlugin reliable " + transporyData.reliable);
             if (transportData_int.Count > 0)
             {
-                if (pTransportData.pDataList == (System.IntPtr)0)
+                if (pTransportData.pDataList == System.IntPtr.Zero)
                 {
                     // The entry list is allocated only while pDataList is still zero. It is sized
                     // for count entries, each of the marshalled entry size.
@@ -569,7 +562,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (IsInitializedPiaSync())
         {
             // 受け取ったデータを返却用変数に追加
-            for (int countStation = 0; countStation < 32; countStation++)
+            for (int countStation = 0; countStation < MAX_STATION_NUM; countStation++)
             {
                 for (uint countDataFormat = 0; countDataFormat < s_Sync_Setting.pDataUnitSize.Length; countDataFormat++)
                 {
@@ -628,7 +621,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     //=============================================================
 
     // クローンの登録
-    public static bool Clone_RegisterElement(ref UInt32 asyncId, Int32 cloneType, Int32 elementType, UInt32 elementTypeNum, UInt32 cid, UInt32 elementId, UInt32 sid = 32u)
+    public static bool Clone_RegisterElement(ref UInt32 asyncId, Int32 cloneType, Int32 elementType, UInt32 elementTypeNum, UInt32 cid, UInt32 elementId, UInt32 sid = MAX_STATION_NUM)
     {
         // 本体側の引数チェック
         const int CLONE_TYPE_CHARACTER        = 1;
@@ -636,7 +629,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             // Character clones need a station index from 0 to 31. The default of 32 is rejected
             // for them, so callers must pass a valid sid explicitly.
-            if( sid >= 32u)
+            if( sid >= MAX_STATION_NUM)
             {
                 return false;
             }
@@ -683,7 +676,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     }
 
     // クローンの登録解除
-    public static bool Clone_UnregisterElement(ref UInt32 asyncId, UInt32 cid, UInt32 elementId, Int32 cloneType, UInt32 sid = 32u)
+    public static bool Clone_UnregisterElement(ref UInt32 asyncId, UInt32 cid, UInt32 elementId, Int32 cloneType, UInt32 sid = MAX_STATION_NUM)
     {
         // 本体側の引数チェック
         const int CLONE_TYPE_CHARACTER        = 1;
@@ -691,7 +684,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             // Character clones need a station index from 0 to 31. The default of 32 is rejected
             // for them.
-            if( sid >= 32u)
+            if( sid >= MAX_STATION_NUM)
             {
                 return false;
             }

@@ -37,22 +37,19 @@ public partial class WiiUNexPlugin : MonoBehaviour
     public static bool	NGSLoginAsync( WUNP_NGSINFO info, ref uint asyncId )
     {
 		asyncId = PublishAsyncId();
-        bool ret = NGSLoginAsyncInt( info, asyncId );
-        return ret;
+        return NGSLoginAsyncInt( info, asyncId );
     }
 
     public static bool	GetNexUniqueIDAsync( ref uint asyncId )
     {
 		asyncId = PublishAsyncId();
-        bool ret = GetNexUniqueIDAsyncInt( asyncId );
-        return ret;
+        return GetNexUniqueIDAsyncInt( asyncId );
     }
 
     public static bool	NGSLogoutAsync( ref uint asyncId )
     {
 		asyncId = PublishAsyncId();
-        bool ret = NGSLogoutAsyncInt( asyncId );
-        return ret;
+        return NGSLogoutAsyncInt( asyncId );
     }
 
     public static void WUNP_LOG(string str)
@@ -84,8 +81,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// </summary>
     public static void DataStore_ExchangeResults(ref WUNP_DATASTORERESULTS pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTORERESULTS_INT res = new WUNP_DATASTORERESULTS_INT();
-        res = (WUNP_DATASTORERESULTS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTORERESULTS_INT));
+        WUNP_DATASTORERESULTS_INT res = (WUNP_DATASTORERESULTS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTORERESULTS_INT));
         pDst.countResult = res.countResult;
         pDst.netErrCodes = new uint[res.countResult];
         pDst.returnErrCodes = new int[res.countResult];
@@ -107,8 +103,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     /// </summary>
     public static void DataStore_ExchangeMetaInfoList(ref WUNP_DATASTOREMETAINFOLIST pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTOREMETAINFOLIST_INT infoList = new WUNP_DATASTOREMETAINFOLIST_INT();
-        infoList = (WUNP_DATASTOREMETAINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREMETAINFOLIST_INT));
+        WUNP_DATASTOREMETAINFOLIST_INT infoList = (WUNP_DATASTOREMETAINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREMETAINFOLIST_INT));
         pDst.countDataStoreMetaInfo = (uint)infoList.countDataStoreMetaInfo;
 
         int sizeMetaInfo = Marshal.SizeOf(typeof(WUNP_DATASTOREMETAINFO_INT));
@@ -124,8 +119,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     
     public static void DataStore_ExchangeRatingInfoList(ref WUNP_DATASTORERATINGINFOLIST pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTORERATINGINFOLIST_INT infoList = new WUNP_DATASTORERATINGINFOLIST_INT();
-        infoList = (WUNP_DATASTORERATINGINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTORERATINGINFOLIST_INT));
+        WUNP_DATASTORERATINGINFOLIST_INT infoList = (WUNP_DATASTORERATINGINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTORERATINGINFOLIST_INT));
         pDst.countDataStoreRatingInfo = (uint)infoList.countDataStoreRatingInfo;
 
         System.IntPtr pRatingInfo = infoList.pDataStoreRatingInfo;
@@ -145,8 +139,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     public static void DataStore_ExchangePersistenceInfoList(ref WUNP_DATASTOREPERSISTENCEINFOLIST pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTOREPERSISTENCEINFOLIST_INT infoList = new WUNP_DATASTOREPERSISTENCEINFOLIST_INT();
-        infoList = (WUNP_DATASTOREPERSISTENCEINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREPERSISTENCEINFOLIST_INT));
+        WUNP_DATASTOREPERSISTENCEINFOLIST_INT infoList = (WUNP_DATASTOREPERSISTENCEINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREPERSISTENCEINFOLIST_INT));
         pDst.countDataStorePersistenceInfo = (uint)infoList.countDataStorePersistenceInfo;
         WUNP_LOG("pDst.countDataStorePersistenceInfo " + pDst.countDataStorePersistenceInfo);
         WUNP_LOG("res.countDataStorePersistenceInfo " + infoList.countDataStorePersistenceInfo);
@@ -169,8 +162,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     
     public static void DataStore_ExchangePasswordInfoList(ref WUNP_DATASTOREPASSWORDINFOLIST pDst, System.IntPtr pSrc)
     {
-        WUNP_DATASTOREPASSWORDINFOLIST_INT infoList = new WUNP_DATASTOREPASSWORDINFOLIST_INT();
-        infoList = (WUNP_DATASTOREPASSWORDINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREPASSWORDINFOLIST_INT));
+        WUNP_DATASTOREPASSWORDINFOLIST_INT infoList = (WUNP_DATASTOREPASSWORDINFOLIST_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_DATASTOREPASSWORDINFOLIST_INT));
         pDst.countDataStorePasswordInfo = infoList.countDataStorePasswordInfo;
 
         System.IntPtr pPasswordInfo = infoList.pDataStorePasswordInfo;
@@ -286,7 +278,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pTags         = System.IntPtr.Zero;
 		}
 		
-		System.IntPtr pOffset3 = new System.IntPtr(pUpParamInt.pTags.ToInt64());
+		System.IntPtr pTagOffset = new System.IntPtr(pUpParamInt.pTags.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.tagsCount ; ++i)
 		{
 			// A tag of 23 chars or fewer keeps its terminator inside the slot. A longer one is cut
@@ -299,8 +291,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			}
 
 			char[] tagCharArray = buff.ToCharArray();
-			Marshal.Copy(tagCharArray, 0, pOffset3, tagCharArray.Length);
-			pOffset3 = new System.IntPtr(pOffset3.ToInt64() + convertTagCharArraySize);
+			Marshal.Copy(tagCharArray, 0, pTagOffset, tagCharArray.Length);
+			pTagOffset = new System.IntPtr(pTagOffset.ToInt64() + convertTagCharArraySize);
 		}
 
 		//--- pUpParam.ratingInit
@@ -315,11 +307,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pRatingInit   = System.IntPtr.Zero;
 		}
 
-		System.IntPtr pOffset4 = new System.IntPtr(((System.IntPtr)pUpParamInt.pRatingInit).ToInt64());
+		System.IntPtr pRatingInitOffset = new System.IntPtr(pUpParamInt.pRatingInit.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.ratingInitCount ; ++i)
 		{
-			Marshal.StructureToPtr(pUpParam.ratingInit[i], pOffset4, false);
-			pOffset4 = new System.IntPtr(pOffset4.ToInt64() + sizeRatingInit);
+			Marshal.StructureToPtr(pUpParam.ratingInit[i], pRatingInitOffset, false);
+			pRatingInitOffset = new System.IntPtr(pRatingInitOffset.ToInt64() + sizeRatingInit);
 		}
 
 		//--- pUpParam.meta
@@ -455,7 +447,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pTags         = System.IntPtr.Zero;
 		}
 		
-		System.IntPtr pOffset3 = new System.IntPtr(pUpParamInt.pTags.ToInt64());
+		System.IntPtr pTagOffset = new System.IntPtr(pUpParamInt.pTags.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.tagsCount ; ++i)
 		{
 			string buffOrigin = pUpParam.tags[i] + '\0';
@@ -466,8 +458,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			}
 
 			char[] tagCharArray = buff.ToCharArray();
-			Marshal.Copy(tagCharArray, 0, pOffset3, tagCharArray.Length);
-			pOffset3 = new System.IntPtr(pOffset3.ToInt64() + convertTagCharArraySize);
+			Marshal.Copy(tagCharArray, 0, pTagOffset, tagCharArray.Length);
+			pTagOffset = new System.IntPtr(pTagOffset.ToInt64() + convertTagCharArraySize);
 		}
 
 		int sizeRatingInit = Marshal.SizeOf(typeof(WUNP_DATASTORERATINGINIT));
@@ -479,11 +471,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			pUpParamInt.pRatingInit   = System.IntPtr.Zero;
 		}
 
-		System.IntPtr pOffset4 = new System.IntPtr(((System.IntPtr)pUpParamInt.pRatingInit).ToInt64());
+		System.IntPtr pRatingInitOffset = new System.IntPtr(pUpParamInt.pRatingInit.ToInt64());
 		for (int i = 0 ; i < (int)pUpParamInt.ratingInitCount ; ++i)
 		{
-			Marshal.StructureToPtr(pUpParam.ratingInit[i], pOffset4, false);
-			pOffset4 = new System.IntPtr(pOffset4.ToInt64() + sizeRatingInit);
+			Marshal.StructureToPtr(pUpParam.ratingInit[i], pRatingInitOffset, false);
+			pRatingInitOffset = new System.IntPtr(pRatingInitOffset.ToInt64() + sizeRatingInit);
 		}
 
 		pUpParamInt.metaCount     = pUpParam.metaCount;
@@ -507,11 +499,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		sizeParam = Marshal.SizeOf(typeof(T));
 		int count = (int)pUpParam.size / sizeParam;//pDataStorePostObjectParam->size
 		
-		System.IntPtr pOffset2 = new System.IntPtr(pBuf.ToInt64());
+		System.IntPtr pBufOffset = new System.IntPtr(pBuf.ToInt64());
 		for (int i = 0 ; i < count ; ++i)
 		{
-			Marshal.StructureToPtr(array[i], pOffset2, false);
-			pOffset2 = new System.IntPtr(pOffset2.ToInt64() + sizeParam);
+			Marshal.StructureToPtr(array[i], pBufOffset, false);
+			pBufOffset = new System.IntPtr(pBufOffset.ToInt64() + sizeParam);
 		}
 
 		asyncId = PublishAsyncId();

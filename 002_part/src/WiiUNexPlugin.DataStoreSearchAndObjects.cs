@@ -11,8 +11,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
   /// before.
   /// </summary>
   static public void DataStore_ExchangeMetaInfo( ref WUNP_DATASTOREMETAINFO pDst, IntPtr pSrc ) {
-    WUNP_DATASTOREMETAINFO_INT meta = new WUNP_DATASTOREMETAINFO_INT();
-    meta = (WUNP_DATASTOREMETAINFO_INT)Marshal.PtrToStructure( pSrc, typeof( WUNP_DATASTOREMETAINFO_INT ) );
+    WUNP_DATASTOREMETAINFO_INT meta = (WUNP_DATASTOREMETAINFO_INT)Marshal.PtrToStructure( pSrc, typeof( WUNP_DATASTOREMETAINFO_INT ) );
     pDst.dataId = meta.dataId;
     pDst.ownerId = meta.ownerId;
     pDst.size = meta.size;
@@ -20,8 +19,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.name = Marshal.PtrToStringUni( meta.pName, 64 );
     pDst.dataType = meta.dataType;
     pDst.period = meta.period;
-    WUNP_DATASTOREPERMISSION_INT accessPermission = new WUNP_DATASTOREPERMISSION_INT();
-    accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pAccessPermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
+    WUNP_DATASTOREPERMISSION_INT accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pAccessPermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
     pDst.accessPermission = new WUNP_DATASTOREPERMISSION();
     pDst.accessPermission.permission = accessPermission.permission;
     pDst.accessPermission.recipientIdCount = accessPermission.recipientIdCount;
@@ -34,8 +32,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
-    WUNP_DATASTOREPERMISSION_INT updatePermission = new WUNP_DATASTOREPERMISSION_INT();
-    updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pUpdatePermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
+    WUNP_DATASTOREPERMISSION_INT updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pUpdatePermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
     pDst.updatePermission = new WUNP_DATASTOREPERMISSION();
     pDst.updatePermission.permission = updatePermission.permission;
     pDst.updatePermission.recipientIdCount = updatePermission.recipientIdCount;
@@ -47,17 +44,13 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
-    pDst.createTime = new WUNP_DATETIME();
     pDst.createTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pCreateTime, typeof( WUNP_DATETIME ) );
-    pDst.updateTime = new WUNP_DATETIME();
     pDst.updateTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pUpdateTime, typeof( WUNP_DATETIME ) );
     pDst.dataStatus = meta.dataStatus;
     pDst.referredCount = meta.referredCount;
     pDst.referDataId = meta.referDataId;
     pDst.dataFlag = meta.dataFlag;
-    pDst.referredTime = new WUNP_DATETIME();
     pDst.referredTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pReferredTime, typeof( WUNP_DATETIME ) );
-    pDst.expireTime = new WUNP_DATETIME();
     pDst.expireTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pExpireTime, typeof( WUNP_DATETIME ) );
     pDst.tagsCount = meta.tagsCount;
     if( meta.tagsCount > 0 ) {
@@ -103,8 +96,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     pDst.name = Marshal.PtrToStringUni( meta.pName, 64 );
     pDst.dataType = meta.dataType;
     pDst.period = meta.period;
-    WUNP_DATASTOREPERMISSION_INT accessPermission = new WUNP_DATASTOREPERMISSION_INT();
-    accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pAccessPermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
+    WUNP_DATASTOREPERMISSION_INT accessPermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pAccessPermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
     pDst.accessPermission = new WUNP_DATASTOREPERMISSION();
     pDst.accessPermission.permission = accessPermission.permission;
     pDst.accessPermission.recipientIdCount = accessPermission.recipientIdCount;
@@ -116,8 +108,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
-    WUNP_DATASTOREPERMISSION_INT updatePermission = new WUNP_DATASTOREPERMISSION_INT();
-    updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pUpdatePermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
+    WUNP_DATASTOREPERMISSION_INT updatePermission = (WUNP_DATASTOREPERMISSION_INT)Marshal.PtrToStructure( meta.pUpdatePermission, typeof( WUNP_DATASTOREPERMISSION_INT ) );
     pDst.updatePermission = new WUNP_DATASTOREPERMISSION();
     pDst.updatePermission.permission = updatePermission.permission;
     pDst.updatePermission.recipientIdCount = updatePermission.recipientIdCount;
@@ -129,17 +120,13 @@ public partial class WiiUNexPlugin : MonoBehaviour {
         pTmp = new IntPtr( pTmp.ToInt64() + sizeof( uint ) );
       }
     }
-    pDst.createTime = new WUNP_DATETIME();
     pDst.createTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pCreateTime, typeof( WUNP_DATETIME ) );
-    pDst.updateTime = new WUNP_DATETIME();
     pDst.updateTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pUpdateTime, typeof( WUNP_DATETIME ) );
     pDst.dataStatus = meta.dataStatus;
     pDst.referredCount = meta.referredCount;
     pDst.referDataId = meta.referDataId;
     pDst.dataFlag = meta.dataFlag;
-    pDst.referredTime = new WUNP_DATETIME();
     pDst.referredTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pReferredTime, typeof( WUNP_DATETIME ) );
-    pDst.expireTime = new WUNP_DATETIME();
     pDst.expireTime = (WUNP_DATETIME)Marshal.PtrToStructure( meta.pExpireTime, typeof( WUNP_DATETIME ) );
     pDst.tagsCount = meta.tagsCount;
     if( meta.tagsCount > 0 ) {
@@ -171,8 +158,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
   /// sizeof(WUNP_DATASTOREMETAINFO_INT).
   /// </summary>
   static public void DataStore_ExchangeSearchResult( ref WUNP_DATASTORERESULTPARAM pDst, IntPtr pSrc ) {
-    WUNP_DATASTORERESULTPARAM_INT result = new WUNP_DATASTORERESULTPARAM_INT();
-    result = (WUNP_DATASTORERESULTPARAM_INT)Marshal.PtrToStructure( pSrc, typeof( WUNP_DATASTORERESULTPARAM_INT ) );
+    WUNP_DATASTORERESULTPARAM_INT result = (WUNP_DATASTORERESULTPARAM_INT)Marshal.PtrToStructure( pSrc, typeof( WUNP_DATASTORERESULTPARAM_INT ) );
     pDst.totalCount = result.totalCount;
     pDst.totalCountType = result.totalCountType;
     pDst.resultCount = result.resultCount;
@@ -247,21 +233,21 @@ public partial class WiiUNexPlugin : MonoBehaviour {
       // With no tags the pointer is zero and the loop below does not run.
       SearchParam.pTags = IntPtr.Zero;
     }
-    IntPtr pTmp3 = new IntPtr( SearchParam.pTags.ToInt64() );
+    IntPtr pTagOffset = new IntPtr( SearchParam.pTags.ToInt64() );
     for( int i = 0; i < SearchParam.tagsCount; i++ ) {
       // A null is appended and the string is then cut to 24 chars. A tag of 23 chars or fewer
       // therefore ends in a null terminator. A tag of 24 chars or more fills the slot with no
       // terminator, and any chars past 24 are dropped. For example, "abc" becomes 4 chars, which
       // is 8 bytes of the 48-byte slot.
-      String tmp = pSearchParam.tags[ i ] + '\0';
-      if( tmp.Length > 24 ) {
-        tmp = tmp.Remove( 24 );
+      String tag = pSearchParam.tags[ i ] + '\0';
+      if( tag.Length > 24 ) {
+        tag = tag.Remove( 24 );
       }
-      char[] chTmp = tmp.ToCharArray();
+      char[] tagChars = tag.ToCharArray();
       // Only the chars of this tag are written. The rest of the slot stays as the allocation left
       // it.
-      Marshal.Copy( chTmp, 0, pTmp3, chTmp.Length );
-      pTmp3 = new IntPtr( pTmp3.ToInt64() + tagLength );
+      Marshal.Copy( tagChars, 0, pTagOffset, tagChars.Length );
+      pTagOffset = new IntPtr( pTagOffset.ToInt64() + tagLength );
     }
     SearchParam.minimalRatingFrequency =pSearchParam.minimalRatingFrequency;
     size = Marshal.SizeOf( SearchParam );
@@ -297,9 +283,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
   /// </summary>
   static public bool DataStore_DeleteObjectAsync( ref WUNP_DATASTOREDELETEPARAM pDelParam, ref uint asyncId ) {
     Boolean ret;
-    WUNP_DATASTOREDELETEPARAM DelParam = new WUNP_DATASTOREDELETEPARAM();
-    // DelParam serves only to measure the size. It has the same type as pDelParam.
-    var size = Marshal.SizeOf( DelParam );
+    var size = Marshal.SizeOf( typeof( WUNP_DATASTOREDELETEPARAM ) );
     var pDeleteOption = Util_UnmanagedManager.AllocHGlobal( size, true );
     Marshal.StructureToPtr( pDelParam, pDeleteOption, false );
     asyncId = PublishAsyncId();
@@ -328,10 +312,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
       paramCount = param.countDataStoreDeleteParams = pDelParam.countDataStoreDeleteParams;
       int size = Marshal.SizeOf( typeof( WUNP_DATASTOREDELETEPARAM ) );
       // Delete parameters are packed back to back, each one the marshalled size of the struct.
-      var func = param.pDataStoreDeleteParams = Util_UnmanagedManager.AllocHGlobal( size * (int)pDelParam.countDataStoreDeleteParams, true );
+      var pDeleteParamOffset = param.pDataStoreDeleteParams = Util_UnmanagedManager.AllocHGlobal( size * (int)pDelParam.countDataStoreDeleteParams, true );
       for( UInt64 i = 0; i < paramCount; i++ ) {
-        Marshal.StructureToPtr( pDelParam.dataStoreDeleteParams[ i ], func, false );
-        func = new IntPtr( func.ToInt64() + size );
+        Marshal.StructureToPtr( pDelParam.dataStoreDeleteParams[ i ], pDeleteParamOffset, false );
+        pDeleteParamOffset = new IntPtr( pDeleteParamOffset.ToInt64() + size );
       }
     }
     return param;
@@ -365,20 +349,20 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     int size = Marshal.SizeOf( pUpdateParam );
     var pUpdateOption = Util_UnmanagedManager.AllocHGlobal( size, true );
     Marshal.StructureToPtr( pUpdateParam, pUpdateOption, false );
-    var update = Util_UnmanagedManager.AllocHGlobal( (int)pUpdateParam.size, true );
+    var pUpdateData = Util_UnmanagedManager.AllocHGlobal( (int)pUpdateParam.size, true );
     size = Marshal.SizeOf( typeof( T ) );
     // Only whole elements are written. For example, a size of 10 with 4-byte elements gives 2
     // elements: 8 bytes are written and the last 2 bytes are left as allocated. The array must
     // hold at least this many elements.
     int length = (int)( pUpdateParam.size / size );
-    IntPtr pSrc = new IntPtr( update.ToInt64() );
+    IntPtr pOffset = new IntPtr( pUpdateData.ToInt64() );
     for( int i = 0; i < length; i++ ) {
-      Marshal.StructureToPtr( array[ i ], pSrc, false );
-      pSrc = new IntPtr( pSrc.ToInt64() + size );
+      Marshal.StructureToPtr( array[ i ], pOffset, false );
+      pOffset = new IntPtr( pOffset.ToInt64() + size );
     }
     asyncId = PublishAsyncId();
-    ret = DataStore_UpdateObjectAsyncInt( pUpdateOption, update, asyncId );
-    Util_UnmanagedManager.FreeHGlobal( update, true );
+    ret = DataStore_UpdateObjectAsyncInt( pUpdateOption, pUpdateData, asyncId );
+    Util_UnmanagedManager.FreeHGlobal( pUpdateData, true );
     Util_UnmanagedManager.FreeHGlobal( pUpdateOption, true );
     return ret;
   }
@@ -389,12 +373,12 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     // The persistence target is sent by pointer, so a separate native block is allocated for it.
     // That block is freed after the call.
     GetParam.accessPassword = pGetParam.accessPassword;
-    WUNP_DATASTOREPERSISTENCETARGET TmpAccess = new WUNP_DATASTOREPERSISTENCETARGET();
-    TmpAccess.ownerId = pGetParam.persistenceTarget.ownerId;
-    TmpAccess.persistenceSlotId = pGetParam.persistenceTarget.persistenceSlotId;
+    WUNP_DATASTOREPERSISTENCETARGET persistenceTarget = new WUNP_DATASTOREPERSISTENCETARGET();
+    persistenceTarget.ownerId = pGetParam.persistenceTarget.ownerId;
+    persistenceTarget.persistenceSlotId = pGetParam.persistenceTarget.persistenceSlotId;
     int size = Marshal.SizeOf( typeof( WUNP_DATASTOREPERSISTENCETARGET ) );
     GetParam.pPersistenceTarget = Util_UnmanagedManager.AllocHGlobal( size, true );
-    Marshal.StructureToPtr( TmpAccess, GetParam.pPersistenceTarget, false );
+    Marshal.StructureToPtr( persistenceTarget, GetParam.pPersistenceTarget, false );
     size = Marshal.SizeOf( GetParam );
     var pGetOption = Util_UnmanagedManager.AllocHGlobal( size, true );
     Marshal.StructureToPtr( GetParam, pGetOption, false );
@@ -427,12 +411,12 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     GetMetaParam.dataId = pGetMetaParam.dataId;
     GetMetaParam.resultOption = pGetMetaParam.resultOption;
     GetMetaParam.accessPassword = pGetMetaParam.accessPassword;
-    WUNP_DATASTOREPERSISTENCETARGET TmpAccess = new WUNP_DATASTOREPERSISTENCETARGET();
-    TmpAccess.ownerId = pGetMetaParam.persistenceTarget.ownerId;
-    TmpAccess.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
+    WUNP_DATASTOREPERSISTENCETARGET persistenceTarget = new WUNP_DATASTOREPERSISTENCETARGET();
+    persistenceTarget.ownerId = pGetMetaParam.persistenceTarget.ownerId;
+    persistenceTarget.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
     int size = Marshal.SizeOf( typeof( WUNP_DATASTOREPERSISTENCETARGET ) );
     GetMetaParam.pPersistenceTarget = Util_UnmanagedManager.AllocHGlobal( size, true );
-    Marshal.StructureToPtr( TmpAccess, GetMetaParam.pPersistenceTarget, false );
+    Marshal.StructureToPtr( persistenceTarget, GetMetaParam.pPersistenceTarget, false );
     size = Marshal.SizeOf( GetMetaParam );
     var pGetMeta = Util_UnmanagedManager.AllocHGlobal( size, true );
     Marshal.StructureToPtr( GetMetaParam, pGetMeta, false );
@@ -451,12 +435,12 @@ public partial class WiiUNexPlugin : MonoBehaviour {
     param.dataId = pGetMetaParam.dataId;
     param.resultOption = pGetMetaParam.resultOption;
     param.accessPassword = pGetMetaParam.accessPassword;
-    WUNP_DATASTOREPERSISTENCETARGET TmpAccess = new WUNP_DATASTOREPERSISTENCETARGET();
-    TmpAccess.ownerId = pGetMetaParam.persistenceTarget.ownerId;
-    TmpAccess.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
+    WUNP_DATASTOREPERSISTENCETARGET persistenceTarget = new WUNP_DATASTOREPERSISTENCETARGET();
+    persistenceTarget.ownerId = pGetMetaParam.persistenceTarget.ownerId;
+    persistenceTarget.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
     int size = Marshal.SizeOf( typeof( WUNP_DATASTOREPERSISTENCETARGET ) );
     param.pPersistenceTarget = Util_UnmanagedManager.AllocHGlobal( size, true );
-    Marshal.StructureToPtr( TmpAccess, param.pPersistenceTarget, false );
+    Marshal.StructureToPtr( persistenceTarget, param.pPersistenceTarget, false );
     return param;
   }
 }
