@@ -4162,7 +4162,7 @@ public class WUNA_Pia
       @brief    ステーションIDからステーションデータ
     */
     //==============================================================================
-    public static WiiUNexPlugin.WUPP_STATION_DATA GetPiaStationInfoToSID( uint stationId )
+    public static WiiUNexPlugin.WUPP_STATION_DATA GetPiaStationInfoToSID( ulong stationId )
     {
         for ( int i = 0; i < s_PiaStationList.Count; i++ )
         {

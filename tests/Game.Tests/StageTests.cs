@@ -581,6 +581,11 @@ public class StageTests : IDisposable
 		int score = stage.PlayerLogic.Scoring.TotalScore;
 		Vector3 position = stage.Player.transform.position;
 		stage.Player.transform.rotation = Quaternion.Euler(0f, 135f, 0f);
+		// A passive shrine effect whose factors are not saved is rebuilt on load.
+		ShrineEffect slower = ShrineManager.GetEffect("ShrineReduceAttackRate");
+		slower.ApplyEffect(false);
+		stage.PlayerLogic.PlayerPerks.AddShrineEffect(slower);
+		float fireRate = stage.PlayerLogic.GetFireRateFactor(WeaponCategories.Mana1).Value;
 		List<string> layout = stage.Rooms.Select(r => r.room.Definition.Id + r.transform.position).ToList();
 
 		stage.SaveQuitInsideLevel();
@@ -608,6 +613,7 @@ public class StageTests : IDisposable
 		Assert.Equal(position, resumed.Player.transform.position);
 		Assert.Equal(135f, resumed.Player.transform.eulerAngles.y, 1);
 		Assert.Same(apprentice, resumed.PlayerLogic.CharacterClass);
+		Assert.Equal(fireRate, resumed.PlayerLogic.GetFireRateFactor(WeaponCategories.Mana1).Value, 4);
 		StageScript.IsSaveAvailable(a => available = a);
 		Assert.False(available);
 	}

@@ -25,12 +25,8 @@ namespace Logic.Shrine
 
         public override void ApplyEffect(bool isLoading)
         {
-            // This returns on load before the factors are applied.
-            if (isLoading)
-                return;
-
-            // All four categories, Free included, get the same factor of 0.85, so 10 shots per
-            // second becomes 8.5.
+            // Fire-rate factors are not saved, so this runs again on load. All four categories,
+            // Free included, get the same factor of 0.85, so 10 shots per second becomes 8.5.
             StageScript.Instance.PlayerLogic.GetFireRateFactor(WeaponCategories.Free).MulValue(0.85f);
             StageScript.Instance.PlayerLogic.GetFireRateFactor(WeaponCategories.Mana1).MulValue(0.85f);
             StageScript.Instance.PlayerLogic.GetFireRateFactor(WeaponCategories.Mana2).MulValue(0.85f);
