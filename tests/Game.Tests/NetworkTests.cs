@@ -394,6 +394,7 @@ public class NetworkTests : IDisposable
 		Assert.True(pia.IsSessionHost());
 		EngineLoop.Frame();
 		Assert.Equal(pia.m_UseName, station);
+		Assert.Equal(pia.m_UseName, WUNA_Pia.GetPiaStationInfoToSID(pia.GetStationID()).name);
 
 		WUNA_Pia.BROWSE_SESSION_ARG browse = new WUNA_Pia.BROWSE_SESSION_ARG { searchSetting = new WiiUNexPlugin.WUPP_SESSION_SEARCH_CRITERIA() };
 		pia.GetSearchParam(ref browse.searchSetting);
