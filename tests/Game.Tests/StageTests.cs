@@ -582,7 +582,7 @@ public class StageTests : IDisposable
 		Vector3 position = stage.Player.transform.position;
 		stage.Player.transform.rotation = Quaternion.Euler(0f, 135f, 0f);
 		// A passive shrine effect whose factors are not saved is rebuilt on load.
-		ShrineEffect slower = ShrineManager.GetEffect("ShrineReduceAttackRate");
+		ShrineEffect slower = ShrineManager.GetEffect(ReduceAttackRate.EffectId);
 		slower.ApplyEffect(false);
 		stage.PlayerLogic.PlayerPerks.AddShrineEffect(slower);
 		float fireRate = stage.PlayerLogic.GetFireRateFactor(WeaponCategories.Mana1).Value;
